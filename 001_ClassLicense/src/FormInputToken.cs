@@ -239,10 +239,12 @@ namespace ClassLicense
 		private delegate void PanelVisibilityChangeDelegate(ref Panel _pnl, bool _vis);
 		private void PanelVisibilityChangeThreadSafeProc(ref Panel _pnl, bool _vis)
 		{
-			if (_pnl.InvokeRequired)
+			// Asks the form, not the control: a control never shown has no handle and, under Mono,
+			// would then be created on the calling thread.
+			if (this.InvokeRequired)
 			{
 				var obj = new PanelVisibilityChangeDelegate(PanelVisibilityChange);
-				_pnl.Invoke(obj, new object[] { _pnl, _vis });
+				this.Invoke(obj, new object[] { _pnl, _vis });
 			}
 			else
 			{
@@ -263,12 +265,12 @@ namespace ClassLicense
 		private delegate void ButtonVisibilityChangeDelegate(ref Button _btn, bool _vis);
 		private void ButtonVisibilityChangeThreadSafeProc(ref Button _btn, bool _vis)
 		{
-			if (_btn.InvokeRequired)
+			if (this.InvokeRequired)
 			{
 				// The delegate targets this same method, which runs again on the UI thread where
 				// InvokeRequired is false.
 				var obj = new ButtonVisibilityChangeDelegate(ButtonVisibilityChangeThreadSafeProc);
-				_btn.Invoke(obj, new object[] { _btn, _vis });
+				this.Invoke(obj, new object[] { _btn, _vis });
 			}
 			else
 			{

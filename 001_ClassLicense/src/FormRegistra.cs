@@ -28,7 +28,7 @@ namespace ClassLicense
                 // The code is built from the volume serial of the drive holding the system folder
                 // (its first character, the drive letter) plus the PC name, then Base64-encoded.
                 // AddCode splits the result on '-' into 5-character cells.
-                string m_str = ModuleCrypto.FormatString(ModuleCrypto.Base64Encode(ModuleLicense.GetVolumeSerial(Conversions.ToString(Environment.GetFolderPath(Environment.SpecialFolder.System)[0])) + ModuleLicense.GetPCName(true)), 5);
+                string m_str = ModuleCrypto.FormatString(ModuleCrypto.Base64Encode(ModuleLicense.GetVolumeSerial(Strings.Left(Environment.GetFolderPath(Environment.SpecialFolder.System), 1)) + ModuleLicense.GetPCName(true)), 5);
                 FlowLayoutPanel argpnl = pnlCod1;
                 AddCode(m_str, ref argpnl, true);
                 pnlCod1 = argpnl;

@@ -10,7 +10,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
-using Dec;
 using ClassLicense.My;
 using LanguageInterface;
 using Microsoft.VisualBasic;

@@ -268,6 +268,6 @@ namespace ObmeRex
             }
         }
         public abstract byte[] Send(string cmd);
-        public abstract byte[] Send(string cmd, object[] parameters);
+        public abstract byte[] Send(string cmd, params object[] parameters);
     }
 }

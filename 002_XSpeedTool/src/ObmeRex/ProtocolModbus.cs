@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO.Ports;
 using TallaLin;
+using Hardware = TallaLin.Hardware;
 
 namespace ObmeRex
 {
@@ -537,7 +538,7 @@ namespace ObmeRex
             {
                 // Boards of the 3590X family keep the same data at other addresses, so the generic
                 // group is swapped for its _3590X entry before the table lookup.
-                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X_4ADC)
                 {
                     if (group_registers == eGroupRegisters.Command)
                     {
@@ -663,7 +664,7 @@ namespace ObmeRex
 
             if (_ScaleData.HwInfoData.ScaleBoard != null)
             {
-                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X_4ADC)
                 {
                     if (group_registers == eGroupRegisters.Command)
                     {
@@ -770,7 +771,7 @@ namespace ObmeRex
             // against the group that was actually sent.
             if (_ScaleData.HwInfoData.ScaleBoard != null)
             {
-                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X_4ADC)
                 {
                     if (group_registers == eGroupRegisters.Command)
                     {
@@ -862,7 +863,7 @@ namespace ObmeRex
                     // answers that carry no data.
                     Modbus.ModbusException exception = _Modbus.CheckModbusException(data, len);
                     _LastException = exception;
-                    if (exception == Modbus.ModbusException.NoException)
+                    if (exception == Modbus.ModbusException.Ok)
                     {
                         // A command write returns only an echo of address and count, which is
                         // checked instead of decoded.
@@ -1102,7 +1103,7 @@ namespace ObmeRex
                         _ScaleData.ChannelsNum = num_platfotms;
                     }
                     else if (oper_mode == TallaLin.Scale.eOperativeMode.IndependentChannels || 
-                        oper_mode == TallaLin.Scale.eOperativeMode.Unspecified)
+                        oper_mode == TallaLin.Scale.eOperativeMode.Scale)
                     {
                         _ScaleData.PlatformsNum = num_platfotms;
                     }
@@ -2401,7 +2402,7 @@ namespace ObmeRex
             bool b_conv = false;
             if (_ScaleData.HwInfoData.ScaleBoard != null)
             {
-                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X_4ADC)
                 {
                     b_conv = true;
                     if (group_id == eGroupRegisters.Command)
@@ -2507,7 +2508,7 @@ namespace ObmeRex
                         if (_ScaleData.PlatformsNum > 1 || _ScaleData.ChannelsNum == 1)
                         {
                             int num = 2;
-                            if (_ScaleData.Operativemode == TallaLin.Scale.eOperativeMode.Unspecified)
+                            if (_ScaleData.Operativemode == TallaLin.Scale.eOperativeMode.Scale)
                             {
                                 num = 0;
                             }
@@ -2955,7 +2956,7 @@ namespace ObmeRex
         {
             if (_ScaleData.HwInfoData.ScaleBoard != null)
             {
-                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X_4ADC)
                 {
                     switch (command)
                     {
@@ -3008,7 +3009,7 @@ namespace ObmeRex
         {
             if (_ScaleData.HwInfoData.ScaleBoard != null)
             {
-                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X_4ADC)
                 {
                     switch (cmd)
                     {
@@ -3046,6 +3047,21 @@ namespace ObmeRex
             }
 
             return (eCommand)cmd;
+        }
+
+        public override byte[] Send(string cmd)
+        {
+            return Send(cmd, null);
+        }
+        /// <summary>
+        /// Modbus has no text commands (frames come from GetDataFrame/GetCommandFrame): every name is
+        /// unknown, so like the other protocols this clears the receive state and returns null.
+        /// </summary>
+        public override byte[] Send(string cmd, object[] parameters)
+        {
+            _RxIndex = 0;
+            _LastAnswer = null;
+            return null;
         }
 
         /// <summary>
@@ -3089,7 +3105,7 @@ namespace ObmeRex
             int pos = 29;
             if (_ScaleData.HwInfoData.ScaleBoard != null)
             {
-                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X_4ADC)
                 {
                     pos = 31;
                 }
@@ -3108,7 +3124,7 @@ namespace ObmeRex
 	    {
             if (_ScaleData.HwInfoData.ScaleBoard != null)
             {
-                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                if (_ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X || _ScaleData.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X_4ADC)
                 {
                     if (group_registers == eGroupRegisters.Command)
                     {

@@ -113,7 +113,7 @@ namespace ObmeRex
             // bytes, so the answer header is 6 bytes long.
             _AnswerHeaderLength = Marshal.SizeOf(new TAnswerFrameHeader());
 
-            _ScaleData = new Scale(eProtocolType.WRJE);
+            _ScaleData = new Scale(1);
         }
 
         /// <summary>
@@ -1161,7 +1161,7 @@ namespace ObmeRex
         /// only checked for header and CRC. sent_params must be the same array that was used for
         /// Send, because the indexed handlers read sent_params[0].
         /// </summary>
-        public bool CheckCommandAnswer(string cmd, byte[] answer, int start_index, object[] sent_params = null)
+        public bool CheckCommandAnswer(string cmd, byte[] answer, int start_index, params object[] sent_params)
         {
             // Cleared first so that a stale message is not left after a call that succeeds.
             _LastError = "";

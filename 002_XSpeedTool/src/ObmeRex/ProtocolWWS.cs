@@ -353,7 +353,7 @@ namespace ObmeRex
         /// LastException, then it hands the reply to that command's handler, which returns true
         /// when the reply was understood.
         /// </summary>
-        public bool CheckCommandAnswer(string cmd, Byte[] answer, int start_index=0, object[] sent_params = null)
+        public bool CheckCommandAnswer(string cmd, Byte[] answer, int start_index=0, params object[] sent_params)
         {
             Protocol.Command command = null;
             _LastException = (int)eException.Ok;

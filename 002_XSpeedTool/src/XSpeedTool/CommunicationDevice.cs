@@ -163,6 +163,13 @@ namespace XSpeedTool
 
                             _SerialPort.Open();
                             _DeviceState = eDeviceState.Open;
+                            // Mono never raises DataReceived, so there the open port is polled and
+                            // what arrives is handed to the same handler.
+                            if (Type.GetType("Mono.Runtime") != null)
+                            {
+                                SerialPort sp = _SerialPort;
+                                new System.Threading.Thread(() => { while (sp.IsOpen) { try { if (sp.BytesToRead > 0) _SerialPort_DataReceived(sp, null); } catch (Exception) { } System.Threading.Thread.Sleep(5); } }) { IsBackground = true }.Start();
+                            }
 
                             _LogEnabled = log_enable;
                             _LogPath = log_path;

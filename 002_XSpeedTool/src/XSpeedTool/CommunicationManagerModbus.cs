@@ -567,7 +567,7 @@ namespace XSpeedTool
                                 == _CommandManagement.Protocol.ReceivedCommandsPlus1(_CommandManagement.CmdStatusPre)
                                 && _CommandManagement.Protocol.LastReceivedCommand(cmd_status) == _CommandManagement.Command)
                             {
-                                if (_CommandManagement.Protocol.CommandResult(cmd_status) == ObmeRex.ProtocolModbus.eCommandResult.CommandOk)
+                                if (_CommandManagement.Protocol.CommandResult(cmd_status) == ObmeRex.ProtocolModbus.eCommandResult.Ok)
                                 {
                                     // Success clears the pending command, so later calls return
                                     // Invalid until a new PrepeareCommand.

@@ -4,13 +4,11 @@ using System.IO;
 using TallaLin;
 using System.Drawing;
 using XSpeedTool.BaseUserControls;
-using TallaLin.Communication.Uart;
 using XSpeedTool.Properties;
 using System.Globalization;
 using TallaLin.Util;
 using System.Web.Script.Serialization;
 using AForge.Math;
-using TallaLin.ConfigurationManager;
 
 namespace XSpeedTool
 {

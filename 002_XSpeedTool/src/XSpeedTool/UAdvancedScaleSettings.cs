@@ -204,10 +204,10 @@ namespace XSpeedTool
         /// </summary>
         private void UAdvancedScaleSettings_Load (object sender, EventArgs e)
         {
-            for (int i = 0; i < (int)TallaLin.Scale.eAutoZeroMode.NumOfModes; i++)
+            for (int i = 0; i < (int)TallaLin.Scale.eAutoZeroMode.MaxValue; i++)
             {
                 // GlobalMetrics is offered only when the scale has more than one platform.
-                if (i != (int)TallaLin.Scale.eAutoZeroMode.GlobalMetrics || _Scale.PlatformsNum > 1)
+                if (i != (int)TallaLin.Scale.eAutoZeroMode.Cycle || _Scale.PlatformsNum > 1)
                 {
                     ucbAutozero.Items.Add (TallaLin.Scale.AUTOZERO_MODE[i]);
                 }

@@ -31,9 +31,9 @@ namespace XSpeedTool
             {
                 // These capture types need no user values; CheckCaptureSettings sends 0 and 0 for
                 // them.
-                case Capture.eCapturetype.StartStop:
-                case Capture.eCapturetype.Triggers_2Photocells_High:
-                case Capture.eCapturetype.Triggers_2Photocells_Low:
+                case XSpeedTool.Capture.eCapturetype.StartStop:
+                case XSpeedTool.Capture.eCapturetype.Triggers_2Photocells_High:
+                case XSpeedTool.Capture.eCapturetype.Triggers_2Photocells_Low:
                     lblStart.Visible = false;
                     utxtStart.Visible = false;
                     lblStop.Visible = false;
@@ -42,9 +42,9 @@ namespace XSpeedTool
 
                 // Time types use only the Start field, read as whole seconds by
                 // CheckCaptureSettings.
-                case Capture.eCapturetype.Time:
-                case Capture.eCapturetype.Time_2Photocells_High:
-                case Capture.eCapturetype.Time_2Photocells_Low:
+                case XSpeedTool.Capture.eCapturetype.Time:
+                case XSpeedTool.Capture.eCapturetype.Time_2Photocells_High:
+                case XSpeedTool.Capture.eCapturetype.Time_2Photocells_Low:
                     lblStart.Visible = true;
                     lblStart.Text = _Dictionary.Text("CAPTURE_TIME", "Time") + " (s)";
                     utxtStart.Visible = true;
@@ -54,10 +54,10 @@ namespace XSpeedTool
 
                 // Trigger types need both a start and a stop weight, so both fields are shown and
                 // labelled with the scale unit.
-                case Capture.eCapturetype.Triggers_Loading_Pulse:
-                case Capture.eCapturetype.Triggers_Loading_Step:
-                case Capture.eCapturetype.Triggers_Unloading_Step:
-                case Capture.eCapturetype.Triggers_Unloading_Pulse:
+                case XSpeedTool.Capture.eCapturetype.Triggers_Loading_Pulse:
+                case XSpeedTool.Capture.eCapturetype.Triggers_Loading_Step:
+                case XSpeedTool.Capture.eCapturetype.Triggers_Unloading_Step:
+                case XSpeedTool.Capture.eCapturetype.Triggers_Unloading_Pulse:
                     // With no scale set yet the labels carry no unit; SetScaleParams calls this
                     // method again once a scale arrives.
                     string unit = "";
@@ -212,23 +212,23 @@ namespace XSpeedTool
                         // language key and the current translation, so they follow the language
                         // switch.
                         case "LP":
-                            _Filters[ix].Name = new List<Dictionary.LanguagePair>()
+                            _Filters[ix].Name = new List<TallaLin.Dictionary.LanguagePair>()
                             {
-                                new Dictionary.LanguagePair("", _Dictionary.Text("COARSE", "Coarse"))
+                                new TallaLin.Dictionary.LanguagePair("", _Dictionary.Text("COARSE", "Coarse"))
                             };
                             break;
 
                         case "KL":
-                            _Filters[ix].Name = new List<Dictionary.LanguagePair>()
+                            _Filters[ix].Name = new List<TallaLin.Dictionary.LanguagePair>()
                             {
-                                new Dictionary.LanguagePair("", _Dictionary.Text("FINE", "Fine"))
+                                new TallaLin.Dictionary.LanguagePair("", _Dictionary.Text("FINE", "Fine"))
                             };
                             break;
 
                         case "NT":
-                            _Filters[ix].Name = new List<Dictionary.LanguagePair>()
+                            _Filters[ix].Name = new List<TallaLin.Dictionary.LanguagePair>()
                             {
-                                new Dictionary.LanguagePair("",
+                                new TallaLin.Dictionary.LanguagePair("",
                                 String.Format(selective, selective_ix.ToString()))
                             };
                             selective_ix += 1;
@@ -730,13 +730,13 @@ namespace XSpeedTool
 
             switch (type)
             {
-                case Capture.eCapturetype.StartStop:
+                case XSpeedTool.Capture.eCapturetype.StartStop:
                     this._CaptureType = type;
                     this._CaptureData1 = 0;
                     this._Capturedata2 = 0;
                     break;
 
-                case Capture.eCapturetype.Time:
+                case XSpeedTool.Capture.eCapturetype.Time:
                     if (this.utxtStart.TextValue == "")
                     {
                         System.Windows.Forms.MessageBox.Show(this._Dictionary.Text("MISSING_CAPTURE_TIME", "Missing capture time"),
@@ -762,10 +762,10 @@ namespace XSpeedTool
                     this._Capturedata2 = 0;
                     break;
 
-                case Capture.eCapturetype.Triggers_Loading_Pulse:
-                case Capture.eCapturetype.Triggers_Loading_Step:
-                case Capture.eCapturetype.Triggers_Unloading_Step:
-                case Capture.eCapturetype.Triggers_Unloading_Pulse:
+                case XSpeedTool.Capture.eCapturetype.Triggers_Loading_Pulse:
+                case XSpeedTool.Capture.eCapturetype.Triggers_Loading_Step:
+                case XSpeedTool.Capture.eCapturetype.Triggers_Unloading_Step:
+                case XSpeedTool.Capture.eCapturetype.Triggers_Unloading_Pulse:
                     if (this.utxtStart.TextValue == "")
                     {
                         System.Windows.Forms.MessageBox.Show(this._Dictionary.Text("MISSING_CAPTURE_TRIGGER_ON", "Missing start trigger value"),
@@ -807,7 +807,7 @@ namespace XSpeedTool
                     // For loading pulse and unloading step, stop must not exceed start. For
                     // example, start 100 and stop 20 is accepted, start 20 and stop 100 is
                     // rejected, and equal values pass.
-                    if (type == Capture.eCapturetype.Triggers_Loading_Pulse || type == Capture.eCapturetype.Triggers_Unloading_Step)
+                    if (type == XSpeedTool.Capture.eCapturetype.Triggers_Loading_Pulse || type == XSpeedTool.Capture.eCapturetype.Triggers_Unloading_Step)
                     {
                         if (dvalue2 > dvalue1)
                         {
@@ -823,7 +823,7 @@ namespace XSpeedTool
 
                     // For loading step and unloading pulse the order is reversed, so start must
                     // not exceed stop.
-                    if (type == Capture.eCapturetype.Triggers_Loading_Step || type == Capture.eCapturetype.Triggers_Unloading_Pulse)
+                    if (type == XSpeedTool.Capture.eCapturetype.Triggers_Loading_Step || type == XSpeedTool.Capture.eCapturetype.Triggers_Unloading_Pulse)
                     {
                         if (dvalue1 > dvalue2)
                         {
@@ -840,8 +840,8 @@ namespace XSpeedTool
                     this._Capturedata2 = dvalue2;
                     break;
 
-                case Capture.eCapturetype.Triggers_2Photocells_High:
-                case Capture.eCapturetype.Triggers_2Photocells_Low:
+                case XSpeedTool.Capture.eCapturetype.Triggers_2Photocells_High:
+                case XSpeedTool.Capture.eCapturetype.Triggers_2Photocells_Low:
                     // Photocell capture needs a connected scale whose CheckApplication and
                     // CheckRefWeightComputation are both true. Without a scale it is refused.
                     if (this._ScaleObj != null && this._ScaleObj.CheckApplication && this._ScaleObj.CheckRefWeightComputation)
@@ -859,8 +859,8 @@ namespace XSpeedTool
                     }
                     break;
 
-                case Capture.eCapturetype.Time_2Photocells_High:
-                case Capture.eCapturetype.Time_2Photocells_Low:
+                case XSpeedTool.Capture.eCapturetype.Time_2Photocells_High:
+                case XSpeedTool.Capture.eCapturetype.Time_2Photocells_Low:
                     if (this._ScaleObj != null && this._ScaleObj.CheckApplication && this._ScaleObj.CheckRefWeightComputation)
                     {
                         this._CaptureType = type;

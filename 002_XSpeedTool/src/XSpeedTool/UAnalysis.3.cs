@@ -1,5 +1,4 @@
 using AForge.Math;
-using AForge.Math.Metrics;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
@@ -221,20 +220,20 @@ namespace XSpeedTool
                         if (uitm.ScaleDataItem.CaptureSettings != null)
                         {
                             tw.WriteLine("CaptureType= " +
-                                         Capture.CAPTURE_DESCRIPTION[(int)uitm.ScaleDataItem.CaptureSettings.CaptureType]);
-                            if (uitm.ScaleDataItem.CaptureSettings.CaptureType == Capture.eCapturetype.Time ||
-                                uitm.ScaleDataItem.CaptureSettings.CaptureType == Capture.eCapturetype.Time_2Photocells_High ||
-                                uitm.ScaleDataItem.CaptureSettings.CaptureType == Capture.eCapturetype.Time_2Photocells_Low)
+                                         XSpeedTool.Capture.CAPTURE_DESCRIPTION[(int)uitm.ScaleDataItem.CaptureSettings.CaptureType]);
+                            if (uitm.ScaleDataItem.CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Time ||
+                                uitm.ScaleDataItem.CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Time_2Photocells_High ||
+                                uitm.ScaleDataItem.CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Time_2Photocells_Low)
                             {
                                 // The en culture keeps the decimal separator a dot, whatever the
                                 // user's locale.
                                 tw.WriteLine("CaptureTime= " +
                                 uitm.ScaleDataItem.CaptureSettings.CaptureData1.ToString("0.0", new CultureInfo("en")) + "s");
                             }
-                            else if (uitm.ScaleDataItem.CaptureSettings.CaptureType == Capture.eCapturetype.Triggers_Loading_Pulse ||
-                                     uitm.ScaleDataItem.CaptureSettings.CaptureType == Capture.eCapturetype.Triggers_Loading_Step ||
-                                     uitm.ScaleDataItem.CaptureSettings.CaptureType == Capture.eCapturetype.Triggers_Unloading_Pulse ||
-                                     uitm.ScaleDataItem.CaptureSettings.CaptureType == Capture.eCapturetype.Triggers_Unloading_Step)
+                            else if (uitm.ScaleDataItem.CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Triggers_Loading_Pulse ||
+                                     uitm.ScaleDataItem.CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Triggers_Loading_Step ||
+                                     uitm.ScaleDataItem.CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Triggers_Unloading_Pulse ||
+                                     uitm.ScaleDataItem.CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Triggers_Unloading_Step)
                             {
                                 // The format string carries as many decimal places as the scale.
                                 // For example, Decimals 2 gives "0.00", so 1.5 is written as

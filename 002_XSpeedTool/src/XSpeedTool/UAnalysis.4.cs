@@ -99,7 +99,7 @@ namespace XSpeedTool {
 				}
 
 				// Soglie, se attive
-				if (_CheckSettings != null && _CheckSettings.CheckMode != TallaLin.Scale.CheckSettings.eCheckMode.No) {
+				if (_CheckSettings != null && _CheckSettings.CheckMode != TallaLin.Scale.CheckSettings.eCheckMode.None) {
 					if (_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.LevelPreTrigger || _CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.LevelPostTrigger) {
 						threshold = _CheckSettings.ThresholdLevel;
 					}

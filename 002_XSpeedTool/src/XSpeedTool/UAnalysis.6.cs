@@ -75,7 +75,7 @@ namespace XSpeedTool
                             // While a check mode is active, a manual selection does not set the
                             // time cursor directly. It retriggers the derived windows from the
                             // selected range instead.
-                            if (_CheckSettings != null && _CheckSettings.CheckMode != TallaLin.Scale.CheckSettings.eCheckMode.Off)
+                            if (_CheckSettings != null && _CheckSettings.CheckMode != TallaLin.Scale.CheckSettings.eCheckMode.None)
                             {
                                 //Retrigger check settings
                                 CheckSettingsFromTimeSelection(weigh, StartTime, StopTime, Start, Stop, uchkZeroSelection.Checked);
@@ -264,7 +264,7 @@ namespace XSpeedTool
 						}
 						// Zero or start references are derived only when the settings allow it.
 						// None clears both zero windows so stale ones are not drawn.
-						if (checksettings.CheckMode != TallaLin.Scale.CheckSettings.eCheckMode.Off && checksettings.RefWeightComputationAllowed)
+						if (checksettings.CheckMode != TallaLin.Scale.CheckSettings.eCheckMode.None && checksettings.RefWeightComputationAllowed)
 						{
                             //Zero Weight References or Trigger (weighing start) Reference
                             TallaLin.Scale.CheckSettings.eStartWeightRefMode StartWeightRefMode = checksettings.StartWeightRefMode;

@@ -199,7 +199,7 @@ namespace XSpeedTool
                         // With zero selection active, the start weight reference window is
                         // measured instead of the product window. Its mode then overrides
                         // check_mode: post-end gives true, pre-start gives false.
-                        if (this.uchkZeroSelection.Checked && this._CheckSettings.StartWeightRefMode != CheckSettings.eStartWeightRefMode.Disabled)
+                        if (this.uchkZeroSelection.Checked && this._CheckSettings.StartWeightRefMode != CheckSettings.eStartWeightRefMode.None)
                         {
                             skip_weight_result = true;
                             if (this._CheckSettings.StartWeightRefMode ==
@@ -259,7 +259,7 @@ namespace XSpeedTool
                         bool check_mode = true;
                         bool skip_weight_result = false;
                         bool check_start_that_point = false;
-                        if (this.uchkZeroSelection.Checked && this._CheckSettings.StartWeightRefMode != CheckSettings.eStartWeightRefMode.Disabled)
+                        if (this.uchkZeroSelection.Checked && this._CheckSettings.StartWeightRefMode != CheckSettings.eStartWeightRefMode.None)
                         {
                             skip_weight_result = true;
                             if (this._CheckSettings.StartWeightRefMode == CheckSettings.eStartWeightRefMode.LevelPostEndTrigger)
@@ -736,7 +736,7 @@ namespace XSpeedTool
                 {
                     // The moved window is pushed back into the check settings. This uses the first
                     // selected weigh in overlap mode, or the current weigh otherwise.
-                    if (this._CheckSettings != null && this._CheckSettings.CheckMode != CheckSettings.eCheckMode.Disabled)
+                    if (this._CheckSettings != null && this._CheckSettings.CheckMode != CheckSettings.eCheckMode.None)
                     {
                         UWeigh CheckWeigh = null;
                         if (this.uchkOverlap.Checked)
@@ -762,7 +762,7 @@ namespace XSpeedTool
                         this.CheckSettingsFromTimeSelection(CheckWeigh, this._TimeSelection.Cursor1Value,
                             this._TimeSelection.Cursor2Value,
                             this._TimeSelection.Cursor1Index, this._TimeSelection.Cursor2Index,
-                            (this._CheckSettings != null && this._CheckSettings.CheckMode != CheckSettings.eCheckMode.Disabled)
+                            (this._CheckSettings != null && this._CheckSettings.CheckMode != CheckSettings.eCheckMode.None)
                                 ? this.uchkZeroSelection.Checked
                                 : false);
                     }

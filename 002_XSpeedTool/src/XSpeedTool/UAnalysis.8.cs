@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using TallaLin;
-using TallaLin.BaseForms;
 using TallaLin.Filters;
 using XSpeedTool.Properties;
 using static TallaLin.Scale;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
-using TallaLin.Graph;
 using TallaLin.Filters;
 
 namespace XSpeedTool
@@ -161,10 +160,6 @@ namespace XSpeedTool
             }
         }
 
-        private enum eShowData
-        {
-            Weight
-        }    // eShowData z
 
         /// <summary>
         /// The states run in order from Idle through StartCapture and Capturing to StopCapture;

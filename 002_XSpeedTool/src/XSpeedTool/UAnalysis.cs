@@ -3,7 +3,6 @@ using TallaLin;
 using TallaLin.Dictionary;
 using TallaLin.Filters;
 using TallaLin.Hardware;
-using TallaLin.ThermalCompensation.CompWindowMechanism;
 using TallaLin.Util;
 using System;
 using System.Collections.Generic;
@@ -30,30 +29,18 @@ namespace XSpeedTool
         private const string DATA_TYPE_WEIGH = "DTWeigh";
         private const string DATA_TYPE_FILTER = "DTFilter";
         #region define delegates
-        public delegate void StartCaptureEvent(object sender, Capture.eCapturetype captype, double data1, double data2);
         public event StartCaptureEvent StartCapture;
-        public delegate void StopCaptureEvent(object sender, double captime, TallaLin.ScaleData data);
         public event StopCaptureEvent StopCapture;
-        public delegate void SendAdcFiltersEvent(object sender, bool anti_k);
         public event SendAdcFiltersEvent SendAdcFilters;
-        public delegate void ReceiveAdcFiltersEvent(object sender, bool anti_k);
         public event ReceiveAdcFiltersEvent ReceiveAdcFilters;
-        public delegate void SendCheckConfigurationEvent(object sender);
         public event SendCheckConfigurationEvent SendCheckConfiguration;
-        public delegate void ReceiveCheckConfigurationEvent(object sender);
         public event ReceiveCheckConfigurationEvent ReceiveCheckConfiguration;
-        public delegate void ShowCheckSettingsEvent(object sender, object check_settings, bool enabled);
         public ShowCheckSettingsEvent ShowCheckSettings;
-        public delegate void ShowSplitThresholdsEvent(object sender, Scale.CheckSettings settings);
         public ShowSplitThresholdsEvent ShowSplitThresholds;
-        public delegate void EndSplitEvent(object sender, bool ok);
         public EndSplitEvent EndSplit;
 
-        public delegate void StartComputationEvent(object sender);
         public event StartComputationEvent StartComputation;
-        public delegate void EndComputationEvent(object sender);
         public event EndComputationEvent EndComputation;
-        public delegate void ProgressValueChangeEvent(object sender, int value);
         public event ProgressValueChangeEvent ProgressValueChange;
         #endregion
 
@@ -62,21 +49,8 @@ namespace XSpeedTool
 
         List<TallaLin.Filters.UFilter> _UFilters;
 
-        enum eWeighsFiltersActive
-        {
-            SelectedWeigh,
-            OverlappedWeighs
-        }
         private eWeighsFiltersActive _WeighsFiltersActive;
 
-        enum eCaptureState
-        {
-            Idle,
-            Waiting,
-            Capturing,
-            Stopping,
-            Stopped
-        }
         private eCaptureState _CaptureState;
 
         Capture.eCapturetype _CaptureType;
@@ -98,29 +72,6 @@ namespace XSpeedTool
         double _TimeInterval;
         double _WeightInterval;
 
-        class SelectionCursor
-        {
-            public int X = -1;
-            public int Y = -1;
-
-            public bool Inverse = false;
-            public bool FutileDownGrade = false;
-            public bool GradeIn = false;
-
-            public void Invalidate()
-            {
-                X = -1;
-                Y = -1;
-                Inverse = false;
-                FutileDownGrade = false;
-                GradeIn = false;
-            }
-
-            public bool Valid()
-            {
-                return X!=-1 && Y!=-1;
-            }
-        }
         SelectionCursor _TimeSelection;
         SelectionCursor _SettingTimeSelection;
         SelectionCursor _ZeroTimeSelection;
@@ -160,16 +111,6 @@ namespace XSpeedTool
         TallaLin.Scale.CheckSettings _CheckSettings;
         bool _IgnoreCheckSettings;
 
-        enum eSelectionAction
-        {
-            Left,
-            Right,
-            ExpandLeft,
-            ExpandRight,
-            NarrowLeft,
-            NarrowRight,
-            None
-        }
         eSelectionAction _SelectionAction;
         DateTime _SelectionActionStartTime;
         int _SelectionActionStep;
@@ -197,7 +138,7 @@ namespace XSpeedTool
                 // Normal mode always uses the one-channel rate table. Other modes use the scale's
                 // total channel count.
                 int total_channels;
-                if (_ScaleObj.Operativemode == TallaLin.Scale.OmNormal)
+                if (_ScaleObj.Operativemode == TallaLin.Scale.eOperativeMode.Scale)
                     total_channels = 1;
                 else
                     total_channels = _ScaleObj.TotalChannels();
@@ -368,7 +309,7 @@ namespace XSpeedTool
 
             // The rate list depends on channel count. If no scale is set yet, it is loaded for one
             // channel.
-            if (_ScaleObj!=null && _ScaleObj.Operativemode != TallaLin.Scale.OmNormal)
+            if (_ScaleObj!=null && _ScaleObj.Operativemode != TallaLin.Scale.eOperativeMode.Scale)
             {
                 LoadRates(_ScaleObj.TotalChannels());
             }
@@ -393,14 +334,6 @@ namespace XSpeedTool
             OnEndSplit();
         }
 
-        enum eSplitState
-        {
-            idle,
-            under_th_pre,
-            over_th,
-            under_th_post,
-            stop
-        }
         /// <summary>
         /// Splits the selected recording into single weighings, scanning one sample at a time
         /// through idle, under_th_pre, over_th and under_th_post. A weighing is the run of ADC

@@ -878,7 +878,7 @@ namespace XSpeedTool
                     // Old indicator firmware do not support compute reference weight, 
                     // an error will be shown if we request that
 
-                    if (_CheckSettings.StartWeightRefMode != TallaLin.Scale.CheckSettings.eStartMode.Immediately)
+                    if (_CheckSettings.StartWeightRefMode != TallaLin.Scale.CheckSettings.eStartWeightRefMode.None)
                     {
                         MessageBox.Show(_Dictionary.Text("STARTREF_MODE_NOT_ALLOWED", "Reference weight computation not allowed with the connected indicator"), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;

@@ -114,8 +114,8 @@ namespace XSpeedTool
                 switch (_CellStatus)
                 {
                     
-                    case Scale.eCellStatus.NotUsed:
-                    case Scale.eCellStatus.Ok:
+                    case TallaLin.Scale.eCellStatus.NotUsed:
+                    case TallaLin.Scale.eCellStatus.Ok:
                         // An imbalance message stays up through later Ok or NotUsed updates. The
                         // flag clears once 10 s have passed since the last imbalance, and the
                         // label hides only on the next Ok or NotUsed update after that.
@@ -129,7 +129,7 @@ namespace XSpeedTool
                             lblStatus.Visible = false;
                         }
                         break;
-                    case Scale.eCellStatus.Error:
+                    case TallaLin.Scale.eCellStatus.Error:
                         lblStatus.Visible = true;
                         lblStatus.BackColor = System.Drawing.Color.Red;
                         lblStatus.ForeColor = System.Drawing.Color.White;
@@ -137,7 +137,7 @@ namespace XSpeedTool
                         _ImbalanceError = false;
                         inError = true;
                         break;
-                    case Scale.eCellStatus.OverMaxImbalance:
+                    case TallaLin.Scale.eCellStatus.OverMaxImbalance:
                         lblStatus.Visible = true;
                         lblStatus.BackColor = System.Drawing.Color.Red;
                         lblStatus.ForeColor = System.Drawing.Color.White;
@@ -145,7 +145,7 @@ namespace XSpeedTool
                         _CellErrorTime = DateTime.Now;
                         _ImbalanceError = true;
                         break;
-                    case Scale.eCellStatus.Excluded:
+                    case TallaLin.Scale.eCellStatus.Excluded:
                         lblStatus.Visible = true;
                         lblStatus.BackColor = System.Drawing.Color.Gold;
                         lblStatus.ForeColor = System.Drawing.Color.Black;

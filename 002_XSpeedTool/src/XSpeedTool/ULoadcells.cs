@@ -8,8 +8,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Reflection;
 using System.IO;
-using TallaLin.Profiles;
-using TallaLin.Scale;
+using static TallaLin.Scale;
 
 namespace XSpeedTool
 {

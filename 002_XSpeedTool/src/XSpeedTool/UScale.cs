@@ -12,7 +12,7 @@ namespace XSpeedTool
     using System.Windows.Forms;
     using TallaLin;
     using TallaLin.BaseUserControls;
-    using TallaLin.Hardware.Boards;
+    using static TallaLin.Hardware.Boards;
     using TallaLin.Util;
 
     public class UScale : UTool
@@ -921,7 +921,7 @@ namespace XSpeedTool
                     Cursor n = Cursors.Hand;
                     // Analog operating mode disables the junction box choice, and digital channels
                     // disable the independent choice. Further down, legality also disables both.
-                    if (this._Scale.Operativemode == TallaLin.Scale.eOperativemode.Analog)
+                    if (this._Scale.Operativemode == TallaLin.Scale.eOperativeMode.Scale)
                     {
                         age = false;
                         c = Cursors.Default;
@@ -1062,9 +1062,9 @@ namespace XSpeedTool
                     this.ucbResolution.Enabled = !_Scale.IsLegal();
                     // These rules repeat the ones in EnableButtonsFromScaleStatus and also add
                     // legality. Whichever of the two runs last decides the final state.
-                    this.picRadJBoxMode.Enabled = !this._Scale.IsLegal() && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativemode.Analog);
-                    this.lblJBoxMode.Enabled = !this._Scale.IsLegal() && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativemode.Analog);
-                    this.picJBoxMode.Enabled = !this._Scale.IsLegal() && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativemode.Analog);
+                    this.picRadJBoxMode.Enabled = !this._Scale.IsLegal() && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativeMode.Scale);
+                    this.lblJBoxMode.Enabled = !this._Scale.IsLegal() && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativeMode.Scale);
+                    this.picJBoxMode.Enabled = !this._Scale.IsLegal() && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativeMode.Scale);
 
                     this.picRadIndChsMode.Enabled = !this._Scale.IsLegal() && (this._Scale == null || this._Scale.ChannelsType != TallaLin.Scale.eChannelsType.Digital);
                     this.lblIndChsMode.Enabled = !this._Scale.IsLegal() && (this._Scale == null || this._Scale.ChannelsType != TallaLin.Scale.eChannelsType.Digital);
@@ -1797,9 +1797,9 @@ namespace XSpeedTool
 
             this.btnNewCalPoint.Enabled = menable;
 
-            this.picRadJBoxMode.Enabled = menable && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativemode.Analog);
-            this.lblJBoxMode.Enabled = menable && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativemode.Analog);
-            this.picJBoxMode.Enabled = menable && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativemode.Analog);
+            this.picRadJBoxMode.Enabled = menable && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativeMode.Scale);
+            this.lblJBoxMode.Enabled = menable && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativeMode.Scale);
+            this.picJBoxMode.Enabled = menable && (this._Scale == null || this._Scale.Operativemode != TallaLin.Scale.eOperativeMode.Scale);
 
             this.picRadIndChsMode.Enabled = menable && (this._Scale == null || this._Scale.ChannelsType != TallaLin.Scale.eChannelsType.Digital);
             this.lblIndChsMode.Enabled = menable && (this._Scale == null || this._Scale.ChannelsType != TallaLin.Scale.eChannelsType.Digital);

@@ -6,11 +6,9 @@ using TallaLin;
 using TallaLin.Util;
 using System.Web.Script.Serialization;
 using System.IO;
-using TallaLin.Provide;
 using System.Text;
 
 using AForge.Math;
-using AForge.Math.Geometry;
 
 namespace XSpeedTool
 {
@@ -802,20 +800,20 @@ namespace XSpeedTool
                     }
                     // The CheckMode value is used as an index into CHECK_MODE_NAME, so the enum
                     // order and the name array must match.
-                    csv_row += Scale.CheckSettings.CHECK_MODE_NAME[(int)_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode];
+                    csv_row += TallaLin.Scale.CheckSettings.CHECK_MODE_NAME[(int)_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode];
                     csv_row += ";";
                     csv_row += _Weighs[i].ScaleObj.CheckSettingsValue.GetThresholdLevelStr(_Weighs[i].ScaleObj.Decimals);
                     csv_row += ";";
                     // Time values are written with three decimals in the level modes and two in
                     // the photocell modes.
-                    if((_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode == Scale.CheckSettings.eCheckMode.LevelPreTrigger) || (_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode == Scale.CheckSettings.eCheckMode.LevelPostTrigger))
+                    if((_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.LevelPreTrigger) || (_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.LevelPostTrigger))
                     {
                         csv_row += _Weighs[i].ScaleObj.CheckSettingsValue.GetSettingTimeStr(3);
                         csv_row += ";";
                         csv_row += _Weighs[i].ScaleObj.CheckSettingsValue.GetMeasuringTimeStr(3);
                         csv_row += ";";
                     }
-                    else if ((_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode == Scale.CheckSettings.eCheckMode.Trigger2PhotocellsHigh) || (_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode == Scale.CheckSettings.eCheckMode.Trigger2PhotocellsLow))
+                    else if ((_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsHigh) || (_Weighs[i].ScaleObj.CheckSettingsValue.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsLow))
                     {
                         csv_row += _Weighs[i].ScaleObj.CheckSettingsValue.GetSettingTimeStr(2);
                         csv_row += ";";

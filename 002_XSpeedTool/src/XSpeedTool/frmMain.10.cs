@@ -53,9 +53,9 @@ namespace XSpeedTool
                     string datastr = _AdcDataStr.Substring(_ContRxIndex, len - _ContRxIndex);
                     _ContRxIndex = len;
                     List<int> capturedpoints = GetCapturedData(datastr, false);
-                    if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analisys].LinkedTool)
+                    if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analysis].LinkedTool)
                     {
-                        ((UAnalysis)_ToolItems[(int)eTool.Analisys].LinkedTool).AddCapturingdData(capturedpoints);
+                        ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).AddCapturingdData(capturedpoints);
                     }
                     else
                     {
@@ -76,36 +76,36 @@ namespace XSpeedTool
                     w += (w >= 0.0) ? 0.5 : -0.5;
                     _Scale.Gross = (int)w;
 
-                    ShowWeight(_Scale.GetGrossString(), Scale.eZeroStatus.ZERO_ABORTED, Scale.eTareStatus.TARE_ABORTED, Scale.eTaremode.FirstMode, !_Scale.Motion, Color.Orange, UWeight.eStatus.Ok);
+                    ShowWeight(_Scale.GetGrossString(), TallaLin.Scale.eZeroStatus.ZERO_ABORTED, TallaLin.Scale.eTareStatus.TARE_ABORTED, TallaLin.Scale.eTaremode.FirstMode, !_Scale.Motion, Color.Orange, UWeight.eStatus.Ok);
                     ShowTare("");
                     ShowTareType(_Dictionary.Text("TARE", "TARE"));
                     ShowGross("");
                     ShowScaleStatus(null);
                     
                 }
-                else if ((_CaptureSettings.CaptureType == Capture.eCapturetype.Time) && (_CaptureSettings.CaptureData1 > 0) && (DateTime.Now.Subtract(_CaptureSettings.StartCaptureTime).TotalSeconds > (_CaptureSettings.CaptureData1 + 2)) )
+                else if ((_CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Time) && (_CaptureSettings.CaptureData1 > 0) && (DateTime.Now.Subtract(_CaptureSettings.StartCaptureTime).TotalSeconds > (_CaptureSettings.CaptureData1 + 2)) )
                 {
                     // Stop order: halt this timer, warn the analysis tool, end continuous sending,
                     // switch the device back to byte-array reception, reset the parse index, then
                     // resume normal polling.
                     tmrCapture.Enabled = false;
-                    if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analisys].LinkedTool)
+                    if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analysis].LinkedTool)
                     {
-                        ((UAnalysis)_ToolItems[(int)eTool.Analisys].LinkedTool).CaptureStopping();
+                        ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CaptureStopping();
                     }
                     _CommunicationManager.SetBaseState(BaseCommunicationManager.eBaseComState.ContSendEnd);
                     _CommunicationDevice.ReceivedDataType = CommunicationDevice.eReceivedDataType.ByteArray;
                     _ContRxIndex = 0;
                     tmrCom.Enabled = true;
                 }
-                else if ( (_CaptureSettings.CaptureType >= Capture.eCapturetype.Manual) && (_CaptureSettings.CaptureStarted) && 
-                          ( ((_Scale.ChannelsType == Scale.eChannelsType.Analog) && (DateTime.Now.Subtract(_CaptureSettings.LastRxDataTime).TotalSeconds > 1)) || 
-                            ((_Scale.ChannelsType == Scale.eChannelsType.Digital) && (DateTime.Now.Subtract(_CaptureSettings.LastRxDataTime).TotalSeconds > 3)) ) )
+                else if ( (_CaptureSettings.CaptureType >= XSpeedTool.Capture.eCapturetype.StartStop) && (_CaptureSettings.CaptureStarted) && 
+                          ( ((_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog) && (DateTime.Now.Subtract(_CaptureSettings.LastRxDataTime).TotalSeconds > 1)) || 
+                            ((_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Digital) && (DateTime.Now.Subtract(_CaptureSettings.LastRxDataTime).TotalSeconds > 3)) ) )
                 {
                     tmrCapture.Enabled = false;
-                    if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analisys].LinkedTool)
+                    if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analysis].LinkedTool)
                     {
-                        ((UAnalysis)_ToolItems[(int)eTool.Analisys].LinkedTool).CaptureStopping();
+                        ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CaptureStopping();
                     }
                     _CommunicationManager.SetBaseState(BaseCommunicationManager.eBaseComState.ContSendEnd);
                     _CommunicationDevice.ReceivedDataType = CommunicationDevice.eReceivedDataType.ByteArray;
@@ -236,13 +236,13 @@ namespace XSpeedTool
             {
                 List<int> capturedpoints = GetCapturedData(_AdcDataStr , true);
 
-                if ((capturedpoints.Count > 1) && (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analisys].LinkedTool))
+                if ((capturedpoints.Count > 1) && (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analysis].LinkedTool))
                 {
                     // The last point is removed from the same list that OnCapturedData receives
                     // next. The manager therefore also gets the shortened list when the analysis
                     // tool requested the capture.
                     capturedpoints.RemoveAt(capturedpoints.Count - 1);
-                    ((UAnalysis)_ToolItems[(int)eTool.Analisys].LinkedTool).AddCapturedData(capturedpoints, _CaptureSettings);
+                    ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).AddCapturedData(capturedpoints, _CaptureSettings);
                 }
                 _CommunicationManager.OnCapturedData(capturedpoints);
             }
@@ -282,7 +282,7 @@ namespace XSpeedTool
         {
             if (_Scale.PlatformsNum > 1)
             {
-                if (_Scale.Operativemode == Scale.eOperativemode.Master)
+                if (_Scale.Operativemode == TallaLin.Scale.eOperativeMode.Scale)
                 {
                     if (IsCommandAllowed())
                     {
@@ -291,9 +291,9 @@ namespace XSpeedTool
                         {
                             next_platform = 0;
                         }
-                        // The target platform is requested by adding its index to GoPlatform.
+                        // The target platform is requested by adding its index to ChangeScale1.
                         // Platforms wrap from the last one back to 0.
-                        _CommunicationManager.SetRequestBaseState((BaseCommunicationManager.eBaseComState.GoPlatform + next_platform));
+                        _CommunicationManager.SetRequestBaseState((BaseCommunicationManager.eBaseComState.ChangeScale1 + next_platform));
                         _CommunicationManager.Result = true;
                     }
                     else
@@ -320,8 +320,8 @@ namespace XSpeedTool
         private bool Calibrating()
         {
             UScale UScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-            // Any scale-tool status other than Initial counts as calibration in progress.
-            return (UScale.ScaleStatus != UScale.eScaleStatus.Initial);
+            // Any scale-tool status other than Idle counts as calibration in progress.
+            return (UScale.ScaleStatus != UScale.eScaleStatus.Idle);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ using TallaLin;
 using TallaLin.Dictionary;
 using TallaLin.Filters;
 using XSpeedTool.Properties;
-using static TallaLin.Capture;
+using static XSpeedTool.Capture;
 using static TallaLin.Scale;
 using static TallaLin.Scale.CheckSettings;
 using static System.Windows.Forms.MessageBox;
@@ -706,7 +706,7 @@ namespace XSpeedTool
                 if ((sender.GetType() == typeof(UScale)) || (sender.GetType() == typeof(UAnalysis)) || (sender.GetType() == typeof(UCheck)))
                 {
                     _CommunicationManager.RequesterObj = sender;
-                    if (status == UScale.eSaveStartCalib.SaveConfig)
+                    if (status == UScale.eSaveStartCalib.Save)
                     {
                         _CommunicationManager.SetRequestBaseState(BaseCommunicationManager.eBaseComState.SaveConfig);
                     }
@@ -950,8 +950,8 @@ namespace XSpeedTool
 
         private void LoadToolTexts()
         {
-            // eTool.First through NumTool - 1 must match the indexes of _ToolItems.
-            for (eTool t = eTool.First; t < eTool.NumTool; t++)
+            // eTool.First through Last - 1 must match the indexes of _ToolItems.
+            for (eTool t = eTool.First; t < eTool.Last; t++)
             {
                 UToolItem ctool = _ToolItems[(int)t];
                 var tooltext = "";
@@ -996,7 +996,7 @@ namespace XSpeedTool
         private void SelectTool(UToolItem toolitem)
         {
             UToolItem item = (UToolItem)toolitem;
-            for (eTool t = eTool.First; t < eTool.NumTool; t++)
+            for (eTool t = eTool.First; t < eTool.Last; t++)
             {
                 if (_ToolItems[(int)t].Id == item.Id)
                 {

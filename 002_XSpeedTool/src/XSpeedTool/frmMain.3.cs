@@ -9,7 +9,6 @@ using System.Web.Script.Serialization;
 using ObmeRex;
 using TallaLin;
 using TallaLin.Dictionary;
-using TallaLin.Utility;
 
 namespace XSpeedTool
 {
@@ -263,7 +262,7 @@ namespace XSpeedTool
             // live values and any pending calibration requests.
             if (state != BaseCommunicationManager.eConnectionState.Connected || as_disconnected)
             {
-                ShowWeight("", Scale.eZeroStatus.ZERO_NOT_REQUESTED, Scale.eTareStatus.TARE_ABORTED, Scale.eTaremode.FirstMode, true, null, UWeight.eStatus.Ok);
+                ShowWeight("", TallaLin.Scale.eZeroStatus.ZERO_NOT_REQUESTED, TallaLin.Scale.eTareStatus.TARE_ABORTED, TallaLin.Scale.eTaremode.FirstMode, true, null, UWeight.eStatus.Ok);
                 ShowTare("");
                 ShowGross("");
                 ShowUnit("");
@@ -281,7 +280,7 @@ namespace XSpeedTool
                     }
                 }
 
-                SwhoCalibrationStatus(Scale.eCalibStatus.Idle);
+                SwhoCalibrationStatus(TallaLin.Scale.eCalibStatus.Idle);
                 // A locked progress bar keeps its value through a disconnection.
                 if (!_ProgressBarLocked)
                 {
@@ -562,7 +561,7 @@ namespace XSpeedTool
                         {
                             number += 2;    // 2 geographical
                         }
-                        if(_Scale.ChannelsType == Scale.eChannelsType.Digital)
+                        if(_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Digital)
                         {
                             number += 1;    // 1 geographical
                         }
@@ -824,9 +823,9 @@ namespace XSpeedTool
             }
             CommunicationManager manager = (CommunicationManager)_CommunicationManager;
             // Commands in this ordinal range are a linear sequence, so the percentage is the
-            // state's ordinal over the ordinal of GetStatus2. A state halfway along shows 50, and
-            // any step past GetStatus2 is held at 100.
-            if (manager.ComState >= CommunicationManager.eComState.GetWaitEofTx && manager.ComState <= CommunicationManager.eComState.GetStatus2)
+            // state's ordinal over the ordinal of GetMulRange. A state halfway along shows 50, and
+            // any step past GetMulRange is held at 100.
+            if (manager.ComState >= CommunicationManager.eComState.Connect && manager.ComState <= CommunicationManager.eComState.GetMulRange)
             {
                 int current_step = (int)manager.ComState;
                 // While the protocol is switching, the bar shows progress for the state that
@@ -835,7 +834,7 @@ namespace XSpeedTool
                 {
                     current_step = (int)manager.NextState;
                 }
-                int number_of_steps = (int)CommunicationManager.eComState.GetStatus2;
+                int number_of_steps = (int)CommunicationManager.eComState.GetMulRange;
                 double dratio = 0;
                 if (current_step <= number_of_steps)
                 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using ObmeRex;
-using XSpeedTool.Capture;
 using TallaLin;
 using System.Globalization;
 
@@ -24,7 +23,7 @@ namespace XSpeedTool
             bool cancelCalibVisible = false;
             switch (calibstatus)
             {
-                case Scale.eCalibStatus.Idle:
+                case TallaLin.Scale.eCalibStatus.Idle:
                     // The "not calibrated" warning needs a scale object whose calibration status
                     // has already been set and that reports itself uncalibrated. Otherwise the
                     // idle state clears the message.
@@ -37,37 +36,37 @@ namespace XSpeedTool
                         uctWeight.SetStatusMessage("", Color.Black, Color.White);
                     }
                     break;
-                case Scale.eCalibStatus.PointAcquisition:
+                case TallaLin.Scale.eCalibStatus.PointAcquisition:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WT_ACQUISITION", "ACQUISITION"), Color.Yellow, Color.Black);
                     break;
-                case Scale.eCalibStatus.PointAcquisitionOk:
+                case TallaLin.Scale.eCalibStatus.PointAcquisitionOk:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WT_ACQUISITION_OK", "ACQUISITION OK"), Color.Lime, Color.Black);
                     endCalibVisible = true;
                     cancelCalibVisible = true;
                     break;
-                case Scale.eCalibStatus.PointAcquisitionError:
+                case TallaLin.Scale.eCalibStatus.PointAcquisitionError:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WT_ACQUISITION_ERROR", "ACQUISITION ERROR"), Color.Red, Color.White);
                     cancelCalibVisible = true;
                     break;
-                case Scale.eCalibStatus.CalibrationOk:
+                case TallaLin.Scale.eCalibStatus.CalibrationOk:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WT_CALIBRATION_OK", "CALIBRATION OK"), Color.Lime, Color.Black);
                     break;
-                case Scale.eCalibStatus.CalibrationError:
+                case TallaLin.Scale.eCalibStatus.CalibrationError:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WT_CALIBRATION_ERROR", "CALIBRATION ERROR"), Color.Red, Color.White);
                     break;
-                case Scale.eCalibStatus.ZeroCalibration:
+                case TallaLin.Scale.eCalibStatus.ZeroCalibration:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WT_ZERO_CALIBRATION", "ZERO CALIBRATION"), Color.Yellow, Color.Black);
                     break;
-                case Scale.eCalibStatus.DisplacementAcquisition:
+                case TallaLin.Scale.eCalibStatus.DisplacementAcquisition:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WT_UNBAL_ACQUISITION", "UNBALANCE ACQUISITION"), Color.Yellow, Color.Black);
                     break;
-                case Scale.eCalibStatus.TheoreticalCalibration:
+                case TallaLin.Scale.eCalibStatus.TheoreticalCalibration:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WAIT_UC", "WAIT ..."), Color.Yellow, Color.Black);
                     break;
-                case Scale.eCalibStatus.EqualizingZero:
+                case TallaLin.Scale.eCalibStatus.EqualizingZero:
                     uctWeight.SetStatusMessage(_Dictionary.Text("WT_EQUALIZATION_ZERO", "EQUALIZATION ZERO"), Color.Yellow, Color.Black);
                     break;
-                case Scale.eCalibStatus.EqualizingChannel:
+                case TallaLin.Scale.eCalibStatus.EqualizingChannel:
                     // The channel number shown in the text comes from _EqualizationChannel, so it
                     // has to be set before this status is displayed.
                     uctWeight.SetStatusMessage(string.Format(_Dictionary.Text("WT_EQUALIZATION_CHANNEL", "EQUALIZATION {0}"), _EqualizationChannel), Color.Yellow, Color.Black);
@@ -107,7 +106,7 @@ namespace XSpeedTool
             // _SwitchMessageTime, which is reset when the ZERO or TARE command is built. For
             // example, 0 to 999 ms shows ZERO, 1000 to 1999 ms shows the weight, and 2000 ms shows
             // ZERO again.
-            if (zero_status == Scale.eZeroStatus.ZERO_EXECUTING || zero_status == Scale.eZeroStatus.ZERO_REQUESTED)
+            if (zero_status == TallaLin.Scale.eZeroStatus.ZERO_EXECUTING || zero_status == TallaLin.Scale.eZeroStatus.ZERO_REQUESTED)
             {
                 // The int cast of the elapsed milliseconds limits the count to roughly 24 days
                 // before it overflows.
@@ -117,7 +116,7 @@ namespace XSpeedTool
                     txt_weight = "ZERO";
                 }
             }
-            else if (tare_status == Scale.eTareStatus.TARE_EXECUTING || tare_status == Scale.eTareStatus.TARE_REQUESTED)
+            else if (tare_status == TallaLin.Scale.eTareStatus.TARE_EXECUTING || tare_status == TallaLin.Scale.eTareStatus.TARE_REQUESTED)
             {
                 int ms = (int)(DateTime.Now.Subtract(_SwitchMessageTime)).TotalMilliseconds;
                 if ((ms / 1000) % 2 == 0)
@@ -230,7 +229,7 @@ namespace XSpeedTool
         /// </summary>
         private void SetCalibAndRxAllowed(bool allowed)
         {
-            for (eTool e = eTool.First; e < eTool.TheLast; e++)
+            for (eTool e = eTool.First; e < eTool.Last; e++)
             {
                 if (e == eTool.Scale)
                 {
@@ -257,7 +256,7 @@ namespace XSpeedTool
             }
 
             uctWeight.EnableCommands(enable);
-            for (eTool e = eTool.First; e < eTool.TheLast; e++)
+            for (eTool e = eTool.First; e < eTool.Last; e++)
             {
                 if (scale_also || e != eTool.Scale)
                 {
@@ -272,7 +271,7 @@ namespace XSpeedTool
                         // there is no scale.
                         if (e == eTool.Loadcells)
                         {
-                            ena = enable && ((_Scale.Operativemode == Scale.eOperativeMode.DependentChannels) || (_Scale.Operativemode == Scale.eOperativeMode.Mixed &&  _Scale.ChannelsNum > 1));
+                            ena = enable && ((_Scale.Operativemode == TallaLin.Scale.eOperativeMode.DependentChannels) || (_Scale.Operativemode == TallaLin.Scale.eOperativeMode.Mixed &&  _Scale.ChannelsNum > 1));
                         }
                         utool.EnableCommands(ena, _Scale != null ? _Scale.IsLegal() : false);
                     }
@@ -338,9 +337,9 @@ namespace XSpeedTool
                     // with a single platform that has more than one channel. All values are taken
                     // from platform 0. Each cell gets a 1-based address, the scale's decimals,
                     // capacity and unit, and a fixed resolution of 10.
-                    if (scale.Operativemode == Scale.eOperativeMode.DependentChannels || (scale.Operativemode == Scale.eOperativeMode.Mixed && scale.PlatformsNum == 1 && scale.GetPlatform(0).ChannelsNum > 1))
+                    if (scale.Operativemode == TallaLin.Scale.eOperativeMode.DependentChannels || (scale.Operativemode == TallaLin.Scale.eOperativeMode.Mixed && scale.PlatformsNum == 1 && scale.GetPlatform(0).ChannelsNum > 1))
                     {
-                        uloadcells.EnableUnbalance(true, _Dictionary.Text("UNBALANCE_MANAGEMENT", "Read loadcells"), scale.ChannelsType == Scale.eChannelsType.Analog);
+                        uloadcells.EnableUnbalance(true, _Dictionary.Text("UNBALANCE_MANAGEMENT", "Read loadcells"), scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog);
                         chnum = scale.ChannelsNum;
                         for (int i = 0; i < chnum; i++)
                         {
@@ -698,11 +697,11 @@ namespace XSpeedTool
                         string param1 = "0";
                         string param2 = "0";
 
-                        if (_CaptureSettings.CaptureType == Capture.eCapturetype.Free)
+                        if (_CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.StartStop)
                         {
                             msg = _Protocol.Send("STRS", "2");
                         }
-                        else if (_CaptureSettings.CaptureType == Capture.eCapturetype.Time)
+                        else if (_CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Time)
                         {
                             param1 = ((int)_CaptureSettings.CaptureData1).ToString();
                             msg = _Protocol.Send("STRS", "2", param1);
@@ -727,7 +726,7 @@ namespace XSpeedTool
                             if (cont_rate < 2) cont_rate = 2;
                             if (cont_rate > 1000) cont_rate = 1000;
 
-                            if (_CaptureSettings.CaptureType == Capture.eCapturetype.Triggers_Loading_Pulse)
+                            if (_CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Triggers_Loading_Pulse)
                             {
                                 msg = _Protocol.Send("STRS", "2", "0", param1, param2, cont_rate.ToString());
                             }

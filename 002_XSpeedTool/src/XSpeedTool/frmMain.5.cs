@@ -6,6 +6,7 @@ using System.IO.Ports;
 using System.Net.Sockets;
 
 using ObmeRex;
+using TallaLin;
 using System.Resources;
 using System.Security.Cryptography;
 
@@ -66,7 +67,7 @@ namespace XSpeedTool {
 				Data = protocolModbus.GetDataFrame(
 					ProtocolModbus.eGroupRegisters.First );
 
-				ShowCover( _SelectedTool );
+				ShowCover( _SelectedTool, true );
 			} else
 
 			if( comState == CommunicationManagerModbus.eComState.RebootIndicator ) {
@@ -326,7 +327,7 @@ namespace XSpeedTool {
 			if( comState == CommunicationManagerModbus.eComState.ReadLoadCellsWeights ) {
 
 				// Analog channels use three registers per channel here, digital cells two.
-				if( _Scale.ChannelsType == Scale.eScaleChannelsType.Analog ) {
+				if( _Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog ) {
 					Data = protocolModbus.GetDataFrame(
 						ProtocolModbus.eGroupRegisters.EstimatedCellsWeights,
 						_Scale.ChannelsNum * 3 );
@@ -339,7 +340,7 @@ namespace XSpeedTool {
 
 			if( comState == CommunicationManagerModbus.eComState.ReadLoadCellsLoadings ) {
 
-				if( _Scale.ChannelsType == Scale.eScaleChannelsType.Analog ) {
+				if( _Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog ) {
 					// The analog load distribution group has a fixed length; the digital one is
 					// sized by the channel count.
 					Data = protocolModbus.GetDataFrame(
@@ -378,7 +379,7 @@ namespace XSpeedTool {
 					CommunicationManagerModbus.eComState.SetFiltersOnly,
 					3 );
 
-				ShowCover( _SelectedTool );
+				ShowCover( _SelectedTool, true );
 			} else
 
 			if( comState == CommunicationManagerModbus.eComState.StopContSend ) {
@@ -495,7 +496,7 @@ namespace XSpeedTool {
 				// Tool item 1 is cast to UScale, so that slot must hold the scale tool, and it is
 				// switched to Capturing as soon as the frame is built.
 				UScale tmpToolScale = (UScale)_ToolItems[ 1 ].LinkedTool;
-				tmpToolScale.SetScaleStatus( UScale.eScaleStatus.Capturing );
+				tmpToolScale.SetScaleStatus( UScale.eScaleStatus.Capturing, 0 );
 			} else
 
 			if( comState == CommunicationManagerModbus.eComState.StartZeroCalib ) {
@@ -514,7 +515,7 @@ namespace XSpeedTool {
 
 				( (CommunicationManagerModbus)_CommunicationManager ).SetCommandRegistersToSend( 5 );
 				UScale tmpToolScale = (UScale)_ToolItems[ 1 ].LinkedTool;
-				tmpToolScale.SetScaleStatus( UScale.eScaleStatus.Capturing );
+				tmpToolScale.SetScaleStatus( UScale.eScaleStatus.Capturing, 0 );
 			} else
 
 			if( comState == CommunicationManagerModbus.eComState.ReadCommandStatusPre ||
@@ -530,7 +531,7 @@ namespace XSpeedTool {
 				// the digital register group, depending on the channel type.
 				Data = protocolModbus.GetData( ProtocolModbus.eGroupRegisters.Operativemode, true );
 
-				if( _Scale.ChannelsType == Scale.eScaleChannelsType.Analog ) {
+				if( _Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog ) {
 					Data = protocolModbus.GetWriteDataFrame(
 						ProtocolModbus.eGroupRegisters.Operativemode, Data );
 				} else {
@@ -712,7 +713,7 @@ namespace XSpeedTool {
 				communicationManagerModbus.SetCommandRegistersToSend( 7 );
 
 				UScale tmpToolScale = (UScale)_ToolItems[ 1 ].LinkedTool;
-				tmpToolScale.SetScaleStatus( UScale.eScaleStatus.Capturing );
+				tmpToolScale.SetScaleStatus( UScale.eScaleStatus.Capturing, 0 );
 			} else
 
 			if( comState == CommunicationManagerModbus.eComState.GetStartupCalibStatus ||
@@ -822,7 +823,7 @@ namespace XSpeedTool {
 					// The photocell time types send their enum value minus one.
 					motiveValue--;
 					trigeredTimeMs = (int)( (int)_CaptureSettings.CaptureData1 << 8 );
-				} else if( _CaptureSettings.CaptureType != XSpeedTool.Capture.eCapturetype.Manual ) {
+				} else if( _CaptureSettings.CaptureType != XSpeedTool.Capture.eCapturetype.StartStop ) {
 					motiveValue--;
 					// Thresholds are scaled to integers, e.g. 1.25 with 2 decimals becomes 125.
 					datoMenosSignificativo = (int)( _CaptureSettings.CaptureData1 * Math.Pow( 10, scaleDecimals ) );
@@ -911,7 +912,7 @@ namespace XSpeedTool {
 				( (CommunicationManagerModbus)_CommunicationManager ).ComState =
 					CommunicationManagerModbus.eComState.SetRateAtFilterCheck;
 
-				ShowCover( _SelectedTool );
+				ShowCover( _SelectedTool, true );
 			} else
 
 			if( comState == CommunicationManagerModbus.eComState.StartStoreLoads) {
@@ -1022,7 +1023,7 @@ namespace XSpeedTool {
 					ProtocolModbus.eGroupRegisters.Configuration,
 						_LastFramNRegs, _SetupReadWrittenSize / 2 );
 
-				ShowCover( _SelectedTool );
+				ShowCover( _SelectedTool, true );
 			} else
 
 			if( comState == CommunicationManagerModbus.eComState.SendSetup ) {
@@ -1044,7 +1045,7 @@ namespace XSpeedTool {
 					ProtocolModbus.eGroupRegisters.Configuration, buffer,
 					 _SetupReadWrittenSize / 2 );
 
-				ShowCover( _SelectedTool );
+				ShowCover( _SelectedTool, true );
 			} else
 
 			if( comState == CommunicationManagerModbus.eComState.Invalid ||

@@ -27,7 +27,7 @@ namespace XSpeedTool
 		// Stays 0 unless a filter-removal state copies the device exception code out, so the
 		// caller can tell "removed" from "nothing to remove".
 		exception = 0;
-    CommunicationManager.eComState comState = _CommunicationManager.ComState;
+    CommunicationManager.eComState comState = ((CommunicationManager)_CommunicationManager).ComState;
 
     switch (comState)
 		{
@@ -45,7 +45,7 @@ namespace XSpeedTool
 			} 
       else if (protWWS.LastException > 0 && protWWS.LastException == 3) //Invalid Code
 			{
-				_CommunicationManager.ComState = CommunicationManager.eComState.ConnectVer; //try WRJE protocol
+				((CommunicationManager)_CommunicationManager).ComState = CommunicationManager.eComState.ConnectVer; //try WRJE protocol
 			}
 			break;
 
@@ -58,11 +58,11 @@ namespace XSpeedTool
 			{
 				foundWrje = true;
 				//Try switch to Modbus protocol (RTU mode)
-				_CommunicationManager.ComState = CommunicationManager.eComState.SetModbusRtuProtocol;
+				((CommunicationManager)_CommunicationManager).ComState = CommunicationManager.eComState.SetModbusRtuProtocol;
 			}
 			if (!foundWrje)
 			{
-				_CommunicationManager.ComState = CommunicationManager.eComState.ConnectVer; //try WRJE protocol
+				((CommunicationManager)_CommunicationManager).ComState = CommunicationManager.eComState.ConnectVer; //try WRJE protocol
 			}
 			break;
 
@@ -135,7 +135,7 @@ namespace XSpeedTool
 				{
 					// The hardware info is applied only in the GetHwInfo state. ConnectWrjeProt
 					// accepts the same answer just to confirm the link.
-					if (_CommunicationManager.ComState == CommunicationManager.eComState.GetHwInfo)
+					if (((CommunicationManager)_CommunicationManager).ComState == CommunicationManager.eComState.GetHwInfo)
 					{
 						SetConnectionStatus(true);
 						if (_Scale == null)
@@ -299,7 +299,7 @@ namespace XSpeedTool
 			// Derives the range index from the enum value, so GetRange1..GetRange3 must stay
 			// consecutive and GetRange1 must equal 17. For example, GetRange2 = 18 gives index 1.
 			// Renumbering the enum would make this read the wrong range slot.
-			int id = (int)_CommunicationManager.ComState - 17;
+			int id = (int)((CommunicationManager)_CommunicationManager).ComState - 17;
 			retValue = true;
 			// Resets the channel counter here so that the equalisation coefficient loop that
 			// follows starts at channel 0.
@@ -465,7 +465,7 @@ namespace XSpeedTool
 				_Scale.Tare = ((ProtocolWRJE)_Protocol).ScaleData.Tare;
 				ShowWeight(_Scale.GetNetString(), _Scale.ZeroStatus, _Scale.TareStatus, _Scale.Taremode, !_Scale.Motion);
 				ShowTare(_Scale.GetTareString() + " " + _Scale.GetUnitString());
-				if (_Scale.Taremode == Scale.eTaremode.Manual)
+				if (_Scale.Taremode == TallaLin.Scale.eTaremode.Manual)
 				{
 					ShowTareType(_Dictionary.Text("PRESET_TARE", "PT"));
 				}
@@ -564,7 +564,7 @@ namespace XSpeedTool
 					{
 						ShowWeight(_Scale.GetNetString(), _Scale.ZeroStatus, _Scale.TareStatus, _Scale.Taremode, !_Scale.Motion);
 						ShowTare(_Scale.GetTareString() + " " + _Scale.GetUnitString());
-						if (_Scale.Taremode == Scale.eTaremode.Manual)
+						if (_Scale.Taremode == TallaLin.Scale.eTaremode.Manual)
 						{
 							ShowTareType(_Dictionary.Text("PRESET_TARE", "PT"));
 						}
@@ -579,8 +579,8 @@ namespace XSpeedTool
 					{
 						// The weighing buttons stay disabled while a zero or tare is requested or
 						// running, which stops commands from overlapping.
-						if (_Scale.ZeroStatus != Scale.eZeroStatus.ZERO_EXECUTING && _Scale.ZeroStatus != Scale.eZeroStatus.ZERO_REQUESTED &&
-							_Scale.TareStatus != Scale.eTareStatus.TARE_EXECUTING && _Scale.TareStatus != Scale.eTareStatus.TARE_REQUESTED)
+						if (_Scale.ZeroStatus != TallaLin.Scale.eZeroStatus.ZERO_EXECUTING && _Scale.ZeroStatus != TallaLin.Scale.eZeroStatus.ZERO_REQUESTED &&
+							_Scale.TareStatus != TallaLin.Scale.eTareStatus.TARE_EXECUTING && _Scale.TareStatus != TallaLin.Scale.eTareStatus.TARE_REQUESTED)
 						{
 							SetWeightControlsEnable(true, true, true);
 						}
@@ -617,7 +617,7 @@ namespace XSpeedTool
 				if (protWeightA.LastException == 2) //Platforms Inhibited
 				{
 					retValue = true;
-					ShowWeight("NO PLA", Scale.eZeroStatus.ZERO_NOT_REQUESTED, Scale.eTareStatus.TARE_ABORTED);
+					ShowWeight("NO PLA", TallaLin.Scale.eZeroStatus.ZERO_NOT_REQUESTED, TallaLin.Scale.eTareStatus.TARE_ABORTED, TallaLin.Scale.eTaremode.FirstMode, true);
 					ShowTare("");
 					ShowTareType(_Dictionary.Text("TARE", "TARE"));
 					ShowGross("");
@@ -636,7 +636,7 @@ namespace XSpeedTool
 				{
 					_Scale = new Scale(_Configuration.Id);
 				}
-				((ProtocolWWS)_Protocol).ScaleData = Scale.Clone(_Scale);
+				((ProtocolWWS)_Protocol).ScaleData = TallaLin.Scale.Clone(_Scale);
 				retValue = true;
 			}
 			break;
@@ -810,7 +810,7 @@ namespace XSpeedTool
 				tmrCom.Enabled = false;
 				MessageBox.Show(_Dictionary.Text("TRIGGER_NOT_ALLOWED", "Selected trigger mode not allowed with this firmware release. Check for a more recent firmware version."),
 					Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-				_CommunicationManager.ComState = CommunicationManager.eComState.RestoreBaudRate;
+				((CommunicationManager)_CommunicationManager).ComState = CommunicationManager.eComState.RestoreBaudRate;
 				_Retry = 0;
 				tmrCom.Enabled = true;
 			}

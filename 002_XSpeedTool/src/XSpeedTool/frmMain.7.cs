@@ -6,11 +6,8 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.IO.Ports;
 using TallaLin;
-using ObmeRex.Modbus;
-using TallaLin.Network;
-using CodeRx64;
+using static ObmeRex.Modbus;
 
-using TallaLin.Zebra;
 using System.Collections.Concurrent;
 
 namespace XSpeedTool
@@ -200,11 +197,11 @@ namespace XSpeedTool
                             // multi-range. Otherwise it is treated as the first range only.
                             if (_Scale.RangeValues[1].Capacity != 0)
                             {
-                                _Scale.MulRange = Scale.eMulRange.MultiRange;
+                                _Scale.MulRange = TallaLin.Scale.eMulRange.MultiRange;
                             }
                             else
                             {
-                                _Scale.MulRange = Scale.eMulRange.FirstMulRange;
+                                _Scale.MulRange = TallaLin.Scale.eMulRange.FirstMulRange;
                             }
                             _Scale.AutoZeromode = protModbus.ScaleData.AutoZeromode;
                             _Scale.AutoZeroPerc = protModbus.ScaleData.AutoZeroPerc;
@@ -295,7 +292,7 @@ namespace XSpeedTool
                                 // With the standard calibration group, parameters are shown only
                                 // for boards with at most three points or for the 3590X. The other
                                 // boards show them after the extended read.
-                                if (_Scale.MaxCalibrationPoints <= 3 || _Scale.HwInfoData.ScaleBoard.BoardId == Hardware.Boards.eHwId.HW_3590X)
+                                if (_Scale.MaxCalibrationPoints <= 3 || _Scale.HwInfoData.ScaleBoard.BoardId == TallaLin.Hardware.Boards.eHwId.HW_3590X)
                                 {
                                     ShowScaleParams(_Scale, true);
                                 }
@@ -508,7 +505,7 @@ namespace XSpeedTool
 
                             // Gestione seconda piattaforma in switch (solo in modalita singola)
                             protModbus.ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
-                            if (_Scale.Operativemode == Scale.eOpmode.SINGLE_MODE)
+                            if (_Scale.Operativemode == TallaLin.Scale.eOperativeMode.Scale)
                             {
                                 // In single mode the device can switch platforms on its own. When
                                 // that happens the shown parameters are refreshed for the new
@@ -542,7 +539,7 @@ namespace XSpeedTool
                             }
                             else if (_Scale.PlatformsNum == 1)  // Single
                             {
-                                if (_Scale.ChannelsType == Scale.eChannelsType.Digital)
+                                if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Digital)
                                 {
                                     // A digital cell index of 0 means no cell is in error. Indices
                                     // are 1-based in the message.
@@ -552,7 +549,7 @@ namespace XSpeedTool
                                         errorText = string.Format("Cell {0} error", _Scale.DigitalCellInError.ToString());
                                     }
                                 }
-                                else if (_Scale.ChannelsType == Scale.eChannelsType.Analogical)
+                                else if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog)
                                 {
                                     // Values outside 1..ChannelsNum are ignored, so a cell index
                                     // that does not exist on this scale is never reported.
@@ -571,7 +568,7 @@ namespace XSpeedTool
                                     // status shown.
                                     ShowWeight(_Scale.GetNetString(false), _Scale.ZeroStatus, _Scale.TareStatus, _Scale.Taremode,  !_Scale.Motion, null, _Scale.UnderLoad ? UWeight.eStatus.UnderLoad : _Scale.OverLoad ? UWeight.eStatus.OverLoad : UWeight.eStatus.Ok);
                                     ShowTare(_Scale.GetTareString() + " " + _Scale.GetUnitString());
-                                    if (_Scale.Taremode == Scale.eTaremode.Manual)
+                                    if (_Scale.Taremode == TallaLin.Scale.eTaremode.Manual)
                                     {
                                         ShowTareType(_Dictionary.Text("PRESET_TARE", "PT"));
                                     }
@@ -586,7 +583,7 @@ namespace XSpeedTool
                                 {
                                     // An uncalibrated scale shows empty fields, and calibration
                                     // and further reads are allowed instead of weight controls.
-                                    ShowWeight("", Scale.eZeroStatus.ZERO_NOT_REQUESTED, Scale.eTareStatus.TARE_EXECUTED, Scale.eTaremode.FirstMode, true, null, UWeight.eStatus.Ok);
+                                    ShowWeight("", TallaLin.Scale.eZeroStatus.ZERO_NOT_REQUESTED, TallaLin.Scale.eTareStatus.TARE_EXECUTED, TallaLin.Scale.eTaremode.FirstMode, true, null, UWeight.eStatus.Ok);
                                     ShowTare("");
                                     ShowTareType(_Dictionary.Text("TARE", "TARE"));
                                     ShowGross("");
@@ -607,10 +604,10 @@ namespace XSpeedTool
                                     // Zero and tare commands stay disabled while a zero or tare is
                                     // pending or a calibration runs, so no second command overlaps
                                     // the first.
-                                    if (_Scale.ZeroStatus != Scale.eZeroStatus.ZERO_EXECUTING &&
-                                        _Scale.ZeroStatus != Scale.eZeroStatus.ZERO_REQUESTED &&
-                                        _Scale.TareStatus != Scale.eTareStatus.TARE_EXECUTING &&
-                                        _Scale.TareStatus != Scale.eTareStatus.TARE_REQUESTED &&
+                                    if (_Scale.ZeroStatus != TallaLin.Scale.eZeroStatus.ZERO_EXECUTING &&
+                                        _Scale.ZeroStatus != TallaLin.Scale.eZeroStatus.ZERO_REQUESTED &&
+                                        _Scale.TareStatus != TallaLin.Scale.eTareStatus.TARE_EXECUTING &&
+                                        _Scale.TareStatus != TallaLin.Scale.eTareStatus.TARE_REQUESTED &&
                                         !Calibrating())
                                     {
 										SetWeightControlsEnable(true, true, true);
@@ -824,7 +821,7 @@ namespace XSpeedTool
                     protModbus = (ProtocolModbus)_Protocol;
                     if (protModbus.LastAnswer != null)
                     {
-                        if (_Scale.ChannelsType == Scale.eChannelsType.Analogical)
+                        if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog)
                         {
                             // Analog cells answer with three registers per channel and digital
                             // cells with two. Both use ChannelsNum, so ChannelsNum must already
@@ -847,7 +844,7 @@ namespace XSpeedTool
                     protModbus = (ProtocolModbus)_Protocol;
                     if (protModbus.LastAnswer != null)
                     {
-                        if (_Scale.ChannelsType == Scale.eChannelsType.Analogical)
+                        if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog)
                         {
                             resultOK = protModbus.ProcessDataFrame(protModbus.LastAnswer, protModbus.LastAnswer.Length, ProtocolModbus.eGroupRegisters.LoadDistribution, 0, 0, 0);
                         }
@@ -863,7 +860,7 @@ namespace XSpeedTool
                             _Scale.SetCellsStatus(protModbus.ScaleData.GetPlatform(0).CellStatus);
                             // The load cell panel is updated only when slot 2 holds a ULoadcells.
                             // Any other tool in that slot is left alone.
-                            if (_Scale.ChannelsType == Scale.eChannelsType.Analogical && _ToolItems[2].LinkedTool != null && _ToolItems[2].LinkedTool.GetType() == typeof(ULoadcells))
+                            if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog && _ToolItems[2].LinkedTool != null && _ToolItems[2].LinkedTool.GetType() == typeof(ULoadcells))
                             {
                                 ULoadcells uLoadCells = (ULoadcells)_ToolItems[2].LinkedTool;
                                 uLoadCells.UpdataCellsData(_Scale.GetPlatform(0).CellWeight, _Scale.GetPlatform(0).CellLoad);
@@ -998,7 +995,7 @@ namespace XSpeedTool
                     {
                         // The operating mode write is verified against different register groups
                         // for analog and digital cells.
-                        if (_Scale.ChannelsType == Scale.eChannelsType.Analogical)
+                        if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog)
                         {
                             resultOK = protModbus.GetPresetRegsResult(ProtocolModbus.eGroupRegisters.Operativemode, protModbus.LastAnswer, protModbus.LastAnswer.Length, 0, 0);
                         }

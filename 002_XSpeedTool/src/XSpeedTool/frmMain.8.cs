@@ -1,6 +1,5 @@
 using AForge.Math;
 using ObmeRex;
-using DallazaCtrl;
 using TallaLin;
 using System;
 using System.Data;
@@ -218,7 +217,7 @@ namespace XSpeedTool
                                 // goes back to 9600 and runs the test identification, provided the
                                 // reset prompt has not been checked yet. The device may have
                                 // changed baud rate in response to that command.
-                                if (communicationManagerModbus.ComState == CommunicationManagerModbus.eComState.ReadCommandStatusPost && communicationManagerModbus.GetCommandToSend() >= 0 && communicationManagerModbus.GetCommandToSend() == 65 && _AskReset == eAskReset.NonChecked)
+                                if (communicationManagerModbus.ComState == CommunicationManagerModbus.eComState.ReadCommandStatusPost && communicationManagerModbus.GetCommandToSend() >= 0 && communicationManagerModbus.GetCommandToSend() == 65 && _AskReset == eAskReset.No)
                                 {
                                     _CommunicationDevice.SetSerialBaudRate(9600);
                                     communicationManagerModbus.ClearCommand();

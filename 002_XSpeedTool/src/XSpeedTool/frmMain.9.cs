@@ -1,19 +1,11 @@
 using AForge.Math;
 using ObmeRex;
-using TallaLin.Databases;
-using TallaLin.ExportData;
 using TallaLin.Hardware;
-using TallaLin.Laboratory;
-using TallaLin.Misc;
-using TallaLin.Network;
-using TallaLin.Scale;
-using DallazaProj;
+using static TallaLin.Scale;
 using System;
 using System.IO.Ports;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using Utility;
-using XSpeedTool.Forms;
 using XSpeedTool.Properties;
 namespace XSpeedTool
 {
@@ -163,12 +155,12 @@ namespace XSpeedTool
 				else
 				{
 					_Scale.CurrentPlatform = 0;
-					ShowScaleParams(_Scale);
+					ShowScaleParams(_Scale, true);
 					communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 					_RequestCalibStatusTime = DateTime.Now;
 					((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
 					((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
-					ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+					ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 				}
 			}
 			else if (_Scale.CheckApplication)
@@ -178,32 +170,32 @@ namespace XSpeedTool
 			else
 			{
 				_Scale.CurrentPlatform = 0;
-				ShowScaleParams(_Scale);
+				ShowScaleParams(_Scale, true);
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
 				((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
 				((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			break;
 		case CommunicationManagerModbus.eComState.GetCellDataOnly:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
-			ShowScaleParams(_Scale);
-			ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+			ShowScaleParams(_Scale, true);
+			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.GetDisplacementConfig:
 			if (_Scale.CheckApplication)
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetAppFilters;
 			}
-			else if (_Scale.ChannelsType == TallaLin.Scale.Scale.eChannelsType.Analog)
+			else if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog)
 			{
-				ShowScaleParams(_Scale);
+				ShowScaleParams(_Scale, true);
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
 				((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
 				((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			else
 			{
@@ -216,12 +208,12 @@ namespace XSpeedTool
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetAppFilters;
 				break;
 			}
-			ShowScaleParams(_Scale);
+			ShowScaleParams(_Scale, true);
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
 			((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
 			((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
-			ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.GetAppFilters:
 			if (_Scale.CheckRefWeightComputation)
@@ -235,7 +227,7 @@ namespace XSpeedTool
 			break;
 		case CommunicationManagerModbus.eComState.GetCheckSettings:
 		case CommunicationManagerModbus.eComState.GetCheckSettingsExt:
-			ShowScaleParams(_Scale);
+			ShowScaleParams(_Scale, true);
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
 			((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
@@ -249,7 +241,7 @@ namespace XSpeedTool
 			{
 				_ToolItems[3].Enabled = false;
 			}
-			ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.GetWeights:
 		{
@@ -272,7 +264,7 @@ namespace XSpeedTool
 			}
 			if (_RequestEndCalib)
 			{
-				ShowCover(_SelectedTool, show: true, fullScreen: false, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: true, lock_cover: false, set_selection_allowed: true);
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 				break;
 			}
@@ -283,7 +275,7 @@ namespace XSpeedTool
 			}
 			if (_RequestTheoreticalCalib)
 			{
-				ShowCover(_SelectedTool, show: true, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: true, lock_cover: true, set_selection_allowed: true);
 				// The command number is offset by the current platform, so each platform has its
 				// own theoretical calibration command.
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 66 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.TheoreticalCalibration, CommunicationManagerModbus.eComState.TheoreticalCalibrationUnderway, 3);
@@ -314,7 +306,7 @@ namespace XSpeedTool
 			if (_RequestClearEqualization)
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.ClearEqualization;
-				ShowCover(_SelectedTool, show: true, fullScreen: true, touchScreenEnabled: false);
+				ShowCover(_SelectedTool, show: true, lock_cover: true, set_selection_allowed: false);
 				break;
 			}
 			// A calibration status poll is forced every 3 seconds. Because of this check, the
@@ -379,7 +371,7 @@ namespace XSpeedTool
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.ReadLoadCellsLoadings;
 			break;
 		case CommunicationManagerModbus.eComState.ReadLoadCellsLoadings:
-			if (_Scale.ChannelsType == TallaLin.Scale.Scale.eChannelsType.Analog)
+			if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog)
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			}
@@ -432,7 +424,7 @@ namespace XSpeedTool
 			// hides it once cell data have been read again.
 			if (!_RequestEndCalib || eCalibStatus != eCalibStatus.CalibrationOk)
 			{
-				ShowCover(_SelectedTool, show: false, fullScreen: false, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: false, set_selection_allowed: true);
 			}
 			if (eCalibStatus == eCalibStatus.CalibrationOk)
 			{
@@ -491,7 +483,7 @@ namespace XSpeedTool
 			// consecutive, and ChangeScale1 minus 53 must give 0. For example, ChangeScale3 then
 			// selects platform 2. Reordering the enum breaks this.
 			_Scale.CurrentPlatform = (int)(communicationManagerModbus.ComState - 53);
-			ShowScaleParams(_Scale, forceRefesh: false);
+			ShowScaleParams(_Scale, settoolvalues: false);
 			_RequestCalibStatusTime = DateTime.Now;
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			break;
@@ -572,7 +564,7 @@ namespace XSpeedTool
 					UScale uScale5 = (UScale)_ToolItems[1].LinkedTool;
 					if (_ReadingAdcPoint == 0)
 					{
-						uScale5.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration);
+						uScale5.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 					}
 					else
 					{
@@ -582,7 +574,7 @@ namespace XSpeedTool
 				// Resets the capture request so GetWeights does not start the same capture again.
 				_RequestAdcpoint = 0;
 				_ReadingAdcPoint = -1;
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			break;
 		}
@@ -592,7 +584,7 @@ namespace XSpeedTool
 			SwhoCalibrationStatus(eCalibStatus6);
 			if (eCalibStatus6 != eCalibStatus.TheoreticalCalibration)
 			{
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 				if (eCalibStatus6 == eCalibStatus.CalibrationOk)
 				{
 					communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetCalibrationPoints;
@@ -624,11 +616,11 @@ namespace XSpeedTool
 				else if (eCalibStatus5 == eCalibStatus.PointAcquisitionError)
 				{
 					UScale uScale6 = (UScale)_ToolItems[1].LinkedTool;
-					uScale6.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration);
+					uScale6.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 				}
 				_RequestAdcpoint = 0;
 				_ReadingAdcPoint = -1;
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			break;
 		}
@@ -645,12 +637,12 @@ namespace XSpeedTool
 				if (eCalibStatus4 == eCalibStatus.PointAcquisitionOk)
 				{
 					ULoadcells uLoadcells2 = (ULoadcells)_ToolItems[2].LinkedTool;
-					uLoadcells2.EqualizationResult(bResult: true);
+					uLoadcells2.EqualizationResult(ok: true);
 				}
 				else if (eCalibStatus4 == eCalibStatus.PointAcquisitionError)
 				{
 					ULoadcells uLoadcells3 = (ULoadcells)_ToolItems[2].LinkedTool;
-					uLoadcells3.EqualizationResult(bResult: false);
+					uLoadcells3.EqualizationResult(ok: false);
 				}
 				else if (eCalibStatus4 == eCalibStatus.CalibrationOk || eCalibStatus4 == eCalibStatus.CalibrationError)
 				{
@@ -663,7 +655,7 @@ namespace XSpeedTool
 				}
 				_RequestStartEqualization = false;
 				_RequestChannelEqualization = false;
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			break;
 		}
@@ -676,7 +668,7 @@ namespace XSpeedTool
 			{
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterStoreLoads, CommunicationManagerModbus.eComState.SavedAfterStoreLoads, 3);
 				_RequestStoreLoads = false;
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			break;
 		}
@@ -803,7 +795,7 @@ namespace XSpeedTool
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
 				UScale uScale9 = (UScale)_ToolItems[1].LinkedTool;
-				uScale9.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration);
+				uScale9.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 			}
 			else
 			{
@@ -820,7 +812,7 @@ namespace XSpeedTool
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
 				UScale uScale8 = (UScale)_ToolItems[1].LinkedTool;
-				uScale8.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration);
+				uScale8.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 			}
 			else
 			{
@@ -832,7 +824,7 @@ namespace XSpeedTool
 			_RequestCalibStatusTime = DateTime.Now;
 			{
 				UScale uScale7 = (UScale)_ToolItems[1].LinkedTool;
-				uScale7.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration);
+				uScale7.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 				break;
 			}
 		case CommunicationManagerModbus.eComState.SetFilters:
@@ -890,7 +882,7 @@ namespace XSpeedTool
 				((UTest)_ToolItems[3].LinkedTool).ScaleObj = _Scale;
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			break;
 		case CommunicationManagerModbus.eComState.CheckCalib:
@@ -937,12 +929,12 @@ namespace XSpeedTool
 			break;
 		case CommunicationManagerModbus.eComState.SendUnbalanceParameters:
 			communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterSentUnbalance, CommunicationManagerModbus.eComState.SavedAfterSentUnbalance, 3);
-			ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.ClearEqualization:
 			_RequestClearEqualization = false;
 			communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
-			ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.ReceiveSetup:
 			// Each frame carries _LastFramNRegs registers of 2 bytes. For example, 3 frames of 60
@@ -954,8 +946,8 @@ namespace XSpeedTool
 				_Scale.InitSetupBytesMap();
 				// The map is reinitialised before copying, so it holds only the bytes from this
 				// transfer. tmrSave then handles saving the received setup.
-				_Scale.CopyInSetupBytesMap(((ProtocolModbus)(object)_Protocol).ScaleData.SetupBytesMap);
-				ShowCover(_SelectedTool, show: false, fullScreen: true, touchScreenEnabled: true);
+				_Scale.CopyInSetupBytesMap(((ProtocolModbus)(object)_Protocol).ScaleData.SetupBytesMap, 0);
+				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				tmrSave.Enabled = true;
 			}

@@ -401,14 +401,8 @@ namespace XSpeedTool
         private delegate void CommunicationCloseDelegate(object sender);
         private delegate void ProgressValueDelegate(double value);
         private delegate void SetConnectionStateDelegate(BaseCommunicationManager.eConnectionState state, bool as_idsconnected = false);
-        private delegate void SetWeightControlsEnableDelegate(bool enable, bool scale_also, bool also_panel_platforms);
-        private delegate void ShowCoverDelegate(object sender, bool show, bool lock_cover, bool set_selection_allowed);
         private delegate void ShowReleaseDelegate(TallaLin.Scale.FwRelease release);
-        private delegate void ShowScaleParamsDelegate(TallaLin.Scale scale, bool settoolvalue);
         private delegate void ShowSerialNoDelegate(string sn);
-        private delegate void ShowValueDelegate(string value);
-        private delegate void ShowWeightDelegate(string weight, TallaLin.Scale.eZeroStatus zero_status, TallaLin.Scale.eTareStatus tare_status, TallaLin.Scale.eTaremode tare_mode, bool stable_weight, 
-            Color? wcolor, UWeight.eStatus wstatus);
 
         public static ushort PRODUCT_CODE = 0x1f4f;
         public static string CLASS_ITEM = "application";

@@ -14,7 +14,6 @@ using TallaLin.BaseUserControls;
 using TallaLin.Filters;
 using TallaLin.Util;
 using TallaLin.Dictionary;
-using TallaLin.Array;
 using AForge.Math;
 using XSpeedTool.BaseUserControls;
 
@@ -148,6 +147,7 @@ namespace XSpeedTool
         bool _IsAdmin = false;
         bool _DebugConsole = false;
         frmDebugConsole _DebuConsoleFrm = null;
+        TallaLin.Util.LicenseManager _LicenseManager = null;
 
         CustomFonts _CustomFonts = null;
         
@@ -394,6 +394,14 @@ namespace XSpeedTool
             if (_IsAdmin)
             {
                 ReplaceAdminTexts();
+            }
+
+            _LicenseManager = new TallaLin.Util.LicenseManager(this, Application.ProductName, Version, PRODUCT_CODE, (Bitmap)Logo, _Dictionary.Text("DEMO_EXPIRED", DefaultTexts.TXT_DEMO_EXPIRED), _Configuration.Language);
+            _LicenseManager.CheckLicense(_ShowError);
+            if (!_LicenseManager.ValidLicense && !_LicenseManager.IsDemo)
+            {
+                BeginInvoke(new MethodInvoker(Close));
+                return;
             }
 
             lblSwRelease.Text = "";
@@ -799,6 +807,11 @@ namespace XSpeedTool
                         ((USettings)ToolObj).Port = _Configuration.PortName;
                         ((USettings)ToolObj).SelectedId = _Configuration.Id;
                         ((USettings)ToolObj).ApplySettings += ApplySettings_Click;
+                        ((USettings)ToolObj).ValidLicense = _LicenseManager.ValidLicense;
+                        ((USettings)ToolObj).LicenseVersion = _LicenseManager.LicenseVersion;
+                        ((USettings)ToolObj).LicenseKeyCode = _LicenseManager.LicenseKeyCode;
+                        ((USettings)ToolObj).LicenseActivationDate = _LicenseManager.LicenseActivationDate;
+                        ((USettings)ToolObj).LicenseExpiryDate = _LicenseManager.LicenseExpiryDate;
 
                         ToolStyle = Style.GetStyleCss(Application.StartupPath, USettings.CLASS_ITEM);
 
