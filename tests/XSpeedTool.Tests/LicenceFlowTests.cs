@@ -192,15 +192,12 @@ namespace XSpeedTool.Tests
                 Click<FormStartup>("btnRegister"),
                 Click<FormRegistra>("btnAuto"),
                 Click<FormInputToken>("btnNext", f => Find<TextBox>(f, "txtToken").Text = "AB12CD34"),
-                f => { if (!(f is FormInputToken) || !Find<Panel>(f, "pnlEnd").Visible) return false; System.Threading.Thread.Sleep(300); Application.DoEvents(); System.Threading.Thread.Sleep(300); Application.DoEvents();
-                    var bmp = new Bitmap(f.Width, f.Height); using (var g = Graphics.FromImage(bmp)) g.CopyFromScreen(f.Location, Point.Empty, f.Size); bmp.Save("/tmp/lic/shot.png"); var db = Find<Button>(f, "btnDiagnostica"); Console.WriteLine($"DBG2 {db.Bounds} {f.ClientSize} anchor={db.Anchor} next={Find<Button>(f, "btnNext").Bounds}"); f.PerformLayout(); Console.WriteLine($"DBG3 {db.Bounds}"); return true; },
                 f =>
                 {
                     if (!(f is FormInputToken) || !Find<Panel>(f, "pnlEnd").Visible) return false;
                     message = Find<Label>(f, "lblFine").Text;
                     diagnosticsOffered = Find<Button>(f, "btnDiagnostica").Visible;
-                    { var b = Find<Button>(f, "btnDiagnostica"); try { new FormDiagnostics().Dispose(); Console.WriteLine("DBG created"); } catch (Exception ex) { Console.WriteLine("DBG " + ex); } Console.WriteLine($"DBG vis={b.Visible} en={b.Enabled} cansel={b.CanSelect} bounds={b.Bounds} form={f.ClientSize} msg={message}"); }
-                    { var b = Find<Button>(f, "btnDiagnostica"); b.Click += (s, e) => Console.WriteLine("DBG clicked"); f.BeginInvoke(new MethodInvoker(() => { Console.WriteLine("DBG before"); try { b.PerformClick(); } catch (Exception ex) { Console.WriteLine("DBG " + ex); } Console.WriteLine("DBG after"); })); }
+                    Press(Find<Button>(f, "btnDiagnostica"));
                     return true;
                 },
                 Click<FormDiagnostics>("btnClose", f => diagnostics = Find<Label>(f, "lblInfo").Text),
