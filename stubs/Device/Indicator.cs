@@ -180,6 +180,7 @@ namespace DeviceStandIn
                 s.Recent.Enqueue(s.Raw);
                 while (s.Recent.Count > Math.Max(2, StabilityWindow / dt)) s.Recent.Dequeue();
             }
+            CaptureTick(dt);
             foreach (var t in timers.Where(t => t.at <= Now).ToList()) { timers.Remove(t); t.act(); }
         }
 
@@ -272,6 +273,8 @@ namespace DeviceStandIn
                     Live.Banks[Selected] = Saved.Banks[Selected].Clone();
                     CalStatus = 0;
                     return 0;
+                case 70: return StartStream(prm);          // capture stream (Capture.cs)
+                case 71: return StopStream();
                 case 65:                                   // baud rate: answers at the old rate, then switches
                     if (p0 < 0 || p0 >= Bauds.Length) return 2;
                     AfterReply = () => Baud = Bauds[p0];
@@ -320,6 +323,8 @@ namespace DeviceStandIn
         {
             var a = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (a.Length == 0) return null;
+            string capture = ControlCapture(a);
+            if (capture != null) return capture;
             double v;
             switch (a[0].ToLowerInvariant())
             {

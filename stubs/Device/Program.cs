@@ -100,6 +100,8 @@ namespace DeviceStandIn
                     if (answer != null) Console.WriteLine(answer);
                 }
                 if (now - last >= 0.05) { dev.Tick(now - last); last = now; }
+                var stream = dev.TakeStream();
+                if (stream != null) write(master, stream, (IntPtr)stream.Length);
                 if ((fds[0].revents & POLLIN) == 0) continue;
                 int n = (int)read(master, buf, (IntPtr)buf.Length);
                 if (n <= 0) continue;

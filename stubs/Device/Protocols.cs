@@ -71,7 +71,7 @@ namespace DeviceStandIn
                 case 3: return Hi((int)Serial);
                 case 4: return Lo((int)Serial);
                 case 9:                                    // b2-5 platform calibrated, b6 check application, b7 reference weight computation
-                    int f = 0x40 | 0x80;
+                    int f = CheckAppFlags;
                     for (int p = 0; p < Channels; p++) if (Live.Banks[p].Calibrated) f |= 4 << p;
                     return (ushort)f;
                 case 10: return SetupSize;
