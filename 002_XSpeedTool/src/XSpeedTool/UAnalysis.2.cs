@@ -699,10 +699,10 @@ namespace XSpeedTool
                     if (!CheckCaptureSettings()) break;
 
                     this.PrepareForCapture();
-                    this.OnStartCapture();
                     // The state moves to StartCapture even when no StartCapture handler is
-                    // attached.
+                    // attached; a refused start sets it back to Idle.
                     _CaptureState = eCaptureState.StartCapture;
+                    this.OnStartCapture();
                     break;
 
                 case eCaptureState.Capturing:

@@ -380,7 +380,7 @@ namespace XSpeedTool
                         try
                         {
                             XmlSerializer serializer = new XmlSerializer(uitm.ScaleDataItem.FilterChain[i].GetType());
-                            StringWriter sw = new StringWriter();
+                            StringWriter sw = new StringWriter() { NewLine = "\r\n" };
                             serializer.Serialize(sw, uitm.ScaleDataItem.FilterChain[i]);
                             chain.Add(sw.ToString());
                         }

@@ -805,10 +805,8 @@ namespace XSpeedTool {
 				customization = 1 << currentPlatformIndex << 28;
 				trigerCh = currentPlatformIndex + 1 << 24;
 
-				// Shifting 1 by 16 and then masking with 15 always leaves 0, so this field adds
-				// nothing to the sum.
-				anguloCaptura <<= 16;
 				anguloCaptura &= 15;
+				anguloCaptura <<= 16;
 
 				if( _CaptureSettings.CaptureType == XSpeedTool.Capture.eCapturetype.Time ) {
 
