@@ -36,6 +36,7 @@ namespace DeviceStandIn
         [DllImport("libc", SetLastError = true)] static extern int symlink(string target, string link);
         [DllImport("libc", SetLastError = true)] static extern int unlink(string path);
         [DllImport("libc", SetLastError = true)] static extern int mkfifo(string path, int mode);
+        [DllImport("libc")] static extern int close(int fd);
 
         const int O_RDWR = 2, O_NOCTTY = 0x100, POLLIN = 1, B9600 = 13;
         // termios speed codes (Linux) and the baud rates they stand for
@@ -44,10 +45,10 @@ namespace DeviceStandIn
         static int master, slave;
         static string link = "/dev/ttyUSB0";
         static bool verbose, anyBaud;
-        static Indicator dev;
-        static readonly ConcurrentQueue<string> control = new ConcurrentQueue<string>();
+        internal static Indicator dev;                    // internal: the test harness runs the stand-in in-process
+        internal static readonly ConcurrentQueue<string> control = new ConcurrentQueue<string>();
 
-        static int Main(string[] args)
+        internal static int Main(string[] args)
         {
             string fifo = null; bool rtu = false; int mode = 1, count = Indicator.Channels, id = 1; uint serial = 1234567; double noise = 0;
             for (int i = 0; i < args.Length; i++)
@@ -94,7 +95,7 @@ namespace DeviceStandIn
                 double now = clock.Elapsed.TotalSeconds;
                 while (control.TryDequeue(out string line))
                 {
-                    if (line.Trim() == "quit") { unlink(link); return 0; }
+                    if (line.Trim() == "quit") { unlink(link); close(slave); close(master); return 0; }
                     string answer;
                     try { answer = dev.Control(line); } catch (Exception ex) { answer = "error: " + ex.Message; }
                     if (answer != null) Console.WriteLine(answer);
