@@ -169,11 +169,11 @@ namespace XSpeedTool.Tests
         /// <summary>All controls under root, depth first.</summary>
         public static IEnumerable<Control> All(Control root) => root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
-        /// <summary>Clicks c as a user would (on the UI thread): PerformClick for a button, else its Click through OnClick.</summary>
+        /// <summary>Clicks c as a user would (on the UI thread): its OnClick, if it is visible and enabled (PerformClick skips unselectable buttons).</summary>
         public static void Click(Control c)
         {
-            if (c is Button b) b.PerformClick();
-            else Call(c, "OnClick", EventArgs.Empty);
+            if (!c.Visible || !c.Enabled) throw new InvalidOperationException($"{c.GetType().Name} {c.Name} '{c.Text}' is {(c.Visible ? "disabled" : "hidden")}");
+            Call(c, "OnClick", EventArgs.Empty);
         }
 
         /// <summary>Calls a (private) method of target by name, e.g. a handler: Call(f, "uctWeight_ZeroEvent").</summary>
