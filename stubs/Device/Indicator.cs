@@ -331,6 +331,7 @@ namespace DeviceStandIn
                 case "noise":
                     Noise = double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture);
                     return $"noise {Noise} ADC counts";
+                case "uncal": return Uncalibrate(a);          // Weighing.cs
                 case "opmode":
                     if (a.Length < 3 || !SetOperativeMode(new[] { ushort.Parse(a[1]), ushort.Parse(a[2]) })) return "usage: opmode 1|2 count(1-4)";
                     Factory(); Saved = Live.Clone();

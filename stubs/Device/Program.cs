@@ -5,7 +5,7 @@
 // input on stdin and, with --fifo, on a named pipe sets the simulated load.
 //
 //   mono Device.exe [--link /dev/ttyUSB0] [--fifo PATH] [--start wws|rtu] [--id N] [--opmode 1|2 COUNT]
-//                   [--serial N] [--noise COUNTS] [--any-baud] [-v]
+//                   [--serial N] [--noise COUNTS] [--any-baud] [--control LINE] [-v]
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -63,6 +63,7 @@ namespace DeviceStandIn
                     case "--noise": noise = double.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture); break;
                     case "--any-baud": anyBaud = true; break;
                     case "-v": verbose = true; break;
+                    case "--control": control.Enqueue(args[++i]); break;     // a control line run at start, e.g. "uncal"
                     default: Console.Error.WriteLine("usage: Device.exe [--link PATH] [--fifo PATH] [--start wws|rtu] [--id N] [--opmode 1|2 COUNT] [--serial N] [--noise COUNTS] [--any-baud] [-v]"); return 2;
                 }
 
