@@ -25,5 +25,36 @@ namespace XSpeedTool.Tests
                     }));
             });
         }
+
+        [Fact]
+        public void TheWindow_DragsByItsTopBar_ResizesByItsCorner_MaximizesOnDoubleClick_AndCloses()
+        {
+            Run(h =>
+            {
+                var was = h.Ui(f => f.Bounds);
+                h.Ui(f =>
+                {
+                    var bar = Find<SplitContainer>(f, "spcMain").Panel1;
+                    Call(bar, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 500, 10, 0));
+                    Call(bar, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 540, 40, 0));
+                    Call(bar, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 540, 40, 0));
+                    var panel = Find<SplitContainer>(f, "spcSidebar").Panel2;
+                    int x = panel.Width - 5, y = panel.Height - 5;
+                    Call(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+                    Call(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+                    Call(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x + 50, y + 20, 0));
+                    Call(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 50, y + 20, 0));
+                });
+                var moved = new System.Drawing.Rectangle(was.X + 40, was.Y + 30, was.Width + 50, was.Height + 20);
+                h.Until(f => f.Bounds == moved, "moved by (40,30), grown by (50,20) to " + moved);
+                h.Ui(f => Call(Find<SplitContainer>(f, "spcMain").Panel1, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 500, 10, 0)));
+                h.Until(f => f.Bounds == Screen.PrimaryScreen.WorkingArea, "fills the screen");
+                h.Ui(f => Call(Find<SplitContainer>(f, "spcMain").Panel1, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 500, 10, 0)));
+                h.Until(f => f.Bounds == moved, "back to " + moved);
+                h.Ui(f => Click((Control)Get(f, "_BtnClose")));
+                for (int i = 0; i < 50 && !h.Main.IsDisposed; i++) System.Threading.Thread.Sleep(100);
+                Assert.True(h.Main.IsDisposed, "closed");
+            });
+        }
     }
 }
