@@ -120,6 +120,8 @@ namespace XSpeedTool.Tests
             try { body(this); }
             catch (Exception ex) { throw new Exception(ex.ToString() + Failures()); }    // assertion exceptions may not cross domains
             if (Errors.Count > 0) throw new Exception("the program failed on its UI thread:" + Failures());
+            string open = Main.IsDisposed ? "" : Ui(m => string.Join(", ", Application.OpenForms.Cast<Form>().Where(f => f != m && f.Visible).Select(f => f.GetType().Name + " '" + f.Text + "'")));
+            if (open != "") throw new Exception("a window was left open: " + open);
         }
 
         string Failures() { lock (Errors) return string.Concat(Errors.Select(e => "\n" + e)); }
@@ -127,9 +129,12 @@ namespace XSpeedTool.Tests
         [MethodImpl(MethodImplOptions.NoInlining)]   // called through the domain proxy: Mono must not inline it
         void Stop()
         {
-            if (Main != null && _Ui.IsAlive)
-                try { Main.BeginInvoke(new MethodInvoker(Main.Close)); } catch (Exception) { }
-            _Ui?.Join(TimeSpan.FromSeconds(10));
+            for (int i = 0; i < 4 && _Ui != null && _Ui.IsAlive; i++)    // the topmost window first: a dialog left open keeps its own loop
+            {
+                var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+                try { top?.BeginInvoke(new MethodInvoker(top.Close)); } catch (Exception) { }
+                _Ui.Join(TimeSpan.FromSeconds(3));
+            }
             StopDevice();
         }
 
