@@ -124,7 +124,7 @@ namespace DeviceStandIn
             return r;
         }
 
-        /// <summary>Control input: pulse [platform] value seconds | photocell 1|2 on|off | vibration kg hz | checkapp on|noref|off | after seconds line. Null for other lines.</summary>
+        /// <summary>Control input: pulse [platform] value seconds | photocell 1|2 on|off | vibration kg hz | rate [platform] hz | checkapp on|noref|off | after seconds line. Null for other lines.</summary>
         string ControlCapture(string[] a)
         {
             var inv = CultureInfo.InvariantCulture;
@@ -147,6 +147,11 @@ namespace DeviceStandIn
                 case "vibration":
                     VibrationKg = double.Parse(a[1], inv); VibrationHz = double.Parse(a[2], inv);
                     return $"vibration {VibrationKg} kg at {VibrationHz} Hz";
+                case "rate":                               // the stored rate setting (nominal Hz) of a platform
+                    int rp = a.Length > 2 ? int.Parse(a[1]) - 1 : 0;
+                    if (!ushort.TryParse(a[a.Length - 1], out ushort nominal) || !RealRate[0].ContainsKey(nominal)) return "usage: rate [platform] 6|12|25|50|100|200|400|800|1600|3200";
+                    Live.Banks[rp].Metro[9] = Saved.Banks[rp].Metro[9] = nominal;
+                    return $"platform {rp + 1}: rate {nominal}";
                 case "checkapp":                           // the firmware's check application: on, without reference weight computation, off
                     CheckAppFlags = a.Length < 2 || a[1] == "on" ? 0xC0 : a[1] == "noref" ? 0x40 : 0;
                     return $"check application flags 0x{CheckAppFlags:X2} (read at connection)";
