@@ -116,6 +116,7 @@ namespace DeviceStandIn
             Live = new State();
             for (int c = 0; c < 16; c++) Reg.Set32(Live.Equ, 2 * c, BitConverter.ToInt32(BitConverter.GetBytes(1.0f), 0));
             Reg.Set32(Live.Check, 9, 1000000);             // check factor 1.0
+            CheckDefaults(Live);
             Live.Op = new[] { (ushort)mode, (ushort)count };
             Factory();
             Saved = Live.Clone();
@@ -149,7 +150,7 @@ namespace DeviceStandIn
             double sum = 0;
             foreach (int c in ch)
             {
-                double raw = CellZero[c] + CellGain[c] * CellMvV * AdcPerMvV * (kg / ch.Length) / CellCapKg;
+                double raw = CellRaw(c, CellKg(c, ch, kg));
                 if (noisy && Noise > 0) raw += Noise * Math.Sqrt(-2 * Math.Log(1 - rnd.NextDouble())) * Math.Cos(2 * Math.PI * rnd.NextDouble());
                 sum += Live.Coeff(c) * raw;
             }
@@ -180,6 +181,7 @@ namespace DeviceStandIn
                 s.Recent.Enqueue(s.Raw);
                 while (s.Recent.Count > Math.Max(2, StabilityWindow / dt)) s.Recent.Dequeue();
             }
+            TickCheck();
             foreach (var t in timers.Where(t => t.at <= Now).ToList()) { timers.Remove(t); t.act(); }
         }
 
@@ -271,7 +273,10 @@ namespace DeviceStandIn
                 case 38:                                   // abort: back to the stored bank, status idle
                     Live.Banks[Selected] = Saved.Banks[Selected].Clone();
                     CalStatus = 0;
+                    EqualizationReset();
                     return 0;
+                case 64: case 77: case 78:                 // store loads, equalization (Cells.cs)
+                    return ExecuteCells(code);
                 case 65:                                   // baud rate: answers at the old rate, then switches
                     if (p0 < 0 || p0 >= Bauds.Length) return 2;
                     AfterReply = () => Baud = Bauds[p0];
@@ -315,7 +320,7 @@ namespace DeviceStandIn
             SilentUntil = Now + 1;
         }
 
-        /// <summary>Control input: load [platform] value | noise counts | opmode mode count | factory | status.</summary>
+        /// <summary>Control input: load [platform] value | noise counts | opmode mode count | factory | status | cells [shares] | check.</summary>
         public string Control(string line)
         {
             var a = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -338,12 +343,14 @@ namespace DeviceStandIn
                 case "factory":
                     Factory(); Saved = Live.Clone();
                     return "factory setting restored";
+                case "cells": return ControlCells(a);
+                case "check": return ControlCheck();
                 case "status":
                     return $"{(Rtu ? "RTU" : "WWS")} id {Addr} {Baud} baud, mode {Live.Mode}x{Live.Count}, selected {Selected + 1}, shown {Displayed + 1}, cal status {CalStatus}, cmd {CmdLast}/{CmdResult}/{CmdCount}\n" +
                         string.Join("\n", Enumerable.Range(0, PlatformCount).Select(i => { var r = Weigh(i); var b = Live.Banks[i];
                             return $"  platform {i + 1}: load {Scales[i].Load:0.###} kg adc {Scales[i].Adc:0} gross {r.Gross} net {r.Net} tare {r.Tare} (x10^-{b.Decimals}) {(r.Stable ? "stable" : "motion")}{(r.Over ? " overload" : "")}{(r.Under ? " underload" : "")}{(b.Calibrated ? "" : " not calibrated")}"; }));
                 default:
-                    return "commands: load [platform] value | noise counts | opmode 1|2 count | factory | status | quit";
+                    return "commands: load [platform] value | noise counts | opmode 1|2 count | factory | status | cells [s1 s2 s3 s4] | check | quit";
             }
         }
     }

@@ -60,6 +60,8 @@ namespace DeviceStandIn
             MapArray(41042, 19, () => Live.Unbalance);
             Map(41401, 30, WeightsMulti);
             MapArray(42801, 18, () => Live.Check);
+            BuildMapCells();
+            BuildMapCheck();
         }
 
         ushort HwSwData2(int i)
