@@ -541,8 +541,8 @@ namespace XSpeedTool
 
                     bool error = false;
 
-                    double weightVal = weighs.WeighsList[i].Value;
-                    if (weighs.WeighsList[i].Error) error = true;
+                    double weightVal = weighs.WeighsList[start + i].Value;
+                    if (weighs.WeighsList[start + i].Error) error = true;
 
                     double xmm = _ScaleObj.Division / (Math.Pow(10, (double)_ScaleObj.Decimals)) / 2;
                     int newWeigh = (int)(((weightVal + (weightVal >= 0 ? xmm : -xmm)) * Math.Pow(10, (double)_ScaleObj.Decimals)));
