@@ -3,8 +3,9 @@
 // threshold level, waits the setting time, averages over the measuring time (counters in converter
 // samples, in hundredths of a second in the photocell modes; the level is the trigger in every
 // mode), takes off the dynamic zero and applies the factor. It is a reject (b31) when the scale is
-// over or under its range, the spread passes the tolerance band, or the load left early. The last
-// weighs are read at 42901+ (newest last, counter reset at 42823), up to 200 at 46001+ (cleared at 46002).
+// over or under its range, the spread passes the tolerance band, or the load left early. The weighs
+// since the counter's reset (42823, or by itself at the auto-reset count) queue at 42901+, the newest
+// last and at most a report's worth; up to 200 are kept at 46001+ (cleared at 46002).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +18,7 @@ namespace DeviceStandIn
         // converter output rates, Hz: nominal (40960), real with one channel, and per channel when 2, 3 or 4 channels are converted in turn
         static readonly int[] RateNominal = { 6, 12, 25, 50, 100, 200, 400, 800, 1600, 3200 }, RateOne = { 5, 10, 20, 40, 80, 160, 325, 650, 1300, 2600 };
         static readonly int[][] RateMulti = { new[] { 3, 5, 10, 20, 35, 60, 90, 205 }, new[] { 3, 5, 10, 15, 30, 45, 100 }, new[] { 3, 5, 10, 15, 30, 45, 100 } };
-        readonly List<int> checkLast = new List<int>(), checkBuffered = new List<int>();   // weighs as sent: x10^(decimals+1), b31 reject
+        readonly List<int> checkQueue = new List<int>(), checkBuffered = new List<int>();  // weighs as sent: x10^(decimals+1), b31 reject
         readonly List<double> checkSamples = new List<double>();
         int checkCounter, checkPhase;                      // phase: 0 waiting for a load, 1 setting, 2 measuring, 3 waiting for the load to go
         double checkSince;
@@ -31,7 +32,7 @@ namespace DeviceStandIn
             s.AppFilters[0] = 1; s.AppFilters[1] = 50;
         }
 
-        /// <summary>Window of weighs the device reports: the auto-reset count if set, else 10.</summary>
+        /// <summary>Weighs a report holds: the auto-reset count if set, else 10.</summary>
         int CheckReport => Live.Check[11] > 0 ? Math.Min((int)Live.Check[11], CheckWindow) : CheckWindow;
 
         /// <summary>Samples per second of each channel at platform 1's rate with the channels in use.</summary>
@@ -74,29 +75,29 @@ namespace DeviceStandIn
             int v = (int)Math.Round((checkSamples.Average() * 10 - Reg.Get32(k, 3)) * Reg.Get32(k, 9) / 1e6);
             bool reject = early || r.Over || r.Under || (tol > 0 && checkSamples.Max() - checkSamples.Min() > tol);
             int word = reject && v >= 0 ? (int)(v | 0x80000000) : v;
-            if (k[11] > 0 && checkCounter >= k[11]) checkCounter = 0;
+            if (k[11] > 0 && checkCounter >= k[11]) ResetCheckCounter();
             checkCounter++;
-            checkLast.Add(word);
-            if (checkLast.Count > CheckWindow) checkLast.RemoveAt(0);
+            checkQueue.Add(word);
+            if (checkQueue.Count > CheckReport) checkQueue.RemoveAt(0);
             checkBuffered.Add(word);
             if (checkBuffered.Count > CheckBuffer) checkBuffered.RemoveAt(0);
         }
 
+        void ResetCheckCounter() { checkCounter = 0; checkQueue.Clear(); }
+
         void BuildMapCheck()
         {
-            Map(42823, 1, i => 0, (o, v) => { checkCounter = 0; return true; });
+            Map(42823, 1, i => 0, (o, v) => { ResetCheckCounter(); return true; });
             Map(42901, 4 + 2 * CheckWindow, i =>
             {
-                int n = CheckReport;
                 switch (i)
                 {
                     case 0: return Hi(checkCounter);
                     case 1: return Lo(checkCounter);
-                    case 2: return (ushort)n;
-                    case 3: return (ushort)Math.Min(0xFFFF, Math.Max(0, checkCounter - n));
+                    case 2: return (ushort)checkQueue.Count;
+                    case 3: return (ushort)Math.Min(0xFFFF, checkCounter - checkQueue.Count);
                 }
-                int s = checkLast.Count - n + (i - 4) / 2;         // slot (i-4)/2 of n, the newest last
-                int w = (i - 4) / 2 < n && s >= 0 ? checkLast[s] : 0;
+                int w = (i - 4) / 2 < checkQueue.Count ? checkQueue[(i - 4) / 2] : 0;
                 return i % 2 == 0 ? Hi(w) : Lo(w);
             });
             Map(46001, 2 + 2 * CheckBuffer, i =>
@@ -114,7 +115,7 @@ namespace DeviceStandIn
 
         /// <summary>Control input "check": the weighs held.</summary>
         string ControlCheck() =>
-            $"  check mode {Live.Check[0]} threshold {Reg.Get32(Live.Check, 1)} phase {checkPhase}, counter {checkCounter}, last {string.Join(" ", checkLast.Select(CheckStr))}\n  buffered {checkBuffered.Count}: {string.Join(" ", checkBuffered.Select(CheckStr))}";
+            $"  check mode {Live.Check[0]} threshold {Reg.Get32(Live.Check, 1)} phase {checkPhase}, counter {checkCounter}, queued {string.Join(" ", checkQueue.Select(CheckStr))}\n  buffered {checkBuffered.Count}: {string.Join(" ", checkBuffered.Select(CheckStr))}";
 
         static string CheckStr(int w) => (w < 0 && (w & 0x40000000) == 0 ? "!" + (w & 0x7FFFFFFF) : w.ToString());
     }

@@ -524,9 +524,9 @@ namespace XSpeedTool
                 {
                     remains = celllimit;
                 }
-                // The newest weighs sit at the end of the device list. Example: celllimit 10 and
+                // The newest weighs sit at the end of the device list. Example: a list of 10 and
                 // the counter rose by 3 gives start 7, so entries 7, 8 and 9 are copied.
-                int start = celllimit - remains;
+                int start = weighs.WeighsList.Count - remains;
                 for (int i = 0; i < remains; i++)
                 {
                     if(i < _CheckWeighs.WeighsList.Count)
