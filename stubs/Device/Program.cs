@@ -108,7 +108,7 @@ namespace DeviceStandIn
                 if (now - lastByte > (dev.Rtu ? 0.02 : 1.0)) rx.Clear();                           // RTU frames end at a silence
                 lastByte = now;
                 rx.AddRange(buf.Take(n));
-                if (dev.Rtu) RtuFrames(rx); else WwsLines(rx);
+                if (dev.Rtu) RtuFrames(rx); else if (dev.Wrje) dev.WrjeFrames(rx).ForEach(Reply); else WwsLines(rx);
             }
         }
 

@@ -196,7 +196,7 @@ namespace DeviceStandIn
                     }
                     return pre + "ERR02";
                 default:
-                    return pre + "ERR01";
+                    return AsciiWws(pre, a) ?? pre + "ERR01";
             }
         }
     }
