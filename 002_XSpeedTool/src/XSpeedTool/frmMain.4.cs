@@ -549,7 +549,7 @@ namespace XSpeedTool
                 case CommunicationManager.eComState.SetEquCoeff:
                     // _ChannelId and _PointId are used directly as array indexes here, so they
                     // must be valid 0-based positions in EquCoeff and CalibPoints.
-                    msg = _Protocol.Send("EQUCOEFF", _ChannelId, _Scale.EquCoeff[_ChannelId]);
+                    msg = _Protocol.Send("EQUCOEFF", _ChannelId, (double)_Scale.EquCoeff[_ChannelId]);
                     break;
                 case CommunicationManager.eComState.SetCalPoints:
                     msg = _Protocol.Send("CALPOINT", _PointId, _Scale.CalibPoints[_PointId].Weight, _Scale.CalibPoints[_PointId].Adc);

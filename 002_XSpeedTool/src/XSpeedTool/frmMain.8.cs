@@ -640,6 +640,7 @@ namespace XSpeedTool
                 case CommunicationManager.eComState.GetMaxFilters:
                     ((UAnalysis)_ToolItems[0].LinkedTool).MaxFilters = ((ProtocolWWS)(object)_Protocol).ScaleData.MaxFilters;
                     communicationManager.ComState = CommunicationManager.eComState.GetWeightWWSProt;
+                    ShowCover(_SelectedTool, false, true, true);
                     return;
 
 
