@@ -120,6 +120,8 @@ namespace XSpeedTool.Tests
             try { body(this); }
             catch (Exception ex) { throw new Exception(ex.ToString() + Failures()); }    // assertion exceptions may not cross domains
             if (Errors.Count > 0) throw new Exception("the program failed on its UI thread:" + Failures());
+            string open = Main.IsDisposed ? "" : Ui(m => string.Join(", ", Application.OpenForms.Cast<Form>().Where(f => f != m && f.Visible).Select(f => f.GetType().Name + " '" + f.Text + "'")));
+            if (open != "") throw new Exception("a window was left open: " + open);
         }
 
         string Failures() { lock (Errors) return string.Concat(Errors.Select(e => "\n" + e)); }
@@ -127,9 +129,12 @@ namespace XSpeedTool.Tests
         [MethodImpl(MethodImplOptions.NoInlining)]   // called through the domain proxy: Mono must not inline it
         void Stop()
         {
-            if (Main != null && _Ui.IsAlive)
-                try { Main.BeginInvoke(new MethodInvoker(Main.Close)); } catch (Exception) { }
-            _Ui?.Join(TimeSpan.FromSeconds(10));
+            for (int i = 0; i < 4 && _Ui != null && _Ui.IsAlive; i++)    // the topmost window first: a dialog left open keeps its own loop
+            {
+                var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+                try { top?.BeginInvoke(new MethodInvoker(top.Close)); } catch (Exception) { }
+                _Ui.Join(TimeSpan.FromSeconds(3));
+            }
             StopDevice();
         }
 
@@ -169,11 +174,11 @@ namespace XSpeedTool.Tests
         /// <summary>All controls under root, depth first.</summary>
         public static IEnumerable<Control> All(Control root) => root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
-        /// <summary>Clicks c as a user would (on the UI thread): PerformClick for a button, else its Click through OnClick.</summary>
+        /// <summary>Clicks c as a user would (on the UI thread): its OnClick, if it is visible and enabled (PerformClick skips unselectable buttons).</summary>
         public static void Click(Control c)
         {
-            if (c is Button b) b.PerformClick();
-            else Call(c, "OnClick", EventArgs.Empty);
+            if (!c.Visible || !c.Enabled) throw new InvalidOperationException($"{c.GetType().Name} {c.Name} '{c.Text}' is {(c.Visible ? "disabled" : "hidden")}");
+            Call(c, "OnClick", EventArgs.Empty);
         }
 
         /// <summary>Calls a (private) method of target by name, e.g. a handler: Call(f, "uctWeight_ZeroEvent").</summary>
