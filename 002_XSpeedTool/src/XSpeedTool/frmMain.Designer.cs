@@ -368,6 +368,7 @@ namespace XSpeedTool
             this.Name = "frmMain";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Form1";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmMain_FormClosing);
             this.Load += new System.EventHandler(this.frmMain_Load);
             this.spcMain.Panel1.ResumeLayout(false);
             this.spcMain.Panel1.PerformLayout();
