@@ -30,7 +30,10 @@ namespace XSpeedTool.Tests
         [DllImport("__Internal")] static extern int mono_runtime_set_main_args(int argc, string[] argv);
 
         /// <summary>Starts the program against the stand-in (started with deviceArgs, e.g. "--opmode", "2", "2") and runs body.</summary>
-        public static void Run(Action<ProgramHarness> body, params string[] deviceArgs)
+        public static void Run(Action<ProgramHarness> body, params string[] deviceArgs) => Run(new string[0], null, body, deviceArgs);
+
+        /// <summary>As Run, started as `mono XSpeedTool.exe programArgs` in a folder prepare (given its path) has added files to (Style, Language ...).</summary>
+        public static void Run(string[] programArgs, Action<string> prepare, Action<ProgramHarness> body, params string[] deviceArgs)
         {
             lock (OneAtATime)
             {
@@ -38,6 +41,7 @@ namespace XSpeedTool.Tests
                 Copy(AppDomain.CurrentDomain.BaseDirectory, dir);
                 string config = Path.Combine(dir, "Config.xml"), port = Path.Combine(dir, "tty");
                 File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "<PortName>.*?</PortName>", "<PortName>" + port + "</PortName>"));
+                prepare?.Invoke(dir);
                 string[] args = Environment.GetCommandLineArgs();
                 // Application.StartupPath is the folder of the process's first argument: as with `mono XSpeedTool.exe`
                 mono_runtime_set_main_args(1, new[] { exe });
@@ -46,7 +50,7 @@ namespace XSpeedTool.Tests
                 try
                 {
                     h = (ProgramHarness)domain.CreateInstanceFromAndUnwrap(Path.Combine(dir, typeof(ProgramHarness).Assembly.GetName().Name + ".dll"), typeof(ProgramHarness).FullName);
-                    h.Start(exe, port, deviceArgs);
+                    h.Start(exe, port, programArgs, deviceArgs);
                     h.Execute(body);
                 }
                 finally
@@ -81,7 +85,7 @@ namespace XSpeedTool.Tests
         Thread _Ui, _Device;
 
         [MethodImpl(MethodImplOptions.NoInlining)]   // called through the domain proxy: Mono must not inline it
-        void Start(string exe, string port, string[] deviceArgs)
+        void Start(string exe, string port, string[] programArgs, string[] deviceArgs)
         {
             Port = port;
             StartDevice(deviceArgs);
@@ -106,7 +110,7 @@ namespace XSpeedTool.Tests
                     main.Shown += (_, __) => { Main = main; ready.Set(); };    // after frmMain_Load, licence check included
                 };
                 timer.Start();
-                AppDomain.CurrentDomain.ExecuteAssembly(exe);
+                AppDomain.CurrentDomain.ExecuteAssembly(exe, programArgs);
             });
             _Ui.SetApartmentState(ApartmentState.STA);
             _Ui.Start();
