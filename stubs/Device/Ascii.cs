@@ -150,6 +150,7 @@ namespace DeviceStandIn
         string WrjeCommand(string[] a, out string result)
         {
             result = "00";
+            if (RefusedByLock(a[0], ref result)) return null;
             var b = Sel; var ch = Live.ChannelsOf(Selected);
             int v1 = Int(a, 1), v2 = Int(a, 2), v3 = Int(a, 3);
             switch (a[0])

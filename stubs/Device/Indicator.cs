@@ -338,6 +338,8 @@ namespace DeviceStandIn
                 case "factory":
                     Factory(); Saved = Live.Clone();
                     return "factory setting restored";
+                case "lock":
+                    return ControlLock(a);
                 case "status":
                     return $"{(Rtu ? "RTU" : "WWS")} id {Addr} {Baud} baud, mode {Live.Mode}x{Live.Count}, selected {Selected + 1}, shown {Displayed + 1}, cal status {CalStatus}, cmd {CmdLast}/{CmdResult}/{CmdCount}\n" +
                         string.Join("\n", Enumerable.Range(0, PlatformCount).Select(i => { var r = Weigh(i); var b = Live.Banks[i];
