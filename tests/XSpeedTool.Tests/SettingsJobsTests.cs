@@ -127,6 +127,35 @@ namespace XSpeedTool.Tests
         }
 
         [Fact]
+        public void CommandLine_ShowError_ShowsTheWriteErrorBoxWhenTheIndicatorRefusesAConfigurationWrite()
+        {
+            Run(new[] { "SHOWERROR" }, dir =>
+            {
+                string config = Path.Combine(dir, "Config.xml");
+                File.WriteAllText(config, File.ReadAllText(config).Replace("<Protocol>Modbus</Protocol>", "<Protocol>AsciiWrje</Protocol>"));
+            }, h =>
+            {
+                h.Until(f => Connected(f) && !h.Device.Wrje && Get(f, "_Protocol").GetType().Name == "ProtocolWWS" && ((UWeight)Get(f, "uctWeight")).Weight == "0.00", "weight polled over WWS", 60);
+                h.DeviceInput("lock on");
+                h.Ui(f =>
+                {
+                    var scale = All(f).OfType<UToolItem>().Single(i => i.LinkedTool is UScale);
+                    Click(Find<Label>(scale, "lblToolTitle"));
+                    Click(Find<Button>((UScale)scale.LinkedTool, "btnSend"));
+                });
+                h.Until(f => Application.OpenForms.Cast<Form>().Any(b => b.Text == "ERROR" && b.Visible), "the write-error box");
+                h.DeviceInput("lock off");
+                // OK closes it; the refused answer shows it again until the write is sent again, then the configuration reaches the indicator
+                h.Until(f =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(b => b.Text == "ERROR").ToList())
+                        Click(All(box).OfType<Button>().Single());
+                    return h.Device.CalStatus == 4 && !h.Device.Wrje;
+                }, "configuration written, each box closed with OK");
+            });
+        }
+
+        [Fact]
         public void Styles_AStyleFileRecoloursAndRefontsTheWindowAndItsTool_WithoutOneTheToolKeepsItsDefault()
         {
             Run(new string[0], dir =>
