@@ -336,6 +336,7 @@ namespace DeviceStandIn
                 case "noise":
                     Noise = double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture);
                     return $"noise {Noise} ADC counts";
+                case "uncal": return Uncalibrate(a);          // Weighing.cs
                 case "opmode":
                     if (a.Length < 3 || !SetOperativeMode(new[] { ushort.Parse(a[1]), ushort.Parse(a[2]) })) return "usage: opmode 1|2 count(1-4)";
                     Factory(); Saved = Live.Clone();
@@ -345,6 +346,8 @@ namespace DeviceStandIn
                     return "factory setting restored";
                 case "cells": return ControlCells(a);
                 case "check": return ControlCheck();
+                case "lock":
+                    return ControlLock(a);
                 case "status":
                     return $"{(Rtu ? "RTU" : "WWS")} id {Addr} {Baud} baud, mode {Live.Mode}x{Live.Count}, selected {Selected + 1}, shown {Displayed + 1}, cal status {CalStatus}, cmd {CmdLast}/{CmdResult}/{CmdCount}\n" +
                         string.Join("\n", Enumerable.Range(0, PlatformCount).Select(i => { var r = Weigh(i); var b = Live.Banks[i];

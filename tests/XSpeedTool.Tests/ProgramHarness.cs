@@ -30,7 +30,10 @@ namespace XSpeedTool.Tests
         [DllImport("__Internal")] static extern int mono_runtime_set_main_args(int argc, string[] argv);
 
         /// <summary>Starts the program against the stand-in (started with deviceArgs, e.g. "--opmode", "2", "2") and runs body.</summary>
-        public static void Run(Action<ProgramHarness> body, params string[] deviceArgs)
+        public static void Run(Action<ProgramHarness> body, params string[] deviceArgs) => Run(new string[0], null, body, deviceArgs);
+
+        /// <summary>As Run, started as `mono XSpeedTool.exe programArgs` in a folder prepare (given its path) has added files to (Style, Language ...).</summary>
+        public static void Run(string[] programArgs, Action<string> prepare, Action<ProgramHarness> body, params string[] deviceArgs)
         {
             lock (OneAtATime)
             {
@@ -38,6 +41,7 @@ namespace XSpeedTool.Tests
                 Copy(AppDomain.CurrentDomain.BaseDirectory, dir);
                 string config = Path.Combine(dir, "Config.xml"), port = Path.Combine(dir, "tty");
                 File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "<PortName>.*?</PortName>", "<PortName>" + port + "</PortName>"));
+                prepare?.Invoke(dir);
                 string[] args = Environment.GetCommandLineArgs();
                 // Application.StartupPath is the folder of the process's first argument: as with `mono XSpeedTool.exe`
                 mono_runtime_set_main_args(1, new[] { exe });
@@ -46,7 +50,7 @@ namespace XSpeedTool.Tests
                 try
                 {
                     h = (ProgramHarness)domain.CreateInstanceFromAndUnwrap(Path.Combine(dir, typeof(ProgramHarness).Assembly.GetName().Name + ".dll"), typeof(ProgramHarness).FullName);
-                    h.Start(exe, port, deviceArgs);
+                    h.Start(exe, port, programArgs, deviceArgs);
                     h.Execute(body);
                 }
                 finally
@@ -81,7 +85,7 @@ namespace XSpeedTool.Tests
         Thread _Ui, _Device;
 
         [MethodImpl(MethodImplOptions.NoInlining)]   // called through the domain proxy: Mono must not inline it
-        void Start(string exe, string port, string[] deviceArgs)
+        void Start(string exe, string port, string[] programArgs, string[] deviceArgs)
         {
             Port = port;
             StartDevice(deviceArgs);
@@ -106,7 +110,7 @@ namespace XSpeedTool.Tests
                     main.Shown += (_, __) => { Main = main; ready.Set(); };    // after frmMain_Load, licence check included
                 };
                 timer.Start();
-                AppDomain.CurrentDomain.ExecuteAssembly(exe);
+                AppDomain.CurrentDomain.ExecuteAssembly(exe, programArgs);
             });
             _Ui.SetApartmentState(ApartmentState.STA);
             _Ui.Start();
@@ -120,6 +124,8 @@ namespace XSpeedTool.Tests
             try { body(this); }
             catch (Exception ex) { throw new Exception(ex.ToString() + Failures()); }    // assertion exceptions may not cross domains
             if (Errors.Count > 0) throw new Exception("the program failed on its UI thread:" + Failures());
+            string open = Main.IsDisposed ? "" : Ui(m => string.Join(", ", Application.OpenForms.Cast<Form>().Where(f => f != m && f.Visible).Select(f => f.GetType().Name + " '" + f.Text + "'")));
+            if (open != "") throw new Exception("a window was left open: " + open);
         }
 
         string Failures() { lock (Errors) return string.Concat(Errors.Select(e => "\n" + e)); }
@@ -127,9 +133,12 @@ namespace XSpeedTool.Tests
         [MethodImpl(MethodImplOptions.NoInlining)]   // called through the domain proxy: Mono must not inline it
         void Stop()
         {
-            if (Main != null && _Ui.IsAlive)
-                try { Main.BeginInvoke(new MethodInvoker(Main.Close)); } catch (Exception) { }
-            _Ui?.Join(TimeSpan.FromSeconds(10));
+            for (int i = 0; i < 4 && _Ui != null && _Ui.IsAlive; i++)    // the topmost window first: a dialog left open keeps its own loop
+            {
+                var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+                try { top?.BeginInvoke(new MethodInvoker(top.Close)); } catch (Exception) { }
+                _Ui.Join(TimeSpan.FromSeconds(3));
+            }
             StopDevice();
         }
 
@@ -169,11 +178,11 @@ namespace XSpeedTool.Tests
         /// <summary>All controls under root, depth first.</summary>
         public static IEnumerable<Control> All(Control root) => root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
-        /// <summary>Clicks c as a user would (on the UI thread): PerformClick for a button, else its Click through OnClick.</summary>
+        /// <summary>Clicks c as a user would (on the UI thread): its OnClick, if it is visible and enabled (PerformClick skips unselectable buttons).</summary>
         public static void Click(Control c)
         {
-            if (c is Button b) b.PerformClick();
-            else Call(c, "OnClick", EventArgs.Empty);
+            if (!c.Visible || !c.Enabled) throw new InvalidOperationException($"{c.GetType().Name} {c.Name} '{c.Text}' is {(c.Visible ? "disabled" : "hidden")}");
+            Call(c, "OnClick", EventArgs.Empty);
         }
 
         /// <summary>Calls a (private) method of target by name, e.g. a handler: Call(f, "uctWeight_ZeroEvent").</summary>
