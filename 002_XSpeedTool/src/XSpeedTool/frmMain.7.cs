@@ -189,7 +189,7 @@ namespace XSpeedTool
                             _Scale.Unit = protModbus.ScaleData.Unit;
                             _Scale.Decimals = protModbus.ScaleData.Decimals;
                             _Scale.AlphaTrimmedFilterIndex = protModbus.ScaleData.AlphaTrimmedFilterIndex;
-                            _Scale.AlphaTrimmedFilter.MovingAverageWindow = protModbus.ScaleData.AlphaTrimmedFilter.MovingAverageAverage;
+                            _Scale.AlphaTrimmedFilter.MovingAverageWindow = protModbus.ScaleData.AlphaTrimmedFilter.MovingAverageWindow;
                             _Scale.AlphaTrimmedFilter.MovingAverageAverage = protModbus.ScaleData.AlphaTrimmedFilter.MovingAverageAverage;
                             _Scale.AlphaTrimmedFilter.MovinAveragePit = protModbus.ScaleData.AlphaTrimmedFilter.MovinAveragePit;
                             _Scale.setRate(protModbus.ScaleData.ExternRate, false);
@@ -364,7 +364,7 @@ namespace XSpeedTool
                         if (resultOK)
                         {
                             _Scale.AlphaTrimmedFilterIndex = protModbus.ScaleData.AlphaTrimmedFilterIndex;
-                            _Scale.AlphaTrimmedFilter.MovingAverageWindow = protModbus.ScaleData.AlphaTrimmedFilter.MovingAverageAverage;
+                            _Scale.AlphaTrimmedFilter.MovingAverageWindow = protModbus.ScaleData.AlphaTrimmedFilter.MovingAverageWindow;
                             _Scale.AlphaTrimmedFilter.MovingAverageAverage = protModbus.ScaleData.AlphaTrimmedFilter.MovingAverageAverage;
                             _Scale.AlphaTrimmedFilter.MovinAveragePit = protModbus.ScaleData.AlphaTrimmedFilter.MovinAveragePit;
                             _Scale.setRate(protModbus.ScaleData.ExternRate, false);
