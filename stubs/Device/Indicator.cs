@@ -92,7 +92,7 @@ namespace DeviceStandIn
 
     partial class Indicator
     {
-        public const int Channels = 4, HwId = 24, FwMajor = 1, FwBcd = 0x1203, MaxPoints = 8, AdcPerMvV = 1080108, SetupSize = 512;
+        public const int Channels = 4, HwId = 24, FwMajor = 1, FwBcd = 0x1203, MaxPoints = 8, AdcPerMvV = 1080108, SetupSize = 1024;
         public const string Name = "DGT4X";
         const double CellCapKg = 100, CellMvV = 2.0, SettleTau = 0.2, StabilityWindow = 0.5;
         static readonly double[] CellZero = { 41000, 38500, 43700, 40200 };     // electrical zero of each cell, ADC counts
@@ -133,6 +133,7 @@ namespace DeviceStandIn
                 var b = Live.Banks[p] = new Bank();
                 ushort[] m = { 1, 1, 0, 2, 0, 10000, 0, 0, 0, 25, 1, 0, 0, 0, 0, 10, 0, 1, 10665, 10665 };
                 m.CopyTo(b.Metro, 0);
+                new ushort[] { 1000, 500, 0 }.CopyTo(b.Metro2, 0);   // zero-tracking speed, stability detection time, stability filter time (ms)
                 Reg.Set32(b.Cell, 0, (int)(CellCapKg * 100)); Reg.Set32(b.Cell, 2, (int)(CellMvV * 100000));
                 b.Cal[0] = 1;
                 b.SetPoint(0, 0, (int)Math.Round(AdcOf(p, 0, false)));
@@ -254,6 +255,7 @@ namespace DeviceStandIn
                     Displayed = code - 6;
                     return 0;
                 case 28:                                   // store the configuration
+                    if (!StoreSetup()) return 2;
                     Saved = Live.Clone();
                     return 0;
                 case 34:                                   // restart: answers, then reboots
@@ -266,8 +268,11 @@ namespace DeviceStandIn
                 case 36:                                   // apply and store the selected platform's calibration
                     Sel.Calibrated = CalibrationValid(Sel);
                     CalStatus = Sel.Calibrated ? 4 : 5;
-                    if (Sel.Calibrated) Saved.Banks[Selected] = Sel.Clone();
+                    if (Sel.Calibrated) { CellFromCalibration(Sel); Saved.Banks[Selected] = Sel.Clone(); }
                     return 0;
+                case 37: return CapturePoint(prm);
+                case 39: return CaptureDeadLoad(prm);
+                case 66: case 67: case 68: case 69: return Theoretical(code - 66, prm);
                 case 38:                                   // abort: back to the stored bank, status idle
                     Live.Banks[Selected] = Saved.Banks[Selected].Clone();
                     CalStatus = 0;

@@ -26,6 +26,7 @@ namespace DeviceStandIn
 
         void BuildMap()
         {
+            BuildMapScale();
             // input registers
             Map(30001, 7, WeightSingle);
             Map(30101, 18, i => (ushort)(i == 0 ? FwMajor : i == 1 ? FwBcd : i == 15 ? CalStatus : 0));
