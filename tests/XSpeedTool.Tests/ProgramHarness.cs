@@ -57,9 +57,8 @@ namespace XSpeedTool.Tests
                 {
                     try { if (h != null) h.Stop(); } catch (Exception) { }    // not h?.Stop(): that calls past the proxy
                     mono_runtime_set_main_args(args.Length, args);
-                    var unload = new Thread(() => { try { AppDomain.Unload(domain); } catch (Exception) { } }) { IsBackground = true };
-                    unload.Start();
-                    unload.Join(TimeSpan.FromSeconds(20));
+                    // The domain is not unloaded: Mono may still call back into its marshalled delegates (X11,
+                    // GDI+) afterwards, and aborted the test host at times when it was gone.
                     try { Directory.Delete(dir, true); } catch (Exception) { }
                 }
             }
