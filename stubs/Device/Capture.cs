@@ -11,13 +11,6 @@ namespace DeviceStandIn
 {
     partial class Indicator
     {
-        /// <summary>Samples per second of each channel at each nominal rate setting: the converter (CS5534, 4 MHz) alone on one channel, multiplexed on 2, on 3-4.</summary>
-        static readonly Dictionary<int, int>[] RealRate =
-        {
-            new Dictionary<int, int> { { 6, 5 }, { 12, 10 }, { 25, 20 }, { 50, 40 }, { 100, 80 }, { 200, 160 }, { 400, 325 }, { 800, 650 }, { 1600, 1300 }, { 3200, 2600 } },
-            new Dictionary<int, int> { { 6, 3 }, { 12, 5 }, { 25, 10 }, { 50, 20 }, { 100, 35 }, { 200, 60 }, { 400, 90 }, { 800, 205 } },
-            new Dictionary<int, int> { { 6, 3 }, { 12, 5 }, { 25, 10 }, { 50, 15 }, { 100, 30 }, { 200, 45 }, { 400, 100 } },
-        };
         const int Marker = 0x800000;                      // 0x800000 + n-1: edge of photocell n, sent twice
 
         enum Cap { Off, StartStop, Time, LoadPulse, LoadStep, UnloadStep, UnloadPulse, PhTrigHigh, PhTrigLow, PhTimeHigh, PhTimeLow }
@@ -40,7 +33,7 @@ namespace DeviceStandIn
         {
             if (prm.Length < 3) return 2;
             int w = prm[0], plat = (w >> 24 & 0xF) - 1, kind = w >> 20 & 0xF, secs = w >> 8 & 0xFF;
-            if (plat < 0 || plat >= PlatformCount || kind > 8 || !RealRate[Math.Min(Live.Count, 3) - 1].TryGetValue(Live.Banks[plat].Metro[9], out capRate)) return 2;
+            if (plat < 0 || plat >= PlatformCount || kind > 8 || (capRate = StreamRate(plat)) == 0) return 2;
             if (kind == 0) cap = secs > 0 ? Cap.Time : Cap.StartStop;
             else cap = Cap.Time + kind;
             if ((cap == Cap.Time || cap >= Cap.PhTimeHigh) && secs == 0) { cap = Cap.Off; return 2; }
@@ -49,6 +42,13 @@ namespace DeviceStandIn
             capPost = -1; capFrac = 0; capT = 0; capLoad = Scales[plat].Load;
             capPre.Clear(); capWords.Clear(); capOut.Clear(); photoEdges.Clear();
             return 0;
+        }
+
+        /// <summary>Samples per second of each channel at the platform's rate setting with the channels in use (tables in Check.cs); 0 for a setting the converter lacks.</summary>
+        int StreamRate(int plat)
+        {
+            int i = Array.IndexOf(RateNominal, (int)Live.Banks[plat].Metro[9]), n = Live.Count;
+            return i < 0 ? 0 : n == 1 ? RateOne[i] : i < RateMulti[n - 2].Length ? RateMulti[n - 2][i] : 0;
         }
 
         /// <summary>Command 71, or the end of a time or trigger capture: an unfinished block is not sent.</summary>
@@ -149,7 +149,7 @@ namespace DeviceStandIn
                     return $"vibration {VibrationKg} kg at {VibrationHz} Hz";
                 case "rate":                               // the stored rate setting (nominal Hz) of a platform
                     int rp = a.Length > 2 ? int.Parse(a[1]) - 1 : 0;
-                    if (!ushort.TryParse(a[a.Length - 1], out ushort nominal) || !RealRate[0].ContainsKey(nominal)) return "usage: rate [platform] 6|12|25|50|100|200|400|800|1600|3200";
+                    if (!ushort.TryParse(a[a.Length - 1], out ushort nominal) || Array.IndexOf(RateNominal, (int)nominal) < 0) return "usage: rate [platform] 6|12|25|50|100|200|400|800|1600|3200";
                     Live.Banks[rp].Metro[9] = Saved.Banks[rp].Metro[9] = nominal;
                     return $"platform {rp + 1}: rate {nominal}";
                 case "checkapp":                           // the firmware's check application: on, without reference weight computation, off

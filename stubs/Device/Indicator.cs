@@ -92,7 +92,7 @@ namespace DeviceStandIn
 
     partial class Indicator
     {
-        public const int Channels = 4, HwId = 24, FwMajor = 1, FwBcd = 0x1203, MaxPoints = 8, AdcPerMvV = 1080108, SetupSize = 512;
+        public const int Channels = 4, HwId = 24, FwMajor = 1, FwBcd = 0x1203, MaxPoints = 8, AdcPerMvV = 1080108, SetupSize = 1024;
         public const string Name = "DGT4X";
         const double CellCapKg = 100, CellMvV = 2.0, SettleTau = 0.2, StabilityWindow = 0.5;
         static readonly double[] CellZero = { 41000, 38500, 43700, 40200 };     // electrical zero of each cell, ADC counts
@@ -116,6 +116,7 @@ namespace DeviceStandIn
             Live = new State();
             for (int c = 0; c < 16; c++) Reg.Set32(Live.Equ, 2 * c, BitConverter.ToInt32(BitConverter.GetBytes(1.0f), 0));
             Reg.Set32(Live.Check, 9, 1000000);             // check factor 1.0
+            CheckDefaults(Live);
             Live.Op = new[] { (ushort)mode, (ushort)count };
             Factory();
             Saved = Live.Clone();
@@ -133,6 +134,7 @@ namespace DeviceStandIn
                 var b = Live.Banks[p] = new Bank();
                 ushort[] m = { 1, 1, 0, 2, 0, 10000, 0, 0, 0, 25, 1, 0, 0, 0, 0, 10, 0, 1, 10665, 10665 };
                 m.CopyTo(b.Metro, 0);
+                new ushort[] { 1000, 500, 0 }.CopyTo(b.Metro2, 0);   // zero-tracking speed, stability detection time, stability filter time (ms)
                 Reg.Set32(b.Cell, 0, (int)(CellCapKg * 100)); Reg.Set32(b.Cell, 2, (int)(CellMvV * 100000));
                 b.Cal[0] = 1;
                 b.SetPoint(0, 0, (int)Math.Round(AdcOf(p, 0, false)));
@@ -149,7 +151,7 @@ namespace DeviceStandIn
             double sum = 0;
             foreach (int c in ch)
             {
-                double raw = CellZero[c] + CellGain[c] * CellMvV * AdcPerMvV * (kg / ch.Length) / CellCapKg;
+                double raw = CellRaw(c, CellKg(c, ch, kg));
                 if (noisy && Noise > 0) raw += Noise * Math.Sqrt(-2 * Math.Log(1 - rnd.NextDouble())) * Math.Cos(2 * Math.PI * rnd.NextDouble());
                 sum += Live.Coeff(c) * raw;
             }
@@ -181,6 +183,7 @@ namespace DeviceStandIn
                 while (s.Recent.Count > Math.Max(2, StabilityWindow / dt)) s.Recent.Dequeue();
             }
             CaptureTick(dt);
+            TickCheck();
             foreach (var t in timers.Where(t => t.at <= Now).ToList()) { timers.Remove(t); t.act(); }
         }
 
@@ -255,6 +258,7 @@ namespace DeviceStandIn
                     Displayed = code - 6;
                     return 0;
                 case 28:                                   // store the configuration
+                    if (!StoreSetup()) return 2;
                     Saved = Live.Clone();
                     return 0;
                 case 34:                                   // restart: answers, then reboots
@@ -267,14 +271,20 @@ namespace DeviceStandIn
                 case 36:                                   // apply and store the selected platform's calibration
                     Sel.Calibrated = CalibrationValid(Sel);
                     CalStatus = Sel.Calibrated ? 4 : 5;
-                    if (Sel.Calibrated) Saved.Banks[Selected] = Sel.Clone();
+                    if (Sel.Calibrated) { CellFromCalibration(Sel); Saved.Banks[Selected] = Sel.Clone(); }
                     return 0;
+                case 37: return CapturePoint(prm);
+                case 39: return CaptureDeadLoad(prm);
+                case 66: case 67: case 68: case 69: return Theoretical(code - 66, prm);
                 case 38:                                   // abort: back to the stored bank, status idle
                     Live.Banks[Selected] = Saved.Banks[Selected].Clone();
                     CalStatus = 0;
+                    EqualizationReset();
                     return 0;
                 case 70: return StartStream(prm);          // capture stream (Capture.cs)
                 case 71: return StopStream();
+                case 64: case 77: case 78:                 // store loads, equalization (Cells.cs)
+                    return ExecuteCells(code);
                 case 65:                                   // baud rate: answers at the old rate, then switches
                     if (p0 < 0 || p0 >= Bauds.Length) return 2;
                     AfterReply = () => Baud = Bauds[p0];
@@ -318,7 +328,7 @@ namespace DeviceStandIn
             SilentUntil = Now + 1;
         }
 
-        /// <summary>Control input: load [platform] value | noise counts | opmode mode count | factory | status.</summary>
+        /// <summary>Control input: load [platform] value | noise counts | opmode mode count | factory | status | cells [shares] | check.</summary>
         public string Control(string line)
         {
             var a = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -344,12 +354,16 @@ namespace DeviceStandIn
                 case "factory":
                     Factory(); Saved = Live.Clone();
                     return "factory setting restored";
+                case "cells": return ControlCells(a);
+                case "check": return ControlCheck();
+                case "lock":
+                    return ControlLock(a);
                 case "status":
                     return $"{(Rtu ? "RTU" : "WWS")} id {Addr} {Baud} baud, mode {Live.Mode}x{Live.Count}, selected {Selected + 1}, shown {Displayed + 1}, cal status {CalStatus}, cmd {CmdLast}/{CmdResult}/{CmdCount}\n" +
                         string.Join("\n", Enumerable.Range(0, PlatformCount).Select(i => { var r = Weigh(i); var b = Live.Banks[i];
                             return $"  platform {i + 1}: load {Scales[i].Load:0.###} kg adc {Scales[i].Adc:0} gross {r.Gross} net {r.Net} tare {r.Tare} (x10^-{b.Decimals}) {(r.Stable ? "stable" : "motion")}{(r.Over ? " overload" : "")}{(r.Under ? " underload" : "")}{(b.Calibrated ? "" : " not calibrated")}"; }));
                 default:
-                    return "commands: load [platform] value | noise counts | opmode 1|2 count | factory | status | quit";
+                    return "commands: load [platform] value | noise counts | opmode 1|2 count | factory | status | cells [s1 s2 s3 s4] | check | quit";
             }
         }
     }

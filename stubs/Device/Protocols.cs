@@ -26,6 +26,7 @@ namespace DeviceStandIn
 
         void BuildMap()
         {
+            BuildMapScale();
             // input registers
             Map(30001, 7, WeightSingle);
             Map(30101, 18, i => (ushort)(i == 0 ? FwMajor : i == 1 ? FwBcd : i == 15 ? CalStatus : 0));
@@ -60,6 +61,8 @@ namespace DeviceStandIn
             MapArray(41042, 19, () => Live.Unbalance);
             Map(41401, 30, WeightsMulti);
             MapArray(42801, 18, () => Live.Check);
+            BuildMapCells();
+            BuildMapCheck();
         }
 
         ushort HwSwData2(int i)
@@ -196,7 +199,7 @@ namespace DeviceStandIn
                     }
                     return pre + "ERR02";
                 default:
-                    return pre + "ERR01";
+                    return AsciiWws(pre, a) ?? pre + "ERR01";
             }
         }
     }

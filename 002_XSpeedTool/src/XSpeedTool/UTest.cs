@@ -524,9 +524,9 @@ namespace XSpeedTool
                 {
                     remains = celllimit;
                 }
-                // The newest weighs sit at the end of the device list. Example: celllimit 10 and
+                // The newest weighs sit at the end of the device list. Example: a list of 10 and
                 // the counter rose by 3 gives start 7, so entries 7, 8 and 9 are copied.
-                int start = celllimit - remains;
+                int start = weighs.WeighsList.Count - remains;
                 for (int i = 0; i < remains; i++)
                 {
                     if(i < _CheckWeighs.WeighsList.Count)
@@ -541,8 +541,8 @@ namespace XSpeedTool
 
                     bool error = false;
 
-                    double weightVal = weighs.WeighsList[i].Value;
-                    if (weighs.WeighsList[i].Error) error = true;
+                    double weightVal = weighs.WeighsList[start + i].Value;
+                    if (weighs.WeighsList[start + i].Error) error = true;
 
                     double xmm = _ScaleObj.Division / (Math.Pow(10, (double)_ScaleObj.Decimals)) / 2;
                     int newWeigh = (int)(((weightVal + (weightVal >= 0 ? xmm : -xmm)) * Math.Pow(10, (double)_ScaleObj.Decimals)));
