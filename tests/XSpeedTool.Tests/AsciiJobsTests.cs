@@ -85,6 +85,23 @@ namespace XSpeedTool.Tests
             });
         }
 
+        /// <summary>Start (calibration) and Set mode are Modbus commands: over this path the program refuses them and goes on polling.</summary>
+        [Fact]
+        public void Ascii_StartAndSetMode_Refused_TheProgramStaysConnected()
+        {
+            RunAscii(h =>
+            {
+                Connected(h);
+                h.Ui(f => Click(Find<Label>(All(f).OfType<UToolItem>().Single(i => i.ToolText == "Scale"), "lblToolTitle")));
+                h.Ui(f => Click((Button)Get(Tool(f, 1), "btnStore")));
+                Assert.False(h.Ui(f => ((CommunicationManager)Get(f, "_CommunicationManager")).Result));
+                h.Ui(f => Click((Button)Get(Tool(f, 1), "btnOpmode")));
+                Assert.False(h.Ui(f => ((CommunicationManager)Get(f, "_CommunicationManager")).Result));
+                h.DeviceInput("load 7.5");
+                h.Until(f => Weight(f).Weight == "7.50", "7.50 still shown over WWS");
+            });
+        }
+
         /// <summary>Analysis filters out (RATES, FILTERSDS, ALTRS, FILTERSSS, FILTERSB), back in (RATEG, ALTRG, FILTERSNS, FILTERSGS), out again.</summary>
         [Fact]
         public void Ascii_AnalysisFilters_SentReceivedAndSentAgain()

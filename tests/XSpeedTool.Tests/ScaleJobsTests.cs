@@ -137,7 +137,14 @@ namespace XSpeedTool.Tests
             Run(h =>
             {
                 var s = OpenScale(h);
-                h.Ui(f => Call(Ctl<Button>(s, "btnNewCalPoint"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+                h.Ui(f =>
+                {
+                    // the pointer comes over the "Add a point" row, then onto its "+", and clicks
+                    var add = Ctl<Button>(s, "btnNewCalPoint");
+                    Call(Ctl<Panel>(s, "pnlNewCalPoint"), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 1, 1, 0));
+                    Call(add, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0));
+                    Call(add, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                });
                 Assert.Equal(2, h.Ui(f => All(s).OfType<UCalPoint>().Count(p => p.Visible)));
                 Press(h, () => Find<Button>(All(s).OfType<UCalPoint>().Last(), "btnDelete"));
                 Assert.Equal(1, h.Ui(f => All(s).OfType<UCalPoint>().Count(p => p.Visible)));

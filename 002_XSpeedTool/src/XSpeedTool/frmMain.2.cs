@@ -573,7 +573,7 @@ namespace XSpeedTool
         /// </summary>
         private void FrmMain_SetOperativeMode(object sender, bool junction_box, int channels, int digital_cells_type)
         {
-            if (IsCommandAllowed())
+            if (IsCommandAllowed() && _CommunicationManager.GetType() == typeof(CommunicationManagerModbus))
             {
                 if (sender.GetType() == typeof(UScale))
                 {
@@ -613,7 +613,7 @@ namespace XSpeedTool
 
         private void FrmMain_StartScaleCalibration(object sender, Scale scale)
         {
-            if (IsCommandAllowed())
+            if (IsCommandAllowed() && _CommunicationManager.GetType() == typeof(CommunicationManagerModbus))
             {
                 if (sender.GetType() == typeof(UScale))
                 {
