@@ -23,12 +23,12 @@ namespace DeviceStandIn
         int checkCounter, checkPhase;                      // phase: 0 waiting for a load, 1 setting, 2 measuring, 3 waiting for the load to go
         double checkSince;
 
-        /// <summary>Check settings the device leaves the factory with: pre-trigger, threshold 1.00, setting 20 and measuring 10 samples, a 5 Hz low-pass application filter.</summary>
+        /// <summary>Check settings the device leaves the factory with: pre-trigger, threshold 1.00, setting 200 and measuring 100 samples (2 s and 1 s at the factory rate on 4 channels), a 5 Hz low-pass application filter.</summary>
         static void CheckDefaults(State s)
         {
             s.Check[0] = 1;
             Reg.Set32(s.Check, 1, 100);
-            s.Check[5] = 20; s.Check[6] = 10;
+            s.Check[5] = 200; s.Check[6] = 100;
             s.AppFilters[0] = 1; s.AppFilters[1] = 50;
         }
 

@@ -126,13 +126,13 @@ namespace DeviceStandIn
         Bank Sel => Live.Banks[Selected];
         public int PlatformCount => Live.PlatformCount;
 
-        /// <summary>Factory setting of every bank: 100.00 kg by 0.01 kg, calibrated on the current layout with no noise.</summary>
+        /// <summary>Factory setting of every bank: 100.00 kg by 0.01 kg, rate 400 (100 samples/s per channel on 4 channels), calibrated on the current layout with no noise.</summary>
         public void Factory()
         {
             for (int p = 0; p < Channels; p++)
             {
                 var b = Live.Banks[p] = new Bank();
-                ushort[] m = { 1, 1, 0, 2, 0, 10000, 0, 0, 0, 25, 1, 0, 0, 0, 0, 10, 0, 1, 10665, 10665 };
+                ushort[] m = { 1, 1, 0, 2, 0, 10000, 0, 0, 0, 400, 1, 0, 0, 0, 0, 10, 0, 1, 10665, 10665 };
                 m.CopyTo(b.Metro, 0);
                 new ushort[] { 1000, 500, 0 }.CopyTo(b.Metro2, 0);   // zero-tracking speed, stability detection time, stability filter time (ms)
                 Reg.Set32(b.Cell, 0, (int)(CellCapKg * 100)); Reg.Set32(b.Cell, 2, (int)(CellMvV * 100000));

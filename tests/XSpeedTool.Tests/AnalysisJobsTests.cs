@@ -162,7 +162,7 @@ namespace XSpeedTool.Tests
                 Assert.InRange(w.Last(), -0.05, 0.05);
                 Assert.Equal(100, h.Ui(f => Shown(f).ScaleObj.Rate));       // 400 Hz nominal on 4 channels
                 Assert.False(h.Device.Streaming);
-            }, "--control", "rate 400");
+            });
         }
 
         [Fact]
@@ -194,7 +194,7 @@ namespace XSpeedTool.Tests
                 h.DeviceInput("pulse 0 1.5");
                 w = Kg(Captured(h, 5));
                 Assert.True(w[0] > 10 && w.Min() < 0.1 && w.Last() >= 30, "unload pulse");
-            }, "--control", "rate 400");
+            });
         }
 
         [Fact]
@@ -220,7 +220,7 @@ namespace XSpeedTool.Tests
                     Assert.InRange(d.PhCell2Edge[0] - d.PhCell1Edge[0], 45, 55);          // 0.5 s at 100 Hz
                     h.DeviceInput("load 0");
                 }
-            }, "--control", "rate 400");
+            });
         }
 
         [Fact]
@@ -376,8 +376,15 @@ namespace XSpeedTool.Tests
             {
                 Offline(h);
                 foreach (double kg in new[] { 38, 40, 42 }) Open(h, Recording("P" + kg, t => Pulses(t, kg), 3));
-                h.Ui(f => C<UFilter>(f, "uFilter1").FilterEnabled = true);
+                h.Ui(f =>
+                {
+                    // Coarse and Selective 1 with Fine off: the last filter's slot (3) is not its stage in the chain (2)
+                    C<UFilter>(f, "uFilter1").FilterEnabled = true;
+                    C<UFilter>(f, "uFilter3").FilterEnabled = true;
+                    C<UFilter>(f, "uFilter3").FilterValue = 10;
+                });
                 ExportCheckSettings(h);
+                Assert.NotNull(h.Ui(f => Get(A(f), "_TimeSelection")));                            // the check windows
                 h.Ui(f => C<UCheckBox>(f, "uchkOverlap").Checked = true);
                 h.Until(f => !Busy(f), "overlapped");
                 Assert.Equal(3, h.Ui(f => C<Chart>(f, "crtGraphic").Series.Count(s => s.Name.StartsWith("Weight"))));
@@ -388,6 +395,8 @@ namespace XSpeedTool.Tests
                     Assert.True(m.Success, data[i]);
                     Assert.InRange(double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), 37.0 + 2 * i, 39.0 + 2 * i);
                 }
+                h.Ui(f => { C<UCheckBox>(f, "uchkSelection").Checked = true; Drag(f, 1.3, 1.7); });
+                Assert.InRange(h.Ui(f => Value(f, "lblSelectionDeltaX")), 0.35, 0.45);             // the drag kept as the measuring window
             });
         }
 

@@ -127,8 +127,8 @@ namespace XSpeedTool.Tests
                 Assert.Equal(new[]
                 {
                     "Weight;Difference;Unit;Weigh in tolerance;Acquisition error;Rate;Filter 1;Filter 2;Filter 3;Mode;Threshold;Setting time [s] / Final skipped data [%];Measuring time [s] / Measured data [%];Correction;Correction factor",
-                    "20.03;+0.03;kg;OK;;10;5.0Hz;;;Pre trigger;1.00;2.000;1.000;0.000;1.000000",
-                    "120.00;;kg;;ERROR;10;5.0Hz;;;Pre trigger;1.00;2.000;1.000;0.000;1.000000",
+                    "20.03;+0.03;kg;OK;;100;5.0Hz;;;Pre trigger;1.00;2.000;1.000;0.000;1.000000",
+                    "120.00;;kg;;ERROR;100;5.0Hz;;;Pre trigger;1.00;2.000;1.000;0.000;1.000000",
                 }, lines);
             });
         }

@@ -195,7 +195,7 @@ namespace XSpeedTool
         {
             // _CheckSettings must not be null here. It is dereferenced before any check.
             CheckSettings.eCheckMode mode = _CheckSettings.CheckMode;
-            int filter_ord = LastVisibleFilter();
+            int filter_ord = LastFilterInChain();
 
             // Zero selections only update the start-weight reference counters. Every other case
             // goes to the main switch below, which sets the check counters themselves.

@@ -121,7 +121,7 @@ namespace XSpeedTool
 		{
 			if (checksettings != null)
 			{
-				int f = LastVisibleFilter();
+				int f = LastFilterInChain();
 				// Nothing is derived until a filter beyond the first is visible.
 				if (f > 0)
 				{
@@ -688,7 +688,7 @@ namespace XSpeedTool
 		/// </summary>
 		private void Retrigger(double threshold, bool force_selection = false)
         {
-            int f = LastVisibleFilter();
+            int f = LastFilterInChain();
             if (f >= 0)
             {
                 // One weigh without a crossing invalidates that crossing for the whole group, and
