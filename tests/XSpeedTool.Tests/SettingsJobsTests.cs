@@ -84,19 +84,31 @@ namespace XSpeedTool.Tests
         }
 
         [Fact]
-        public void OffLine_OnClosesTheLinkAndShowsOffLine_OffReconnects_RefusedWhileAPortChangeIsUnderWay()
+        public void OffLine_OnClosesTheLinkAndShowsOffLine_SettingsAppliedThereAreUsedOnReconnect_RefusedWhileAPortChangeIsUnderWay()
         {
-            Run(h =>
+            Run(new string[0], dir =>
             {
-                h.Until(Connected, "connected");
+                string config = Path.Combine(dir, "Config.xml");
+                File.WriteAllText(config, File.ReadAllText(config).Replace("<Id>0</Id>", "<Id>5</Id>"));    // an Id the indicator (1) does not answer
+            }, h =>
+            {
+                Func<frmMain, CommunicationDevice.eDeviceState> port = f => ((CommunicationDevice)Get(f, "_CommunicationDevice")).DeviceState;
+                h.Until(f => port(f) == CommunicationDevice.eDeviceState.Open, "the port open, nothing answering Id 5");
                 h.Ui(f => Click(Find<USlide>(f, "usldOffline")));
-                h.Until(f => Find<Label>(f, "lblDeviceValue").Text == "-", "the link closed");
-                Assert.Equal("Off-line", h.Ui(f => Find<Label>(f, "lblOnline").Text));
-                Assert.Equal(CommunicationDevice.eDeviceState.Closed, h.Ui(f => ((CommunicationDevice)Get(f, "_CommunicationDevice")).DeviceState));
+                h.Until(f => port(f) == CommunicationDevice.eDeviceState.Closed && !((Timer)Get(f, "tmrCom")).Enabled, "the link closed, no more polling");
+                Assert.Equal("Off-line -", h.Ui(f => Find<Label>(f, "lblOnline").Text + " " + Find<Label>(f, "lblDeviceValue").Text));
 
-                h.Ui(f => Click(Find<USlide>(f, "usldOffline")));
+                // off-line, the right Id applied; going on-line uses it
+                h.Ui(f =>
+                {
+                    var s = ShowSettings(f);
+                    Find<UComboBox>(s, "ucboPort").SelectedText = h.Port;      // kept: the list (under /dev) does not hold this test's port
+                    Find<UComboBox>(s, "ucboId").SelectedIndex = 1;
+                    Click(Find<Button>(s, "btnOk"));
+                    Click(Find<USlide>(f, "usldOffline"));
+                });
                 Assert.Equal("On-line", h.Ui(f => Find<Label>(f, "lblOnline").Text));
-                h.Until(Connected, "connected again");
+                h.Until(f => Connected(f) && Find<Label>(f, "lblSNValue").Text.Trim() == "1234567" && Find<Label>(f, "lblReleaseValue").Text.Trim() == "01.12.03", "connected with Id 1");
 
                 // Apply with a changed log setting starts a port change; the switch is refused until the next tick takes it
                 var refused = h.Ui(f =>

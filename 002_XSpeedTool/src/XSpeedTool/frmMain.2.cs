@@ -903,7 +903,8 @@ namespace XSpeedTool
 
         /// <summary>
         /// Saves the settings, then reloads the dictionary and all texts. The port is reopened only
-        /// when the port, id or log setting changed.
+        /// when the port, id or log setting changed: at once when on-line; off-line the port is
+        /// already closed and going on-line opens it with the new settings.
         /// </summary>
         private void ApplySettings_Click(object sender)
         {
@@ -931,7 +932,7 @@ namespace XSpeedTool
                 if ((old_portname != _Configuration.PortName) || (old_id != _Configuration.Id) || (_LogEnable != logenable))
                 {
                     _LogEnable = logenable;
-                    _ChangePort = true;
+                    _ChangePort = !_WorkOffLine;
                 }
             }
         }
