@@ -53,32 +53,13 @@ namespace XSpeedTool.Tests
             return text;
         }
 
-        /// <summary>Types path into the open or save dialog the program shows and confirms it.</summary>
-        static void FileDialog(ProgramHarness h, string path)
-        {
-            h.Until(f =>
-            {
-                var top = Top();
-                if (top?.GetType().Name == "MessageBoxForm" && Application.OpenForms.Cast<Form>().Any(x => x.GetType().Name == "DialogForm"))
-                    Click(((Button[])Get(top, "buttons"))[0]);      // the dialog's own notice that the folder it used last is gone
-                return Top()?.GetType().Name == "DialogForm";
-            }, "the file dialog");
-            h.Ui(f =>
-            {
-                var d = Top();
-                All(d).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                Click(All(d).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save"));
-            });
-            h.Until(f => Top()?.GetType().Name != "DialogForm", "the file dialog closed");
-        }
-
         /// <summary>Opens a recording (weighs panel shown) or a filter chain (filters panel shown) through the Open dialog.</summary>
         static void Open(ProgramHarness h, string path)
         {
             string panel = path.EndsWith(".xsf") ? "pnlFilters" : "pnlWeighs";
             int n = h.Ui(f => Items(f, panel).Count);
             Later(h, f => C<Label>(f, "lblOpenItem"));
-            FileDialog(h, path);
+            Dialogs.ChooseFile(h, path);
             h.Until(f => Items(f, panel).Count == n + 1 && !Busy(f), "loaded");
         }
 
@@ -475,10 +456,10 @@ namespace XSpeedTool.Tests
                 Open(h, Recording("P", t => Pulses(t, 40), 3));
                 h.Ui(f => Items(f)[0].Value = "Saved pulse");                                    // modified: can be saved
                 Later(h, f => (Button)Get(Items(f)[0], "btnSave"));
-                FileDialog(h, Path.Combine(dir, "pulse.xsd"));
+                Dialogs.ChooseFile(h, Path.Combine(dir, "pulse.xsd"));
                 h.Ui(f => { C<UFilter>(f, "uFilter1").FilterEnabled = true; C<UFilter>(f, "uFilter1").FilterValue = 4; Click(C<Button>(f, "btnSaveFilter")); });
                 Later(h, f => (Button)Get(Items(f, "pnlFilters")[0], "btnSave"));
-                FileDialog(h, Path.Combine(dir, "chain.xsf"));
+                Dialogs.ChooseFile(h, Path.Combine(dir, "chain.xsf"));
                 Assert.Equal(UWeigh.eState.Saved, h.Ui(f => (UWeigh.eState)Get(Items(f, "pnlFilters")[0], "_State")));
 
                 h.Ui(f => Click(C<Label>(f, "lblClearList")));
@@ -507,14 +488,14 @@ namespace XSpeedTool.Tests
                 File.WriteAllText(Path.Combine(dir, "text.xsf"), "not a filters file");
                 File.WriteAllText(Path.Combine(dir, "root.xsf"), "<?xml version=\"1.0\"?>\n<Weighs/>\n");
                 Later(h, f => C<Label>(f, "lblOpenItem"));
-                FileDialog(h, Path.Combine(dir, "short.xsd"));
+                Dialogs.ChooseFile(h, Path.Combine(dir, "short.xsd"));
                 Assert.Empty(h.Ui(f => Items(f)));
                 h.Ui(f => Click(C<Button>(f, "btnFilters")));
                 Later(h, f => C<Label>(f, "lblOpenItem"));
-                FileDialog(h, Path.Combine(dir, "text.xsf"));
+                Dialogs.ChooseFile(h, Path.Combine(dir, "text.xsf"));
                 Assert.StartsWith("Data at the root level is invalid", Message(h));
                 Later(h, f => C<Label>(f, "lblOpenItem"));
-                FileDialog(h, Path.Combine(dir, "root.xsf"));
+                Dialogs.ChooseFile(h, Path.Combine(dir, "root.xsf"));
                 Assert.Equal("Wrong filters file format", Message(h));
                 Assert.Empty(h.Ui(f => Items(f, "pnlFilters")));
             });

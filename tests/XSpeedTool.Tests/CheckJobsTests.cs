@@ -112,15 +112,8 @@ namespace XSpeedTool.Tests
                 Weigh(h, "120");                                            // over the range: a reject
                 h.Until(f => Rows(tool).Length == 2, "two rows");
                 string file = Path.Combine(Path.GetTempPath(), "xst-weighs-" + System.Guid.NewGuid().ToString("N") + ".csv");
-                h.Ui(f =>
-                {
-                    Dialogs.Answer(f, d =>
-                    {
-                        All(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                        Click(Dialogs.ButtonOf(d, "Save"));
-                    });
-                    f.BeginInvoke(new MethodInvoker(() => Click(Find<Button>(tool, "btnExport"))));
-                });
+                h.Ui(f => f.BeginInvoke(new MethodInvoker(() => Click(Find<Button>(tool, "btnExport")))));
+                Dialogs.ChooseFile(h, file);
                 h.Until(f => File.Exists(file) && File.ReadAllLines(file).Length == 3, "the exported file");
                 var lines = File.ReadAllLines(file);
                 File.Delete(file);

@@ -125,7 +125,7 @@ namespace XSpeedTool.Tests
                 Click<FormRegistra>("btnEmail"),
                 Answer("No", t => question = t),
                 Answer("OK"),
-                ChooseFile(request),
+                Dialogs.FileStep(request),
                 CloseWindow<FormRegistra>(),
                 Click<FormStartup>("btnClose"));
             Assert.Contains("Registration by e-mail", question);
@@ -145,7 +145,7 @@ namespace XSpeedTool.Tests
                 Click<FormStartup>("btnRegister", f => startups++),
                 Click<FormRegistra>("btnEmail"),
                 Answer("Yes"),
-                ChooseFile(lic),
+                Dialogs.FileStep(lic),
                 Answer("OK"),
                 Click<FormStartup>("btnClose", f => startups++));
             Assert.Equal("[VER=1]\r\nMZXW6YTBOI======", Stored);

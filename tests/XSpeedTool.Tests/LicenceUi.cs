@@ -84,19 +84,6 @@ namespace XSpeedTool.Tests
             };
         }
 
-        /// <summary>Types a path into a file dialog and confirms it.</summary>
-        public static Func<Form, bool> ChooseFile(string path)
-        {
-            return f =>
-            {
-                var box = AllControls(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
-                if (box == null || f.GetType().Namespace == "ClassLicense") return false;
-                box.Text = path;
-                Press(AllControls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open"));
-                return true;
-            };
-        }
-
         /// <summary>Clicks after the timer step has returned, so a window the click opens gets the timer too.</summary>
         public static void Press(Button b)
         {

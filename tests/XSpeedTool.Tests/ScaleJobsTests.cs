@@ -61,18 +61,6 @@ namespace XSpeedTool.Tests
             return adc;
         }
 
-        /// <summary>Saves or opens a file in the program's (Mono) file dialog as a user does: file name typed, Save/Open pressed.</summary>
-        static void FileDialog(ProgramHarness h, string path)
-        {
-            h.Until(f => Application.OpenForms.Cast<Form>().Any(d => d.GetType().Name == "DialogForm" && d.Visible), "file dialog");
-            h.Ui(f =>
-            {
-                var d = Application.OpenForms.Cast<Form>().Single(x => x.GetType().Name == "DialogForm");
-                All(d).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = path;
-                All(d).OfType<Button>().Single(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
-            });
-        }
-
         [Fact]
         public void Receive_ShowsTheIndicatorsConfiguration()
         {
@@ -270,14 +258,14 @@ namespace XSpeedTool.Tests
                 var s = OpenScale(h);
                 string mot = Path.Combine(Path.GetDirectoryName(h.Port), "setup.mot");
                 Press(h, s, "btnBackupConfig", later: true);
-                FileDialog(h, mot);
+                Dialogs.ChooseFile(h, mot);
                 h.Until(f => File.Exists(mot) && Polling(f), "setup saved");
                 Assert.StartsWith("S224000000", File.ReadLines(mot).First());
                 h.DeviceInput("opmode 1 4");                       // another layout, taken up by the tool
                 Press(h, s, "btnReceive");
                 h.Until(f => ToolScale(s).PlatformsNum == 1 && Polling(f), "one platform read");
                 Press(h, s, "btnRestoreConfig", later: true);
-                FileDialog(h, mot);
+                Dialogs.ChooseFile(h, mot);
                 h.Until(f => h.Device.PlatformCount == 2 && ToolScale(s).PlatformsNum == 2 && Polling(f), "setup restored, indicator restarted and read again", 90);
             }, "--opmode", "2", "2");
         }
@@ -291,7 +279,7 @@ namespace XSpeedTool.Tests
                 string mot = Path.Combine(Path.GetDirectoryName(h.Port), "bad.mot");
                 File.WriteAllText(mot, "S2080000000102030400\n");         // the checksum of this record is ED
                 Press(h, s, "btnRestoreConfig", later: true);
-                FileDialog(h, mot);
+                Dialogs.ChooseFile(h, mot);
                 h.Until(f => Application.OpenForms.Cast<Form>().Any(m => m.GetType().Name == "MessageBoxForm" && ((string)Get(m, "msgbox_text")).StartsWith("File format error (line 1")), "format error shown");
                 h.Ui(f => Application.OpenForms.Cast<Form>().Single(m => m.GetType().Name == "MessageBoxForm").Close());
                 h.Until(f => NoModalLoop() && Polling(f), "message closed, polling again");
