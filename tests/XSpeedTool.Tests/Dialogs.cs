@@ -5,13 +5,13 @@ using static XSpeedTool.Tests.ProgramHarness;
 
 namespace XSpeedTool.Tests
 {
-    /// <summary>
-    /// Answers a modal dialog the program opens, as a user would. Call on the UI thread, then let
-    /// the program open the dialog (queue the click with BeginInvoke): a timer, which keeps
-    /// running inside the dialog's own message loop, hands the dialog to answer once it shows.
-    /// </summary>
+    /// <summary>Answers the modal dialogs the program opens, as a user would.</summary>
     internal static class Dialogs
     {
+        /// <summary>
+        /// Call on the UI thread, then let the program open the dialog (queue the click with BeginInvoke):
+        /// a timer, which keeps running inside the dialog's own message loop, hands the dialog to answer once it shows.
+        /// </summary>
         public static void Answer(Form main, Action<Form> answer)
         {
             var timer = new Timer { Interval = 100 };
