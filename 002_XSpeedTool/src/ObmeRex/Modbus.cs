@@ -197,9 +197,9 @@ namespace ObmeRex {
                         if (rx_num_bytes == (frame.Length - (1 + 1 + 1 + 2))) {
                             regs = new ushort[rx_num_bytes / 2];
                             int n = 0; int i = 0;
-                            // Reads 2*num_regs bytes after the byte count, big-endian per
+                            // Reads every register carried after the byte count, big-endian per
                             // register. A reply carrying 4 bytes yields {b3*256+b4, b5*256+b6}.
-                            while (n < 2 * num_regs) {
+                            while (n < 2 * regs.Length) {
                                 regs[i] = (ushort) (frame[3 + n] * 256 + frame[3 + n + 1]);
                                 n += 2;
                                 i += 1;
