@@ -103,7 +103,7 @@ namespace ObmeRex
         }
 
         public string LasteError { get { return _LastError; } }
-        public void ResetRxIndex() { _RxIndex = 0; _LastAnswer = null; }
+        public void ResetRxIndex() { _RxIndex = 0; _LastAnswer = null; _LastEndFrameStartIndex = -1; }
 
         /// <summary>
         /// Accumulates bytes across calls and returns a complete answer, or null while the frame is
@@ -129,6 +129,10 @@ namespace ObmeRex
                         // position, so the latest occurrence wins.
                         if (chunk[i] == _EndFrame[0])
                             _LastEndFrameStartIndex = _RxIndex;
+                        else if ((_LastEndFrameStartIndex >= 0) &&
+                            ((_RxIndex - _LastEndFrameStartIndex) < _EndFrame.Length) &&
+                            (chunk[i] != _EndFrame[_RxIndex - _LastEndFrameStartIndex]))
+                            _LastEndFrameStartIndex = -1;
                         if ((_LastEndFrameStartIndex >= 0) &&
                             ((_RxIndex - _LastEndFrameStartIndex + 1) >= _EndFrame.Length))
                             check_answer = true;
@@ -159,7 +163,7 @@ namespace ObmeRex
                 }
                 else
                 {
-                    bool RispOk = true;
+                    bool RispOk = (_LastEndFrameStartIndex + _EndFrame.Length <= _RxIndex);
                     
                     // Confirms that the bytes from the candidate position match the whole end
                     // frame.
@@ -179,7 +183,7 @@ namespace ObmeRex
                         // 03 01 'y' 03 yields 01 'y'.
                         for( init = (_LastEndFrameStartIndex - 1); init >= 0; init--)
                         {
-                            if (_EndFrame.Contains(_RXBuffer[init]))
+                            if (EndFrameEndsAt(init))
                                 break;
                         }
                         init++;
@@ -266,6 +270,18 @@ namespace ObmeRex
                 _LastAnswer = new byte[_RxIndex];
                 Array.Copy(_RXBuffer, _LastAnswer, _RxIndex);
             }
+        }
+        private bool EndFrameEndsAt(int index)
+        {
+            int first = index - _EndFrame.Length + 1;
+            if (first < 0)
+                return false;
+            for (int k = 0; k < _EndFrame.Length; k++)
+            {
+                if (_RXBuffer[first + k] != _EndFrame[k])
+                    return false;
+            }
+            return true;
         }
         public abstract byte[] Send(string cmd);
         public abstract byte[] Send(string cmd, params object[] parameters);
