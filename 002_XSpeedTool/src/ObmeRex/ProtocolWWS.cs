@@ -956,7 +956,7 @@ namespace ObmeRex
         {
             bool ret = false;
             String answer_string = Encoding.ASCII.GetString(answer, start_index, answer.Length - start_index);
-            Regex rgx = new Regex("(?<address>\\d{2})?" +
+            Regex rgx = new Regex((prot.Address485 > 0 ? "(?<address>\\d{2})" : "") +
                                     "(?<trigon>\\d+)," +
                                     "(?<trigoff>\\d+)");
             Match res = rgx.Match(answer_string);
@@ -987,7 +987,7 @@ namespace ObmeRex
         {
             bool ret = false;
             String answer_string = Encoding.ASCII.GetString(answer, start_index, answer.Length - start_index);
-            Regex rgx = new Regex(  "(?<address>\\d{2})?" +
+            Regex rgx = new Regex(  (prot.Address485 > 0 ? "(?<address>\\d{2})" : "") +
                                     "(?<nw>\\d+)");
             Match res = rgx.Match(answer_string);
             if (res.Success == true)
@@ -1047,7 +1047,7 @@ namespace ObmeRex
         {
             bool ret = false;
             String answer_string = Encoding.ASCII.GetString(answer, start_index, answer.Length - start_index);
-            Regex rgx = new Regex(  "(?<address>\\d{2})?" +
+            Regex rgx = new Regex(  (prot.Address485 > 0 ? "(?<address>\\d{2})" : "") +
                                     "(?<wdata>(\\-?\\d+),?)+");
             Match res = rgx.Match(answer_string);
             if (res.Success == true)
@@ -1079,7 +1079,7 @@ namespace ObmeRex
             String answer_string = Encoding.ASCII.GetString(answer, start_index, answer.Length - start_index);
             // Unlike most handlers, this one and the handlers that follow skip the RS-485 address
             // check, so a reply from any address is accepted.
-            Regex rgx = new Regex(  "(?<address>\\d{2})?" +
+            Regex rgx = new Regex(  (prot.Address485 > 0 ? "(?<address>\\d{2})" : "") +
                                     "(?<zdata>\\-?\\d+)");
             Match res = rgx.Match(answer_string);
             if (res.Success == true)
@@ -1252,7 +1252,7 @@ namespace ObmeRex
         {
             bool ret = false;
             String answer_string = Encoding.ASCII.GetString(answer, start_index, answer.Length - start_index);
-            Regex rgx = new Regex("(?<address>\\d{2})?" +
+            Regex rgx = new Regex((prot.Address485 > 0 ? "(?<address>\\d{2})" : "") +
                                   "(?<wdata>(\\-?\\d+),?)+");
             Match res = rgx.Match(answer_string);
             if (res.Success == true)
