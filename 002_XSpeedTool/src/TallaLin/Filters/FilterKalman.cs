@@ -82,7 +82,7 @@ namespace TallaLin.Filters
         public override void InitFilter()
         {
             // filtro
-            _KalmanKw = 0;  // stima corrente
+            _KalmanKw = double.NaN;  // stima corrente (presa dal primo campione)
             _K_P = _Kalman_P;    // covarianza dell'errore di misura
         }
 
@@ -99,6 +99,8 @@ namespace TallaLin.Filters
             double Kalman_Rx = Kalman_R;
 
             // stima corrente
+            if (double.IsNaN(_KalmanKw))
+                _KalmanKw = datain;
             double Xkm = _KalmanKw;
 
             // covarianza dell'errore di predizione
