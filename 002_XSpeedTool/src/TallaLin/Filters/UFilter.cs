@@ -239,7 +239,7 @@ namespace TallaLin.Filters
             {
                 value = (double)numValue.Value;
             }
-            else if(!double.TryParse(txtValue.Text, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out value))
+            else if(!double.TryParse(txtValue.Text, NumberStyles.Number, new CultureInfo("en"), out value))
             {
                 valueFound = false;
             }
