@@ -1070,7 +1070,7 @@ namespace TallaLin
 			get
 			{
 				uint zeroStatus = _Platforms[_CurrentPlatform].Status & ZERO_STATUS_FLAG;
-				zeroStatus = (uint)(zeroStatus / 0x00000300);
+				zeroStatus = zeroStatus >> 24;
 				return (eZeroStatus)zeroStatus;
 			}
 		}
@@ -1081,7 +1081,7 @@ namespace TallaLin
 			{
 				uint zeroStatus = _Platforms[_CurrentPlatform].Status & TARE_STATUS_FLAG;
 				zeroStatus = zeroStatus >> 4;
-				zeroStatus = (uint)(zeroStatus / 0x00000300);
+				zeroStatus = zeroStatus >> 24;
 				return (eTareStatus)zeroStatus;
 			}
 		}
@@ -2604,14 +2604,15 @@ namespace TallaLin
 			{
 				this._Platforms[this._CurrentPlatform].AdcData = new int[this._Platforms[this._CurrentPlatform].NumSamples];
 				this._Platforms[this._CurrentPlatform].AdcIndex = 0;
+				this._Platforms[this._CurrentPlatform].MinAdc = int.MaxValue;
+				this._Platforms[this._CurrentPlatform].MaxAdc = int.MinValue;
 				fRet = true;
 			}
 			return fRet;
 		}
 		/// <summary>
-		/// Samples beyond NumSamples are dropped. PrepareAdcData leaves MinAdc and MaxAdc
-		/// unchanged, and because of the else-if a value that raises the maximum never lowers the
-		/// minimum.
+		/// Samples beyond NumSamples are dropped. PrepareAdcData resets MinAdc and MaxAdc, and
+		/// each sample is checked against both the maximum and the minimum.
 		/// </summary>
 		public void AddAdcData( int value )
         {
@@ -2623,7 +2624,7 @@ namespace TallaLin
 				{
 					this._Platforms[this._CurrentPlatform].MaxAdc = value;
 				}
-				else if (value < this._Platforms[this._CurrentPlatform].MinAdc)
+				if (value < this._Platforms[this._CurrentPlatform].MinAdc)
 				{
 					this._Platforms[this._CurrentPlatform].MinAdc = value;
 				}
