@@ -109,6 +109,8 @@ namespace TallaLin
                 System.IO.StreamReader file = new System.IO.StreamReader(filename);
                 _ScaleObj = new Scale(1);
                 _ScaleObj.HwInfoData.ScaleBoard = Boards.GetBoard(24, false, 0);
+                _PhCell1Edge = null;
+                _PhCell2Edge = null;
 
                 string line;
                 while ((line = file.ReadLine()) != null)
@@ -363,12 +365,13 @@ namespace TallaLin
                 {
                     next = (int)Math.Pow(2, 14);
                 }
-                if (next != datain.Count)
+                if (next != data.Count)
                 {
+                    List<int> src = data;
                     data = new List<int>();
-                    for (int i = 0; i < datain.Count && i < next; ++i)
+                    for (int i = 0; i < src.Count && i < next; ++i)
                     {
-                        data.Add(datain[i]);
+                        data.Add(src[i]);
                     }
                     for (; data.Count < next; )
                     {
@@ -1036,7 +1039,7 @@ namespace TallaLin
             if (filter_applied || _AlteredTxRate)
             {
                 // A rate of 1 is taken to mean that no resampling is wanted.
-                if (_TxRate > 0 && _TxRate != 1)
+                if (_TxRate > 0 && _TxRate != 1 && (_FilterChain == null || _FilterChain.Count == 0 || !_AlteredDataOrFilters))
                 {
                     // Expected output length rounded to the nearest integer. For example, 5000
                     // samples at 1000 Hz resampled to 200 Hz give 1000 points. out_data is trimmed
@@ -1777,7 +1780,7 @@ namespace TallaLin
             , bool under_threshold)
         {//Returns average, stddev, minvalue, maxvalue
             Tuple<double, double, double, double> ret = null;
-            if (filter_index >= 0 && filter_index <= _FilterChain.Count)
+            if (filter_index == 0 || (_FilterChain != null && filter_index > 0 && filter_index <= _FilterChain.Count))
             {
                 int num_samples;
                 double[,] data;
@@ -1930,7 +1933,7 @@ namespace TallaLin
             , bool from_ph1)
         {
             Tuple<double, double, double, double> ret = null;
-            if (filter_index >= 0 && filter_index <= _FilterChain.Count)
+            if (filter_index == 0 || (_FilterChain != null && filter_index > 0 && filter_index <= _FilterChain.Count))
             {
                 int num_samples;
                 double[,] data;
@@ -2028,7 +2031,7 @@ namespace TallaLin
         public Tuple<double, double> GetMinMaxSpectrumRegion(int filter_index, int c1, int c2)
         {
             Tuple<double, double> ret = null;
-            if (filter_index >= 0 && filter_index <= _FilterChain.Count)
+            if (filter_index == 0 || (_FilterChain != null && filter_index > 0 && filter_index <= _FilterChain.Count))
             {
                 int num_samples;
                 double[,] data;
