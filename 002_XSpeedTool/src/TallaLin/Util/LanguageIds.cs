@@ -66,7 +66,7 @@ namespace TallaLin.Util
                 FileStream fs = null;
                 try
                 {
-                    fs = new FileStream(filepath, FileMode.Open);
+                    fs = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.Read);
                     XmlSerializer xml = new XmlSerializer(typeof(LanguageIds));
                     lids = (LanguageIds)xml.Deserialize(fs);
                 }
