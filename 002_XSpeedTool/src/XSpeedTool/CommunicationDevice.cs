@@ -109,6 +109,7 @@ namespace XSpeedTool
             if ( _DeviceType == eDeviceType.Serial && _SerialPort != null )
             {
                 _SerialPort.BaudRate = baudrate;
+                _BaudRate = baudrate;
             }
         }
 
