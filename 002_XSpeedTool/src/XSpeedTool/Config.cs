@@ -113,7 +113,7 @@ namespace XSpeedTool
                 FileInfo fi = new FileInfo( config_file );
                 if (fi.Exists)
                 {
-                    fStream = new FileStream(config_file, FileMode.Open);
+                    fStream = new FileStream(config_file, FileMode.Open, FileAccess.Read);
                     XmlSerializer xmls = new XmlSerializer(typeof(Config));
                     Config machine_config = (Config)xmls.Deserialize(fStream);
                     // The path is marked XmlIgnore, so it is set again after each load.
