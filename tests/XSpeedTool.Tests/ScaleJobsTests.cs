@@ -233,6 +233,10 @@ namespace XSpeedTool.Tests
             Run(h =>
             {
                 var s = OpenScale(h);
+                // the indicator holds a zero-tracking count that the list does not offer: Ok keeps it
+                h.Device.Live.Banks[0].Metro[16] = 3;
+                Press(h, s, "btnReceive");
+                h.Until(f => ((TallaLin.Scale)Get(f, "_Scale")).ZeroTrackingDivisions == 3 && Polling(f), "received");
                 foreach (var (zero, button) in new[] { ("20", "btnOk"), ("30", "btnCancel") })
                 {
                     Press(h, s, "btnAdvancedSettings", later: true);
@@ -247,6 +251,7 @@ namespace XSpeedTool.Tests
                     Assert.Equal(20, h.Ui(f => ((TallaLin.Scale)Get(f, "_Scale")).ZeroPerc));
                     Assert.Equal(20, h.Ui(f => ToolScale(s).ZeroPerc));
                 }
+                Assert.Equal(3, h.Ui(f => ((TallaLin.Scale)Get(f, "_Scale")).ZeroTrackingDivisions));
             });
         }
 

@@ -452,7 +452,11 @@ namespace XSpeedTool
                 _Scale.AutoZeromode = (TallaLin.Scale.eAutoZeroMode)ucbAutozero.SelectedIndex;
                 _Scale.AutoZeroPerc = autozeroPerc;
                 _Scale.ZeroPerc = zeroPerc;
-                _Scale.ZeroTrackingDivisions = ((TallaLin.Scale.ZeroTracking)ucbZeroTrackingDivs.Items[ucbZeroTrackingDivs.SelectedIndex]).InternalValue;
+                // With no selection, the stored division count is kept as it is.
+                if (ucbZeroTrackingDivs.SelectedIndex >= 0)
+                {
+                    _Scale.ZeroTrackingDivisions = ((TallaLin.Scale.ZeroTracking)ucbZeroTrackingDivs.Items[ucbZeroTrackingDivs.SelectedIndex]).InternalValue;
+                }
                 // Parameters the scale does not use, marked by a negative value, keep that marker
                 // instead of being overwritten.
                 if (_Scale.ZeroTrackingSpeed >= 0)
