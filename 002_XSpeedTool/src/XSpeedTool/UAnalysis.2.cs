@@ -776,8 +776,9 @@ namespace XSpeedTool
                     }
 
                     // Trigger weights are parsed with English number rules, so "12.5" works in any
-                    // locale, while "12,5" is read with the comma as a group separator.
-                    if (!Double.TryParse(this.utxtStart.TextValue, System.Globalization.NumberStyles.Number, new System.Globalization.CultureInfo("en"), out dvalue1))
+                    // locale; text those rules refuse, such as "12,5", is read by the current culture.
+                    if (!Double.TryParse(this.utxtStart.TextValue, System.Globalization.NumberStyles.Float, new System.Globalization.CultureInfo("en"), out dvalue1)
+                        && !Double.TryParse(this.utxtStart.TextValue, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out dvalue1))
                     {
                         System.Windows.Forms.MessageBox.Show(this._Dictionary.Text("WRONG_CAPTURE_TRIGGER_ON", "Wrong start trigger value"),
                         System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
@@ -795,7 +796,8 @@ namespace XSpeedTool
                         break;
                     }
 
-                    if (!Double.TryParse(this.utxtStop.TextValue, System.Globalization.NumberStyles.Number, new System.Globalization.CultureInfo("en"), out dvalue2))
+                    if (!Double.TryParse(this.utxtStop.TextValue, System.Globalization.NumberStyles.Float, new System.Globalization.CultureInfo("en"), out dvalue2)
+                        && !Double.TryParse(this.utxtStop.TextValue, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out dvalue2))
                     {
                         System.Windows.Forms.MessageBox.Show(this._Dictionary.Text("WRONG_CAPTURE_TRIGGER_OFF", "Wrong stop trigger value"),
                         System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
