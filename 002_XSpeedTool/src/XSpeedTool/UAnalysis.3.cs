@@ -623,7 +623,7 @@ namespace XSpeedTool
                                     if ((_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.LevelPreTrigger) ||
                                         (_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.LevelPostTrigger) ||
                                         (_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsHigh) ||
-                                        (_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsHigh))
+                                        (_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsLow))
                                     {
                                         filter = true;
                                     }
@@ -640,7 +640,7 @@ namespace XSpeedTool
                                         Retrigger(_CheckSettings.ThresholdLevel, false);
                                     }
                                     else if ((_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsHigh) ||
-                                             (_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsHigh))
+                                             (_CheckSettings.CheckMode == TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsLow))
                                     {
                                         RetriggerPhotoCells(false);
                                     }
