@@ -134,7 +134,7 @@ namespace XSpeedTool
                     d_min_max_avg_dev = _SelectedWeigh.ScaleDataItem.ComputeAverageDev(last_filter, false, 0, _TimeSelection.Cursor1Index, _TimeSelection.Cursor2Index, false, false);
                     // The reference average is only computed when the settings allow it and a
                     // start reference mode is chosen.
-                    if ((_CheckSettings != null) && (_CheckSettings.RefWeightComputationAllowed) && (_CheckSettings.StartWeightRefMode != CheckSettings.eStartWeightRefMode.None))
+                    if ((_CheckSettings != null) && (_CheckSettings.RefWeightComputationAllowed) && (_CheckSettings.StartWeightRefMode != CheckSettings.eStartWeightRefMode.None) && (_ZeroTimeSelection != null))
                         d_min_max_avg_dev_ref = _SelectedWeigh.ScaleDataItem.ComputeAverageDev(last_filter, false, 0, _ZeroTimeSelection.Cursor1Index, _ZeroTimeSelection.Cursor2Index, false, false);
                 }
 
@@ -228,7 +228,9 @@ namespace XSpeedTool
                         }
                         else if ((mode == CheckSettings.eCheckMode.Trigger2PhotocellsHigh) || (mode == CheckSettings.eCheckMode.Trigger2PhotocellsLow))
                         {
-                            int start_rise_index = refweight.ScaleDataItem.PhCell1Edge[0];
+                            int start_rise_index = -1;
+                            if ((refweight.ScaleDataItem.PhCell1Edge != null) && (refweight.ScaleDataItem.PhCell1Edge.Count > 0))
+                                start_rise_index = refweight.ScaleDataItem.PhCell1Edge[0];
                             if(uchkOverlap.Checked)
                                 start_rise_index = (int)((refweight.ScaleDataItem.RetriggeredPhCell1Time * refweight.ScaleDataItem.ScaleObj.Rate) + 0.5);
                             if ((c1_index < start_rise_index) && (c2_index < start_rise_index))//pre
@@ -265,7 +267,9 @@ namespace XSpeedTool
                         }
                         else if ((mode == CheckSettings.eCheckMode.Trigger2PhotocellsHigh) || (mode == CheckSettings.eCheckMode.Trigger2PhotocellsLow))
                         {
-                            int end_rise_index = refweight.ScaleDataItem.PhCell2Edge[0];
+                            int end_rise_index = int.MaxValue;
+                            if ((refweight.ScaleDataItem.PhCell2Edge != null) && (refweight.ScaleDataItem.PhCell2Edge.Count > 0))
+                                end_rise_index = refweight.ScaleDataItem.PhCell2Edge[0];
                             if (uchkOverlap.Checked)
                                 end_rise_index = (int)((refweight.ScaleDataItem.RetriggeredPhCell2Time * refweight.ScaleDataItem.ScaleObj.Rate) + 0.5);
                             if ((c1_index > end_rise_index) && (c2_index > end_rise_index))//post
