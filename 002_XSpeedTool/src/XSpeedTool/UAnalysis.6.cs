@@ -122,8 +122,8 @@ namespace XSpeedTool
 			if (checksettings != null)
 			{
 				int f = LastFilterInChain();
-				// Nothing is derived until a filter beyond the first is visible.
-				if (f > 0)
+				// Nothing is derived while no filter is visible.
+				if (f >= 0)
 				{
 					UWeigh weigh = null;
 					// In overlap mode the first selected weigh in panel order is used.
@@ -156,8 +156,8 @@ namespace XSpeedTool
 									//Measuring region
 									if (checksettings.ThresholdLevel > 0)
 									{
-										// The index passed is f + 1, because f > 0 was checked
-										// above.
+										// The index passed is 0 for the first filter and f + 1
+										// otherwise.
 										xings = weigh.ScaleDataItem.FindThresholdCrossingTimes(f == 0 ? 0 : f + 1, checksettings.ThresholdLevel, uchkOverlap.Checked ? true : false);
 										// Both crossings must exist, even though each mode uses
 										// only one of them.
