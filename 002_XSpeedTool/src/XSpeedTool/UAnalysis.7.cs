@@ -63,9 +63,9 @@ namespace XSpeedTool
                                 if (t1 < minLowTime)
                                 {
                                     minLowTime = t1;
-                                    // This reads PhCell2Edge[0] without checking it, so it relies
-                                    // on the weigh also having a second photocell edge.
-                                    minLowTime2 = (double)weigh.ScaleDataItem.PhCell2Edge[0] / (double)weigh.ScaleDataItem.ScaleObj.Rate;
+                                    // This reads PhCell2Edge[0] only when the weigh also has a
+                                    // second photocell edge, and uses 0 otherwise.
+                                    minLowTime2 = (weigh.ScaleDataItem.PhCell2Edge != null && weigh.ScaleDataItem.PhCell2Edge.Count > 0) ? (double)weigh.ScaleDataItem.PhCell2Edge[0] / (double)weigh.ScaleDataItem.ScaleObj.Rate : 0;
                                 }
                                 minLowTimes.Add(t1);
                             }
@@ -82,9 +82,9 @@ namespace XSpeedTool
                                 if (t2 < minHighTime)
                                 {
                                     minHighTime = t2;
-                                    // This reads PhCell1Edge[0] without checking it, so it relies
-                                    // on the weigh also having a first photocell edge.
-                                    minHighTime2 = (double)weigh.ScaleDataItem.PhCell1Edge[0] / (double)weigh.ScaleDataItem.ScaleObj.Rate;
+                                    // This reads PhCell1Edge[0] only when the weigh also has a
+                                    // first photocell edge, and uses 0 otherwise.
+                                    minHighTime2 = (weigh.ScaleDataItem.PhCell1Edge != null && weigh.ScaleDataItem.PhCell1Edge.Count > 0) ? (double)weigh.ScaleDataItem.PhCell1Edge[0] / (double)weigh.ScaleDataItem.ScaleObj.Rate : 0;
                                 }
                                 minHighTimes.Add(t2);
                             }
@@ -176,8 +176,8 @@ namespace XSpeedTool
             if (this._CheckSettings != null)
             {
                 int first_filter = this.LastFilterInChain();
-                // Nothing is computed unless the chain's index is above zero.
-                if (first_filter > 0)
+                // Nothing is computed when the chain's index is negative.
+                if (first_filter >= 0)
                 {
                     // The stored filter index is offset by one here. This is the same rule
                     // RetriggerPhotoCells uses.
