@@ -47,6 +47,7 @@ namespace XSpeedTool
         private eEqualizationStatus _EqualizationStatus;
         private int _NextEqualizationChannel;
         private bool _StatusMessageDisplayed;
+        private bool _EqualizationAllowed = true;
 
         public delegate void ReadCellsEnableDelegate(object sender, bool enable);
         public event ReadCellsEnableDelegate ReadCellsEnable;
@@ -280,6 +281,7 @@ namespace XSpeedTool
             // The equalization buttons need both enable flags to be true.
             EnableButton(btnEqualization, (enable && enable_equalization));
             EnableButton(btnCancel, (enable && enable_equalization));
+            _EqualizationAllowed = enable_equalization;
 
             if (enable == false)
             {
@@ -337,8 +339,8 @@ namespace XSpeedTool
             
             EnableButton(btnStoreImbalance, enable_button);
             EnableButton(btnSendUnbalance, enable_button);
-            EnableButton(btnEqualization, enable_button);
-            EnableButton(btnCancel, enable_button);
+            EnableButton(btnEqualization, enable_button && _EqualizationAllowed);
+            EnableButton(btnCancel, enable_button && _EqualizationAllowed);
         }
 
         /// <summary>
@@ -747,8 +749,8 @@ namespace XSpeedTool
             _EqualizationStatus = eEqualizationStatus.Idle;
             EnableButton(btnSendUnbalance, true);
             EnableButton(btnStoreImbalance, true);
-            EnableButton(btnEqualization, true);
-            EnableButton(btnCancel, true);
+            EnableButton(btnEqualization, _EqualizationAllowed);
+            EnableButton(btnCancel, _EqualizationAllowed);
             ShowEqButtonsText();
         }
 
