@@ -69,12 +69,15 @@ namespace XSpeedTool
                     {
                         w += _Scale.CalcWeightByAdc(capturedpoints[ind]);
                     }
-                    w /= num;
-                    // Scales to integer display units and rounds half away from zero. For example,
-                    // 12.345 with 2 decimals gives 1234.5, then 1235.0, so Gross = 1235.
-                    w *= (Math.Pow(10, _Scale.Decimals));
-                    w += (w >= 0.0) ? 0.5 : -0.5;
-                    _Scale.Gross = (int)w;
+                    if (num > 0)
+                    {
+                        w /= num;
+                        // Scales to integer display units and rounds half away from zero. For example,
+                        // 12.345 with 2 decimals gives 1234.5, then 1235.0, so Gross = 1235.
+                        w *= (Math.Pow(10, _Scale.Decimals));
+                        w += (w >= 0.0) ? 0.5 : -0.5;
+                        _Scale.Gross = (int)w;
+                    }
 
                     ShowWeight(_Scale.GetGrossString(), TallaLin.Scale.eZeroStatus.ZERO_ABORTED, TallaLin.Scale.eTareStatus.TARE_ABORTED, TallaLin.Scale.eTaremode.FirstMode, !_Scale.Motion, Color.Orange, UWeight.eStatus.Ok);
                     ShowTare("");
