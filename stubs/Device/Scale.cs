@@ -62,7 +62,7 @@ namespace DeviceStandIn
             return 0;
         }
 
-        /// <summary>66-69 [capacity, sensitivity mV/V x1e5, dead load x10] for platform 1-4: two points from the cell data, zero signal = ADC 0.</summary>
+        /// <summary>66-69 [capacity, sensitivity mV/V x1e5, dead load x10] for platform 1-4: two points from the cell data, zero signal = ADC 0; a signal beyond the converter's range is a calibration error.</summary>
         int Theoretical(int p, int[] prm)
         {
             if (CalBusy) return 3;
@@ -74,6 +74,7 @@ namespace DeviceStandIn
                 var b = Live.Banks[p];
                 double span = prm[1] / 1e5 * AdcPerMvV;
                 int adc0 = (int)Math.Round(prm[2] / 10.0 / prm[0] * span);
+                if (adc0 + span > 0x7FFFFF) { CalStatus = 5; return; }      // the signal at capacity is beyond the converter's range
                 Array.Clear(b.Cal, 0, b.Cal.Length);
                 b.Cal[0] = 1;
                 b.SetPoint(0, 0, adc0);

@@ -192,6 +192,18 @@ namespace XSpeedTool.Tests
                 h.Until(f => All(s).OfType<UCalPoint>().First().ADC == (162016 + 1620162) + " ADC" && Polling(f), "theoretical points shown");
                 Assert.Equal(162016, h.Device.Saved.Banks[0].Adc(0));           // 10 kg of 100 kg at 1.5 mV/V, 1 080 108 points per mV/V
                 Assert.Equal(150000, h.Ui(f => ((TallaLin.Scale)Get(f, "_Scale")).CellDataValue.Sensitivity));
+
+                // 5 mV/V with a dead load of 60 kg reaches 8 mV/V at capacity, more than the converter takes:
+                // the indicator answers a calibration error, and the program goes back to reading the weight.
+                StartCalibration(h, s);
+                h.Ui(f =>
+                {
+                    Ctl<UTextBox>(s, "utxtLCOutput").TextValue = "5.00000";
+                    Ctl<UTextBox>(s, "utxtDaedLoad").TextValue = "60.000";
+                });
+                Press(h, s, "btnSetThCalib");
+                h.Until(f => h.Device.CalStatus == 5 && Polling(f), "calibration error, weights read again");
+                Assert.Equal(162016, h.Device.Saved.Banks[0].Adc(0));
             });
         }
 

@@ -597,6 +597,7 @@ namespace XSpeedTool
 				else
 				{
 					_RequestTheoreticalCalib = false;
+					communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				}
 			}
 			break;
