@@ -160,7 +160,7 @@ namespace XSpeedTool
                         {
                             _Protocol = new ProtocolWWS(_Configuration.Id, null, new byte[] { 13, 10 });
                             _CommunicationManager = new CommunicationManager();
-                            ((CommunicationManager)(object)_CommunicationManager).ComState = CommunicationManager.eComState.WaitStart;
+                            ((CommunicationManager)_CommunicationManager).ComState = CommunicationManager.eComState.WaitStart;
                             TimeoutCom();
                         }
                     }
@@ -196,7 +196,7 @@ namespace XSpeedTool
                                 // replaced with slave address 1, and frames are split by a 50 ms
                                 // silence instead of a delimiter.
                                 _CommunicationManager = new CommunicationManagerModbus();
-                                ((CommunicationManagerModbus)(object)_CommunicationManager).ComState = CommunicationManagerModbus.eComState.GetHwSwData1;
+                                ((CommunicationManagerModbus)_CommunicationManager).ComState = CommunicationManagerModbus.eComState.GetHwSwData1;
                                 _Protocol = new ProtocolModbus((_Configuration.Id > 0) ? _Configuration.Id : 1)
                                 {
                                     IsTimeDelimited = true
@@ -208,11 +208,11 @@ namespace XSpeedTool
                             else if (_CommunicationDevice.GetSerialBaudrate() == 9600)
                             {
                                 _CommunicationDevice.SetSerialBaudRate(115200);
-                                ((CommunicationManagerModbus)(object)_CommunicationManager).ComState = CommunicationManagerModbus.eComState.GetHwSwData1;
+                                ((CommunicationManagerModbus)_CommunicationManager).ComState = CommunicationManagerModbus.eComState.GetHwSwData1;
                             }
                             else
                             {
-                                CommunicationManagerModbus communicationManagerModbus = (CommunicationManagerModbus)(object)_CommunicationManager;
+                                CommunicationManagerModbus communicationManagerModbus = (CommunicationManagerModbus)_CommunicationManager;
                                 // When a command 65 times out during its status readback, the code
                                 // goes back to 9600 and runs the test identification, provided the
                                 // reset prompt has not been checked yet. The device may have
@@ -230,7 +230,7 @@ namespace XSpeedTool
                                     _Protocol = new ProtocolWWS(_Configuration.Id, null, new byte[] { 13, 10 });
                                     _CommunicationManager = new CommunicationManager();
                                     _CommunicationDevice.SetSerialBaudRate(9600);
-                                    ((CommunicationManager)(object)_CommunicationManager).ComState = CommunicationManager.eComState.Connect;
+                                    ((CommunicationManager)_CommunicationManager).ComState = CommunicationManager.eComState.Connect;
                                 }
                             }
 
@@ -249,7 +249,7 @@ namespace XSpeedTool
         /// </summary>
         private void ManageNextStateWwsWrje(int exception = 0)
         {
-            CommunicationManager communicationManager = (CommunicationManager)(object)_CommunicationManager;
+            CommunicationManager communicationManager = (CommunicationManager)_CommunicationManager;
             switch (communicationManager.ComState)
             {
                 case CommunicationManager.eComState.Connect:
@@ -312,7 +312,7 @@ namespace XSpeedTool
                         if (_Protocol.GetType() == typeof(ProtocolModbus))
                         {
                             _CommunicationManager = new CommunicationManagerModbus();
-                            ((CommunicationManagerModbus)(object)_CommunicationManager).ComState = CommunicationManagerModbus.eComState.GetHwSwData1;
+                            ((CommunicationManagerModbus)_CommunicationManager).ComState = CommunicationManagerModbus.eComState.GetHwSwData1;
                             return;
                         }
 
@@ -638,7 +638,7 @@ namespace XSpeedTool
                     return;
 
                 case CommunicationManager.eComState.GetMaxFilters:
-                    ((UAnalysis)_ToolItems[0].LinkedTool).MaxFilters = ((ProtocolWWS)(object)_Protocol).ScaleData.MaxFilters;
+                    ((UAnalysis)_ToolItems[0].LinkedTool).MaxFilters = ((ProtocolWWS)_Protocol).ScaleData.MaxFilters;
                     communicationManager.ComState = CommunicationManager.eComState.GetWeightWWSProt;
                     ShowCover(_SelectedTool, false, true, true);
                     return;
@@ -924,7 +924,7 @@ namespace XSpeedTool
                 case CommunicationManager.eComState.GetCheckWeight:
                     {
                         communicationManager.ComState = CommunicationManager.eComState.GetWeightWWSProt;
-                        ProtocolWWS protocolWWS = (ProtocolWWS)(object)_Protocol;
+                        ProtocolWWS protocolWWS = (ProtocolWWS)_Protocol;
                         if (protocolWWS.GotWeightPresent)
                         {
                             double gotWeight = protocolWWS.GotWeight;

@@ -19,7 +19,7 @@ namespace XSpeedTool
 		/// </summary>
 		private void ManageNextStateModbus(int exception = 0)
 		{
-		CommunicationManagerModbus communicationManagerModbus = (CommunicationManagerModbus)(object)_CommunicationManager;
+		CommunicationManagerModbus communicationManagerModbus = (CommunicationManagerModbus)_CommunicationManager;
 		switch (communicationManagerModbus.ComState)
 		{
 		case CommunicationManagerModbus.eComState.GetHwSwData1:
@@ -61,7 +61,7 @@ namespace XSpeedTool
 				// baud rate continues reading at the current speed.
 				if (_CommunicationDevice.GetSerialBaudrate() == 9600)
 				{
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 65, CommunicationManagerModbus.eComState.SetBaudRateConnection, CommunicationManagerModbus.eComState.BaudRateSet, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 65, CommunicationManagerModbus.eComState.SetBaudRateConnection, CommunicationManagerModbus.eComState.BaudRateSet, 3);
 				}
 				else
 				{
@@ -146,7 +146,7 @@ namespace XSpeedTool
 				if (_Scale.CurrentPlatform + 1 < _Scale.PlatformsNum)
 				{
 					_Scale.CurrentPlatform++;
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
 				}
 				else if (_Scale.CheckApplication)
 				{
@@ -254,23 +254,23 @@ namespace XSpeedTool
 				// numbered calibration point.
 				if (_ReadingAdcPoint >= 0)
 				{
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 37, CommunicationManagerModbus.eComState.StartCapturePoint, CommunicationManagerModbus.eComState.CapturingPoint, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 37, CommunicationManagerModbus.eComState.StartCapturePoint, CommunicationManagerModbus.eComState.CapturingPoint, 3);
 				}
 				else
 				{
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 39, CommunicationManagerModbus.eComState.StartZeroCalib, CommunicationManagerModbus.eComState.ZeroCalibrating, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 39, CommunicationManagerModbus.eComState.StartZeroCalib, CommunicationManagerModbus.eComState.ZeroCalibrating, 3);
 				}
 				break;
 			}
 			if (_RequestEndCalib)
 			{
 				ShowCover(_SelectedTool, show: true, lock_cover: false, set_selection_allowed: true);
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 				break;
 			}
 			if (_RequestCancelCalib)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 38, CommunicationManagerModbus.eComState.AbortCalib, CommunicationManagerModbus.eComState.AbortedCalib, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 38, CommunicationManagerModbus.eComState.AbortCalib, CommunicationManagerModbus.eComState.AbortedCalib, 3);
 				break;
 			}
 			if (_RequestTheoreticalCalib)
@@ -278,29 +278,29 @@ namespace XSpeedTool
 				ShowCover(_SelectedTool, show: true, lock_cover: true, set_selection_allowed: true);
 				// The command number is offset by the current platform, so each platform has its
 				// own theoretical calibration command.
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 66 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.TheoreticalCalibration, CommunicationManagerModbus.eComState.TheoreticalCalibrationUnderway, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 66 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.TheoreticalCalibration, CommunicationManagerModbus.eComState.TheoreticalCalibrationUnderway, 3);
 				// Sends 7 command registers; the data argument is null.
 				communicationManagerModbus.SetCommandRegistersToSend(7, null);
 				break;
 			}
 			if (_RequestStoreLoads)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 64, CommunicationManagerModbus.eComState.StartStoreLoads, CommunicationManagerModbus.eComState.StoringLoads, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 64, CommunicationManagerModbus.eComState.StartStoreLoads, CommunicationManagerModbus.eComState.StoringLoads, 3);
 				break;
 			}
 			if (_RequestStartEqualization)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 77, CommunicationManagerModbus.eComState.StartEqualization, CommunicationManagerModbus.eComState.Equalizing, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 77, CommunicationManagerModbus.eComState.StartEqualization, CommunicationManagerModbus.eComState.Equalizing, 3);
 				break;
 			}
 			if (_RequestChannelEqualization)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 78, CommunicationManagerModbus.eComState.ChannelEqualization, CommunicationManagerModbus.eComState.Equalizing, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 78, CommunicationManagerModbus.eComState.ChannelEqualization, CommunicationManagerModbus.eComState.Equalizing, 3);
 				break;
 			}
 			if (_RequestEqualizationCancel)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 38, CommunicationManagerModbus.eComState.AbortCalib, CommunicationManagerModbus.eComState.AbortedEqualization, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 38, CommunicationManagerModbus.eComState.AbortCalib, CommunicationManagerModbus.eComState.AbortedEqualization, 3);
 				break;
 			}
 			if (_RequestClearEqualization)
@@ -385,19 +385,19 @@ namespace XSpeedTool
 			break;
 		case CommunicationManagerModbus.eComState.GetStartupCalibStatus:
 			{
-				eCalibStatus eCalibStatus2 = (eCalibStatus)((ProtocolModbus)(object)_Protocol).CalibrationStatus;
+				eCalibStatus eCalibStatus2 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 				// A calibration left running on the device at connect time is cancelled first. The
 				// cancel returns to this state, so the check repeats until the status reads 0, and
 				// only then does the platform-by-platform read start.
 				if (eCalibStatus2 != 0)
 				{
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 38, CommunicationManagerModbus.eComState.CancelCalibrationStartUp, CommunicationManagerModbus.eComState.GetStartupCalibStatus, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 38, CommunicationManagerModbus.eComState.CancelCalibrationStartUp, CommunicationManagerModbus.eComState.GetStartupCalibStatus, 3);
 					break;
 				}
 				// Reading always starts from platform 0. GetCellData later steps through the
 				// remaining platforms.
 				_Scale.CurrentPlatform = 0;
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
 				UScale uScale2 = (UScale)_ToolItems[1].LinkedTool;
 				uScale2.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
 				break;
@@ -406,7 +406,7 @@ namespace XSpeedTool
 		{
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
-			eCalibStatus eCalibStatus = (eCalibStatus)((ProtocolModbus)(object)_Protocol).CalibrationStatus;
+			eCalibStatus eCalibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 			_RequestTheoreticalCalib = false;
 			// A pending cancel selects the platform again and then reloads the calibration points.
 			// This overrides the GetWeights state set above.
@@ -416,8 +416,8 @@ namespace XSpeedTool
 				_RequestEndCalib = false;
 				UScale uScale = (UScale)_ToolItems[1].LinkedTool;
 				uScale.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
-				((ProtocolModbus)(object)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForCancelCalib, CommunicationManagerModbus.eComState.GetCalibrationPoints, 3);
+				((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForCancelCalib, CommunicationManagerModbus.eComState.GetCalibrationPoints, 3);
 			}
 			SwhoCalibrationStatus(eCalibStatus);
 			// After a successful end of calibration the cover stays shown, because GetCellDataOnly
@@ -511,11 +511,11 @@ namespace XSpeedTool
 		case CommunicationManagerModbus.eComState.SaveAfterSentUnbalance:
 		case CommunicationManagerModbus.eComState.SaveAfterEqualization:
 		case CommunicationManagerModbus.eComState.SaveAfterRestore:
-			communicationManagerModbus.ComState = communicationManagerModbus.ManageCommand(communicationManagerModbus.ComState, ((ProtocolModbus)(object)_Protocol).CommandStatus);
+			communicationManagerModbus.ComState = communicationManagerModbus.ManageCommand(communicationManagerModbus.ComState, ((ProtocolModbus)_Protocol).CommandStatus);
 			break;
 		case CommunicationManagerModbus.eComState.ReadCommandStatusPost:
 		{
-			communicationManagerModbus.ComState = communicationManagerModbus.ManageCommand(communicationManagerModbus.ComState, ((ProtocolModbus)(object)_Protocol).CommandStatus);
+			communicationManagerModbus.ComState = communicationManagerModbus.ManageCommand(communicationManagerModbus.ComState, ((ProtocolModbus)_Protocol).CommandStatus);
 			// Only errors that carry a coded error reason are examined further.
 			if (communicationManagerModbus.ComState != CommunicationManagerModbus.eComState.CommandError || !communicationManagerModbus.IsCodedError)
 			{
@@ -534,19 +534,19 @@ namespace XSpeedTool
 			break;
 		case CommunicationManagerModbus.eComState.SetBaudRateConnection:
 		case CommunicationManagerModbus.eComState.SetBaudRateForContSend:
-			communicationManagerModbus.ComState = communicationManagerModbus.ManageCommand(communicationManagerModbus.ComState, ((ProtocolModbus)(object)_Protocol).CommandStatus);
+			communicationManagerModbus.ComState = communicationManagerModbus.ManageCommand(communicationManagerModbus.ComState, ((ProtocolModbus)_Protocol).CommandStatus);
 			// The local port is switched to 115200 right after the device command is handled. The
 			// device and the PC must change speed together, or every later frame is lost.
 			_CommunicationDevice.SetSerialBaudRate(115200);
 			break;
 		case CommunicationManagerModbus.eComState.RestoreBaudRateCommand:
-			communicationManagerModbus.ComState = communicationManagerModbus.ManageCommand(communicationManagerModbus.ComState, ((ProtocolModbus)(object)_Protocol).CommandStatus);
+			communicationManagerModbus.ComState = communicationManagerModbus.ManageCommand(communicationManagerModbus.ComState, ((ProtocolModbus)_Protocol).CommandStatus);
 			// Back to 9600 locally, matching the restore command just sent to the device.
 			_CommunicationDevice.SetSerialBaudRate(9600);
 			break;
 		case CommunicationManagerModbus.eComState.CapturingPoint:
 		{
-			eCalibStatus eCalibStatus3 = (eCalibStatus)((ProtocolModbus)(object)_Protocol).CalibrationStatus;
+			eCalibStatus eCalibStatus3 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 			SwhoCalibrationStatus(eCalibStatus3);
 			if (eCalibStatus3 != eCalibStatus.PointAcquisition)
 			{
@@ -580,7 +580,7 @@ namespace XSpeedTool
 		}
 		case CommunicationManagerModbus.eComState.TheoreticalCalibrationUnderway:
 		{
-			eCalibStatus eCalibStatus6 = (eCalibStatus)((ProtocolModbus)(object)_Protocol).CalibrationStatus;
+			eCalibStatus eCalibStatus6 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 			SwhoCalibrationStatus(eCalibStatus6);
 			if (eCalibStatus6 != eCalibStatus.TheoreticalCalibration)
 			{
@@ -604,7 +604,7 @@ namespace XSpeedTool
 		}
 		case CommunicationManagerModbus.eComState.ZeroCalibrating:
 		{
-			eCalibStatus eCalibStatus5 = (eCalibStatus)((ProtocolModbus)(object)_Protocol).CalibrationStatus;
+			eCalibStatus eCalibStatus5 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 			SwhoCalibrationStatus(eCalibStatus5);
 			if (eCalibStatus5 != eCalibStatus.ZeroCalibration)
 			{
@@ -627,7 +627,7 @@ namespace XSpeedTool
 		}
 		case CommunicationManagerModbus.eComState.Equalizing:
 		{
-			eCalibStatus eCalibStatus4 = (eCalibStatus)((ProtocolModbus)(object)_Protocol).CalibrationStatus;
+			eCalibStatus eCalibStatus4 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 			SwhoCalibrationStatus(eCalibStatus4);
 			// Both zero equalization and channel equalization keep this state polling. Any other
 			// status ends equalization. A finished zero step (CalibrationOk) is saved to the
@@ -651,7 +651,7 @@ namespace XSpeedTool
 					uLoadcells4.ResetEqualization();
 					if (eCalibStatus4 == eCalibStatus.CalibrationOk)
 					{
-						communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
+						communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
 					}
 				}
 				_RequestStartEqualization = false;
@@ -662,12 +662,12 @@ namespace XSpeedTool
 		}
 		case CommunicationManagerModbus.eComState.StoringLoads:
 		{
-			eCalibStatus eCalibStatus7 = (eCalibStatus)((ProtocolModbus)(object)_Protocol).CalibrationStatus;
+			eCalibStatus eCalibStatus7 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 			SwhoCalibrationStatus(eCalibStatus7);
 			// Loads are saved whatever the final status is, once acquisition is no longer running.
 			if (eCalibStatus7 != eCalibStatus.DisplacementAcquisition)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterStoreLoads, CommunicationManagerModbus.eComState.SavedAfterStoreLoads, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterStoreLoads, CommunicationManagerModbus.eComState.SavedAfterStoreLoads, 3);
 				_RequestStoreLoads = false;
 				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
@@ -688,8 +688,8 @@ namespace XSpeedTool
 			if (DateTime.Now.Subtract(_WaitingTime).TotalSeconds > 2.0)
 			{
 				_Scale.CurrentPlatform = 0;
-				((ProtocolModbus)(object)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForWrite, CommunicationManagerModbus.eComState.SetMetrologic, 3);
+				((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForWrite, CommunicationManagerModbus.eComState.SetMetrologic, 3);
 			}
 			break;
 		case CommunicationManagerModbus.eComState.WaitAfterOpModeSettingOnly:
@@ -789,7 +789,7 @@ namespace XSpeedTool
 			else if (_Scale.PlatformsNum > 1 && !_SingleScaleSetting)
 			{
 				// The per-platform ChangeScale command number is offset by the current platform.
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 6 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.ChangeScale, CommunicationManagerModbus.eComState.ChangedScale, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 6 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.ChangeScale, CommunicationManagerModbus.eComState.ChangedScale, 3);
 			}
 			else if (!_SingleScaleSetting)
 			{
@@ -800,13 +800,13 @@ namespace XSpeedTool
 			}
 			else
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 			}
 			break;
 		case CommunicationManagerModbus.eComState.SetCalibrationForCalibEx:
 			if (_Scale.PlatformsNum > 1 && !_SingleScaleSetting)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 6 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.ChangeScale, CommunicationManagerModbus.eComState.ChangedScale, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 6 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.ChangeScale, CommunicationManagerModbus.eComState.ChangedScale, 3);
 			}
 			else if (!_SingleScaleSetting)
 			{
@@ -817,7 +817,7 @@ namespace XSpeedTool
 			}
 			else
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 			}
 			break;
 		case CommunicationManagerModbus.eComState.ChangedScale:
@@ -831,11 +831,11 @@ namespace XSpeedTool
 		case CommunicationManagerModbus.eComState.SetFilters:
 			// The ComState set here is overwritten by PrepeareCommand on the next line.
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.SaveCalib;
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 			break;
 		case CommunicationManagerModbus.eComState.SetRateAtFilter:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.SaveCalibForRateAtFilter;
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalibForRateAtFilter, CommunicationManagerModbus.eComState.CalibSavedForRateAtFilter, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalibForRateAtFilter, CommunicationManagerModbus.eComState.CalibSavedForRateAtFilter, 3);
 			break;
 		case CommunicationManagerModbus.eComState.SetRateAtFilterCheck:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.SetCheckFilters;
@@ -859,7 +859,7 @@ namespace XSpeedTool
 		case CommunicationManagerModbus.eComState.SetCheckSettings:
 		case CommunicationManagerModbus.eComState.SetCheckSettingsExt:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.SaveCalibForCheck;
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalibForCheck, CommunicationManagerModbus.eComState.CalibSavedForCheck, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalibForCheck, CommunicationManagerModbus.eComState.CalibSavedForCheck, 3);
 			break;
 		case CommunicationManagerModbus.eComState.CalibSaved:
 			// _WaitingTime is not set in this method. The 5-second wait counts from whatever last
@@ -889,7 +889,7 @@ namespace XSpeedTool
 		case CommunicationManagerModbus.eComState.CheckCalib:
 		{
 			bool flag = false;
-			ProtocolModbus protocolModbus = (ProtocolModbus)(object)_Protocol;
+			ProtocolModbus protocolModbus = (ProtocolModbus)_Protocol;
 			ushort calibrationStatus = protocolModbus.CalibrationStatus;
 			if (calibrationStatus == 4)
 			{
@@ -903,13 +903,13 @@ namespace XSpeedTool
 				if (_Scale.CurrentPlatform + 1 < _Scale.PlatformsNum)
 				{
 					_Scale.CurrentPlatform++;
-					((ProtocolModbus)(object)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForWrite, CommunicationManagerModbus.eComState.SetMetrologic, 3);
+					((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForWrite, CommunicationManagerModbus.eComState.SetMetrologic, 3);
 				}
 				else
 				{
 					_Scale.CurrentPlatform = 0;
-					((ProtocolModbus)(object)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
+					((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
 					communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				}
 			}
@@ -929,12 +929,12 @@ namespace XSpeedTool
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.StartContSend;
 			break;
 		case CommunicationManagerModbus.eComState.SendUnbalanceParameters:
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterSentUnbalance, CommunicationManagerModbus.eComState.SavedAfterSentUnbalance, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterSentUnbalance, CommunicationManagerModbus.eComState.SavedAfterSentUnbalance, 3);
 			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.ClearEqualization:
 			_RequestClearEqualization = false;
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
 			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.ReceiveSetup:
@@ -947,7 +947,7 @@ namespace XSpeedTool
 				_Scale.InitSetupBytesMap();
 				// The map is reinitialised before copying, so it holds only the bytes from this
 				// transfer. tmrSave then handles saving the received setup.
-				_Scale.CopyInSetupBytesMap(((ProtocolModbus)(object)_Protocol).ScaleData.SetupBytesMap, 0);
+				_Scale.CopyInSetupBytesMap(((ProtocolModbus)_Protocol).ScaleData.SetupBytesMap, 0);
 				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				tmrSave.Enabled = true;
@@ -958,7 +958,7 @@ namespace XSpeedTool
 			if (_SetupReadWrittenSize >= _Scale.SetupSize)
 			{
 				// After the whole setup has been sent, the device is told to save it.
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)(object)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterRestore, CommunicationManagerModbus.eComState.SavedAfterRestore, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterRestore, CommunicationManagerModbus.eComState.SavedAfterRestore, 3);
 			}
 			break;
 		// These states are finished elsewhere or only wait. Here they leave ComState unchanged.
