@@ -305,9 +305,9 @@ namespace XSpeedTool
                     {
                         // A running capture is stopped only if it was requested by the tool in
                         // slot 0.
-                        if (_CaptureSettings.CaptureRequestObj == _ToolItems[0].LinkedTool)
+                        if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analysis].LinkedTool)
                         {
-                            ((UAnalysis)_ToolItems[0].LinkedTool).CaptureStopped();
+                            ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CaptureStopped();
                         }
                     }
                 }

@@ -520,7 +520,7 @@ namespace XSpeedTool
 						if (DateTime.Now.Subtract(_StabilityCaptureTime).TotalSeconds > 2)
 						{
 							int adcp = ((ProtocolWWS)_Protocol).ScaleData.Adc;
-							UScale scaleTool = (UScale)_ToolItems[1].LinkedTool;
+							UScale scaleTool = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 							scaleTool.SetPointAdc(_ReadingAdcPoint, adcp);
 							_RequestAdcpoint = 0;
 							_ReadingAdcPoint = -1;
@@ -777,7 +777,7 @@ namespace XSpeedTool
 			{
 				_Scale.AdcZero = protReadZero.Zero;
 				retValue = true;
-				UAnalysis analysisTool = (UAnalysis)_ToolItems[0].LinkedTool;
+				UAnalysis analysisTool = (UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool;
 				analysisTool.ScaleObj = _Scale;
 			}
 			break;

@@ -137,7 +137,7 @@ namespace XSpeedTool
                             _Scale.MaxCalibrationPoints = protModbus.ScaleData.MaxCalibrationPoints;
                             // Slot 1 of _ToolItems must hold the UScale configuration tool, or
                             // this cast throws.
-                            UScale uscale = (UScale)_ToolItems[1].LinkedTool;  // Configuration Tool
+                            UScale uscale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;  // Configuration Tool
                             uscale.MaxCalPoints = _Scale.MaxCalibrationPoints;
                         }
                     }
@@ -671,7 +671,7 @@ namespace XSpeedTool
                         if (resultOK)
                         {
                             _Scale.CheckWeighsValue = protModbus.ScaleData.CheckWeighsValue.Clone();
-                            ((UTest)_ToolItems[3].LinkedTool).SetCheckWeighs(_Scale.CheckWeighsValue);
+                            ((UTest)_ToolItems[(int)eTool.Test].LinkedTool).SetCheckWeighs(_Scale.CheckWeighsValue);
                         }
                     }
                     break;
@@ -784,7 +784,7 @@ namespace XSpeedTool
                                         Scale.CheckWeighs.CheckWeight checkWeigh = new Scale.CheckWeighs.CheckWeight(bCheckError, weight);
                                         _Scale.CheckWeighsValue.WeighsList.Add(checkWeigh);
                                     }
-                                    ((UTest)_ToolItems[3].LinkedTool).SetCheckWeighs(_Scale.CheckWeighsValue);
+                                    ((UTest)_ToolItems[(int)eTool.Test].LinkedTool).SetCheckWeighs(_Scale.CheckWeighsValue);
                                 }
                             }
                         }
@@ -798,8 +798,8 @@ namespace XSpeedTool
                         resultOK = protModbus.GetPresetRegsResult(ProtocolModbus.eGroupRegisters.ClearCheckBufferedWeighs, protModbus.LastAnswer, protModbus.LastAnswer.Length, 0, 0);
                         if (resultOK)
                         {
-                            ((UTest)_ToolItems[3].LinkedTool).ResetCheckWeighs();
-                            ((UTest)_ToolItems[3].LinkedTool).ClearWeighs();
+                            ((UTest)_ToolItems[(int)eTool.Test].LinkedTool).ResetCheckWeighs();
+                            ((UTest)_ToolItems[(int)eTool.Test].LinkedTool).ClearWeighs();
                         }
                     }
                     break;
@@ -811,7 +811,7 @@ namespace XSpeedTool
                         resultOK = protModbus.GetPresetRegsResult(ProtocolModbus.eGroupRegisters.ResetCheckWeighs, protModbus.LastAnswer, protModbus.LastAnswer.Length, 0, 0);
                         if (resultOK)
                         {
-                            ((UTest)_ToolItems[3].LinkedTool).ResetCheckWeighs();
+                            ((UTest)_ToolItems[(int)eTool.Test].LinkedTool).ResetCheckWeighs();
                         }
                     }
                     break;
@@ -860,9 +860,9 @@ namespace XSpeedTool
                             _Scale.SetCellsStatus(protModbus.ScaleData.GetPlatform(0).CellStatus);
                             // The load cell panel is updated only when slot 2 holds a ULoadcells.
                             // Any other tool in that slot is left alone.
-                            if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog && _ToolItems[2].LinkedTool != null && _ToolItems[2].LinkedTool.GetType() == typeof(ULoadcells))
+                            if (_Scale.ChannelsType == TallaLin.Scale.eChannelsType.Analog && _ToolItems[(int)eTool.Loadcells].LinkedTool != null && _ToolItems[(int)eTool.Loadcells].LinkedTool.GetType() == typeof(ULoadcells))
                             {
-                                ULoadcells uLoadCells = (ULoadcells)_ToolItems[2].LinkedTool;
+                                ULoadcells uLoadCells = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
                                 uLoadCells.UpdataCellsData(_Scale.GetPlatform(0).CellWeight, _Scale.GetPlatform(0).CellLoad);
                                 uLoadCells.UpdateCellsStatus(_Scale.GetPlatform(0).CellStatus);
                             }
@@ -878,9 +878,9 @@ namespace XSpeedTool
                         if (resultOK)
                         {
                             _Scale.SetCellsStatus(protModbus.ScaleData.GetPlatform(0).CellStatus);
-                            if (_ToolItems[2].LinkedTool != null && _ToolItems[2].LinkedTool.GetType() == typeof(ULoadcells))
+                            if (_ToolItems[(int)eTool.Loadcells].LinkedTool != null && _ToolItems[(int)eTool.Loadcells].LinkedTool.GetType() == typeof(ULoadcells))
                             {
-                                ULoadcells uLoadCells = (ULoadcells)_ToolItems[2].LinkedTool;
+                                ULoadcells uLoadCells = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
                                 uLoadCells.UpdataCellsData(_Scale.GetPlatform(0).CellWeight, _Scale.GetPlatform(0).CellLoad);
                                 uLoadCells.UpdateCellsStatus(_Scale.GetPlatform(0).CellStatus);
                             }
@@ -912,7 +912,7 @@ namespace XSpeedTool
                             }
                             // Slot 0 must hold UAnalysis. It is given the scale with the new ADC
                             // zero values.
-                            UAnalysis uanalysis = (UAnalysis)_ToolItems[0].LinkedTool;
+                            UAnalysis uanalysis = (UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool;
                             uanalysis.ScaleObj = _Scale;
                         }
                     }

@@ -203,7 +203,7 @@ namespace XSpeedTool
                                 };
                                 _Protocol.DelimiterTime = 50;
                                 _CommunicationDevice.SetSerialBaudRate(9600);
-                                ((UAnalysis)_ToolItems[0].LinkedTool).CaptureStopped();
+                                ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CaptureStopped();
                             }
                             else if (_CommunicationDevice.GetSerialBaudrate() == 9600)
                             {
@@ -638,7 +638,7 @@ namespace XSpeedTool
                     return;
 
                 case CommunicationManager.eComState.GetMaxFilters:
-                    ((UAnalysis)_ToolItems[0].LinkedTool).MaxFilters = ((ProtocolWWS)_Protocol).ScaleData.MaxFilters;
+                    ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).MaxFilters = ((ProtocolWWS)_Protocol).ScaleData.MaxFilters;
                     communicationManager.ComState = CommunicationManager.eComState.GetWeightWWSProt;
                     ShowCover(_SelectedTool, false, true, true);
                     return;
@@ -678,8 +678,8 @@ namespace XSpeedTool
                                 communicationManager.ComState = CommunicationManager.eComState.GetMaxFilters;
                             }
                             _ReadScale = true;
-                            ((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-                            ((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+                            ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+                            ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
                         }
 
                         return;
@@ -719,8 +719,8 @@ namespace XSpeedTool
                                     communicationManager.ComState = CommunicationManager.eComState.GetMaxFilters;
                                 }
                                 _ReadScale = true;
-                                ((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-                                ((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+                                ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+                                ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
                             }
                         }
 
@@ -791,8 +791,8 @@ namespace XSpeedTool
 
                 case CommunicationManager.eComState.SendBuildFilters:
                     communicationManager.ComState = CommunicationManager.eComState.GetWeightWWSProt;
-                    ((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-                    ((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+                    ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+                    ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
                     return;
 
 
@@ -815,9 +815,9 @@ namespace XSpeedTool
                         // Returns to 9600 to match the device after continuous data. The captured
                         // data is processed only after that.
                         _CommunicationDevice.SetSerialBaudRate(9600);
-                        if (_CaptureSettings.CaptureRequestObj == _ToolItems[0].LinkedTool)
+                        if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analysis].LinkedTool)
                         {
-                            ((UAnalysis)_ToolItems[0].LinkedTool).CaptureStopped();
+                            ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CaptureStopped();
                         }
 
                         ManageContData();
@@ -836,9 +836,9 @@ namespace XSpeedTool
                         // and the communication timer is stopped, so polling does not mix with the
                         // stream.
                         _AdcDataStr = "";
-                        if (_CaptureSettings.CaptureRequestObj == _ToolItems[0].LinkedTool)
+                        if (_CaptureSettings.CaptureRequestObj == _ToolItems[(int)eTool.Analysis].LinkedTool)
                         {
-                            ((UAnalysis)_ToolItems[0].LinkedTool).CaptureStarted();
+                            ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CaptureStarted();
                         }
 
                         _CaptureSettings.StartCaptureTime = DateTime.Now;
@@ -910,9 +910,9 @@ namespace XSpeedTool
                 case CommunicationManager.eComState.GetCheckSettings:
                     {
                         communicationManager.ComState = CommunicationManager.eComState.GetWeightWWSProt;
-                        ((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-                        ((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
-                        ((UAnalysis)_ToolItems[0].LinkedTool).CheckSettings = _Scale.CheckSettingsValue;
+                        ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+                        ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
+                        ((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CheckSettings = _Scale.CheckSettingsValue;
                         return;
                     }
 
@@ -957,7 +957,7 @@ namespace XSpeedTool
                         // Only a save requested by the scale tool reports completion back to it.
                         if (_CommunicationManager.RequesterObj.GetType() == typeof(UScale))
                         {
-                            ((UScale)_ToolItems[1].LinkedTool).ConfigurationSaved(true);
+                            ((UScale)_ToolItems[(int)eTool.Scale].LinkedTool).ConfigurationSaved(true);
                         }
 
                         return;

@@ -53,9 +53,9 @@ namespace XSpeedTool
 			}
 			else
 			{
-				((UAnalysis)_ToolItems[0].LinkedTool).MaxFilters = _Scale.HwInfoData.ScaleBoard.MaxFilters;
-				((UAnalysis)_ToolItems[0].LinkedTool).CaptureEnabled = _Scale.HwInfoData.ScaleBoard.AdcAcquisitionAllowed;
-				((USettings)_ToolItems[4].LinkedTool).ShowStatus("");
+				((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).MaxFilters = _Scale.HwInfoData.ScaleBoard.MaxFilters;
+				((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CaptureEnabled = _Scale.HwInfoData.ScaleBoard.AdcAcquisitionAllowed;
+				((USettings)_ToolItems[(int)eTool.Settings].LinkedTool).ShowStatus("");
 				// At 9600 baud the link is first switched to the faster rate with a device
 				// command. The BaudRateSet state it ends in is a no-op in this method. Any other
 				// baud rate continues reading at the current speed.
@@ -127,8 +127,8 @@ namespace XSpeedTool
 		case CommunicationManagerModbus.eComState.GetFiltersOnly:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
-			((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-			((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+			((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+			((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
 			break;
 		case CommunicationManagerModbus.eComState.GetPeakFilter:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetCellData;
@@ -158,8 +158,8 @@ namespace XSpeedTool
 					ShowScaleParams(_Scale, true);
 					communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 					_RequestCalibStatusTime = DateTime.Now;
-					((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-					((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+					((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+					((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
 					ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 				}
 			}
@@ -173,8 +173,8 @@ namespace XSpeedTool
 				ShowScaleParams(_Scale, true);
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-				((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+				((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+				((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
 				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			break;
@@ -193,8 +193,8 @@ namespace XSpeedTool
 				ShowScaleParams(_Scale, true);
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-				((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+				((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+				((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
 				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
 			else
@@ -211,8 +211,8 @@ namespace XSpeedTool
 			ShowScaleParams(_Scale, true);
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
-			((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-			((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+			((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+			((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
 			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.GetAppFilters:
@@ -230,16 +230,16 @@ namespace XSpeedTool
 			ShowScaleParams(_Scale, true);
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
-			((UAnalysis)_ToolItems[0].LinkedTool).ScaleObj = _Scale;
-			((UAnalysis)_ToolItems[0].LinkedTool).EnableCapture();
+			((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).ScaleObj = _Scale;
+			((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).EnableCapture();
 			if (_Scale.CheckApplication)
 			{
-				_ToolItems[3].Enabled = true;
-				((UAnalysis)_ToolItems[0].LinkedTool).CheckSettings = _Scale.CheckSettingsValue;
+				_ToolItems[(int)eTool.Test].Enabled = true;
+				((UAnalysis)_ToolItems[(int)eTool.Analysis].LinkedTool).CheckSettings = _Scale.CheckSettingsValue;
 			}
 			else
 			{
-				_ToolItems[3].Enabled = false;
+				_ToolItems[(int)eTool.Test].Enabled = false;
 			}
 			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
@@ -398,7 +398,7 @@ namespace XSpeedTool
 				// remaining platforms.
 				_Scale.CurrentPlatform = 0;
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
-				UScale uScale2 = (UScale)_ToolItems[1].LinkedTool;
+				UScale uScale2 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 				uScale2.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
 				break;
 			}
@@ -414,7 +414,7 @@ namespace XSpeedTool
 			{
 				_RequestCancelCalib = false;
 				_RequestEndCalib = false;
-				UScale uScale = (UScale)_ToolItems[1].LinkedTool;
+				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 				uScale.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
 				((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForCancelCalib, CommunicationManagerModbus.eComState.GetCalibrationPoints, 3);
@@ -553,7 +553,7 @@ namespace XSpeedTool
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetCalibrationPoints;
 				if (eCalibStatus3 == eCalibStatus.PointAcquisitionOk)
 				{
-					UScale uScale4 = (UScale)_ToolItems[1].LinkedTool;
+					UScale uScale4 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 					// The status shows the next point number after a successful capture. After a
 					// failure it stays on the current point, or goes back to waiting when the
 					// failed capture was point 0.
@@ -561,7 +561,7 @@ namespace XSpeedTool
 				}
 				else if (eCalibStatus3 == eCalibStatus.PointAcquisitionError)
 				{
-					UScale uScale5 = (UScale)_ToolItems[1].LinkedTool;
+					UScale uScale5 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 					if (_ReadingAdcPoint == 0)
 					{
 						uScale5.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
@@ -611,12 +611,12 @@ namespace XSpeedTool
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetCalibrationPoints;
 				if (eCalibStatus5 == eCalibStatus.PointAcquisitionOk)
 				{
-					UScale uScale3 = (UScale)_ToolItems[1].LinkedTool;
+					UScale uScale3 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 					uScale3.SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint + 1);
 				}
 				else if (eCalibStatus5 == eCalibStatus.PointAcquisitionError)
 				{
-					UScale uScale6 = (UScale)_ToolItems[1].LinkedTool;
+					UScale uScale6 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 					uScale6.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 				}
 				_RequestAdcpoint = 0;
@@ -637,17 +637,17 @@ namespace XSpeedTool
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				if (eCalibStatus4 == eCalibStatus.PointAcquisitionOk)
 				{
-					ULoadcells uLoadcells2 = (ULoadcells)_ToolItems[2].LinkedTool;
+					ULoadcells uLoadcells2 = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
 					uLoadcells2.EqualizationResult(ok: true);
 				}
 				else if (eCalibStatus4 == eCalibStatus.PointAcquisitionError)
 				{
-					ULoadcells uLoadcells3 = (ULoadcells)_ToolItems[2].LinkedTool;
+					ULoadcells uLoadcells3 = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
 					uLoadcells3.EqualizationResult(ok: false);
 				}
 				else if (eCalibStatus4 == eCalibStatus.CalibrationOk || eCalibStatus4 == eCalibStatus.CalibrationError)
 				{
-					ULoadcells uLoadcells4 = (ULoadcells)_ToolItems[2].LinkedTool;
+					ULoadcells uLoadcells4 = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
 					uLoadcells4.ResetEqualization();
 					if (eCalibStatus4 == eCalibStatus.CalibrationOk)
 					{
@@ -795,7 +795,7 @@ namespace XSpeedTool
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				UScale uScale9 = (UScale)_ToolItems[1].LinkedTool;
+				UScale uScale9 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 				uScale9.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 			}
 			else
@@ -812,7 +812,7 @@ namespace XSpeedTool
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				UScale uScale8 = (UScale)_ToolItems[1].LinkedTool;
+				UScale uScale8 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 				uScale8.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 			}
 			else
@@ -824,7 +824,7 @@ namespace XSpeedTool
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
 			{
-				UScale uScale7 = (UScale)_ToolItems[1].LinkedTool;
+				UScale uScale7 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 				uScale7.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 				break;
 			}
@@ -880,7 +880,7 @@ namespace XSpeedTool
 		case CommunicationManagerModbus.eComState.CalibSavedForCheck:
 			if (DateTime.Now.Subtract(_WaitingTime).TotalSeconds > 5.0)
 			{
-				((UTest)_ToolItems[3].LinkedTool).ScaleObj = _Scale;
+				((UTest)_ToolItems[(int)eTool.Test].LinkedTool).ScaleObj = _Scale;
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
 				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
