@@ -385,11 +385,11 @@ namespace XSpeedTool
 			break;
 		case CommunicationManagerModbus.eComState.GetStartupCalibStatus:
 			{
-				eCalibStatus eCalibStatus2 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
+				eCalibStatus calibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 				// A calibration left running on the device at connect time is cancelled first. The
 				// cancel returns to this state, so the check repeats until the status reads 0, and
 				// only then does the platform-by-platform read start.
-				if (eCalibStatus2 != 0)
+				if (calibStatus != 0)
 				{
 					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 38, CommunicationManagerModbus.eComState.CancelCalibrationStartUp, CommunicationManagerModbus.eComState.GetStartupCalibStatus, 3);
 					break;
@@ -398,15 +398,15 @@ namespace XSpeedTool
 				// remaining platforms.
 				_Scale.CurrentPlatform = 0;
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
-				UScale uScale2 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale2.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
+				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
+				uScale.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
 				break;
 			}
 		case CommunicationManagerModbus.eComState.GetCalibStatus:
 		{
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
-			eCalibStatus eCalibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
+			eCalibStatus calibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
 			_RequestTheoreticalCalib = false;
 			// A pending cancel selects the platform again and then reloads the calibration points.
 			// This overrides the GetWeights state set above.
@@ -419,14 +419,14 @@ namespace XSpeedTool
 				((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForCancelCalib, CommunicationManagerModbus.eComState.GetCalibrationPoints, 3);
 			}
-			SwhoCalibrationStatus(eCalibStatus);
+			SwhoCalibrationStatus(calibStatus);
 			// After a successful end of calibration the cover stays shown, because GetCellDataOnly
 			// hides it once cell data have been read again.
-			if (!_RequestEndCalib || eCalibStatus != eCalibStatus.CalibrationOk)
+			if (!_RequestEndCalib || calibStatus != eCalibStatus.CalibrationOk)
 			{
 				ShowCover(_SelectedTool, show: false, lock_cover: false, set_selection_allowed: true);
 			}
-			if (eCalibStatus == eCalibStatus.CalibrationOk)
+			if (calibStatus == eCalibStatus.CalibrationOk)
 			{
 				_Scale.Calibrated = true;
 				if (_RequestEndCalib)
@@ -438,7 +438,7 @@ namespace XSpeedTool
 			// Once the status has been CalibrationOk for more than 3 seconds, a cancel is
 			// requested so the device leaves the finished calibration state. The next status poll
 			// then sends that cancel.
-			if (eCalibStatus != eCalibStatus.CalibrationOk)
+			if (calibStatus != eCalibStatus.CalibrationOk)
 			{
 				_ClearCalibStatus = false;
 			}
@@ -546,29 +546,29 @@ namespace XSpeedTool
 			break;
 		case CommunicationManagerModbus.eComState.CapturingPoint:
 		{
-			eCalibStatus eCalibStatus3 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
-			SwhoCalibrationStatus(eCalibStatus3);
-			if (eCalibStatus3 != eCalibStatus.PointAcquisition)
+			eCalibStatus calibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
+			SwhoCalibrationStatus(calibStatus);
+			if (calibStatus != eCalibStatus.PointAcquisition)
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetCalibrationPoints;
-				if (eCalibStatus3 == eCalibStatus.PointAcquisitionOk)
+				if (calibStatus == eCalibStatus.PointAcquisitionOk)
 				{
-					UScale uScale4 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
+					UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 					// The status shows the next point number after a successful capture. After a
 					// failure it stays on the current point, or goes back to waiting when the
 					// failed capture was point 0.
-					uScale4.SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint + 1);
+					uScale.SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint + 1);
 				}
-				else if (eCalibStatus3 == eCalibStatus.PointAcquisitionError)
+				else if (calibStatus == eCalibStatus.PointAcquisitionError)
 				{
-					UScale uScale5 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
+					UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 					if (_ReadingAdcPoint == 0)
 					{
-						uScale5.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+						uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 					}
 					else
 					{
-						uScale5.SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint);
+						uScale.SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint);
 					}
 				}
 				// Resets the capture request so GetWeights does not start the same capture again.
@@ -580,12 +580,12 @@ namespace XSpeedTool
 		}
 		case CommunicationManagerModbus.eComState.TheoreticalCalibrationUnderway:
 		{
-			eCalibStatus eCalibStatus6 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
-			SwhoCalibrationStatus(eCalibStatus6);
-			if (eCalibStatus6 != eCalibStatus.TheoreticalCalibration)
+			eCalibStatus calibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
+			SwhoCalibrationStatus(calibStatus);
+			if (calibStatus != eCalibStatus.TheoreticalCalibration)
 			{
 				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
-				if (eCalibStatus6 == eCalibStatus.CalibrationOk)
+				if (calibStatus == eCalibStatus.CalibrationOk)
 				{
 					communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetCalibrationPoints;
 					// The theoretical values are stored locally only after the device reports
@@ -604,20 +604,20 @@ namespace XSpeedTool
 		}
 		case CommunicationManagerModbus.eComState.ZeroCalibrating:
 		{
-			eCalibStatus eCalibStatus5 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
-			SwhoCalibrationStatus(eCalibStatus5);
-			if (eCalibStatus5 != eCalibStatus.ZeroCalibration)
+			eCalibStatus calibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
+			SwhoCalibrationStatus(calibStatus);
+			if (calibStatus != eCalibStatus.ZeroCalibration)
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetCalibrationPoints;
-				if (eCalibStatus5 == eCalibStatus.PointAcquisitionOk)
+				if (calibStatus == eCalibStatus.PointAcquisitionOk)
 				{
-					UScale uScale3 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-					uScale3.SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint + 1);
+					UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
+					uScale.SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint + 1);
 				}
-				else if (eCalibStatus5 == eCalibStatus.PointAcquisitionError)
+				else if (calibStatus == eCalibStatus.PointAcquisitionError)
 				{
-					UScale uScale6 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-					uScale6.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+					UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
+					uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 				}
 				_RequestAdcpoint = 0;
 				_ReadingAdcPoint = -1;
@@ -627,29 +627,29 @@ namespace XSpeedTool
 		}
 		case CommunicationManagerModbus.eComState.Equalizing:
 		{
-			eCalibStatus eCalibStatus4 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
-			SwhoCalibrationStatus(eCalibStatus4);
+			eCalibStatus calibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
+			SwhoCalibrationStatus(calibStatus);
 			// Both zero equalization and channel equalization keep this state polling. Any other
 			// status ends equalization. A finished zero step (CalibrationOk) is saved to the
 			// device; a failed one is only reset locally.
-			if (eCalibStatus4 != eCalibStatus.EqualizingZero && eCalibStatus4 != eCalibStatus.EqualizingChannel)
+			if (calibStatus != eCalibStatus.EqualizingZero && calibStatus != eCalibStatus.EqualizingChannel)
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
-				if (eCalibStatus4 == eCalibStatus.PointAcquisitionOk)
+				if (calibStatus == eCalibStatus.PointAcquisitionOk)
 				{
-					ULoadcells uLoadcells2 = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
-					uLoadcells2.EqualizationResult(ok: true);
+					ULoadcells uLoadcells = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
+					uLoadcells.EqualizationResult(ok: true);
 				}
-				else if (eCalibStatus4 == eCalibStatus.PointAcquisitionError)
+				else if (calibStatus == eCalibStatus.PointAcquisitionError)
 				{
-					ULoadcells uLoadcells3 = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
-					uLoadcells3.EqualizationResult(ok: false);
+					ULoadcells uLoadcells = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
+					uLoadcells.EqualizationResult(ok: false);
 				}
-				else if (eCalibStatus4 == eCalibStatus.CalibrationOk || eCalibStatus4 == eCalibStatus.CalibrationError)
+				else if (calibStatus == eCalibStatus.CalibrationOk || calibStatus == eCalibStatus.CalibrationError)
 				{
-					ULoadcells uLoadcells4 = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
-					uLoadcells4.ResetEqualization();
-					if (eCalibStatus4 == eCalibStatus.CalibrationOk)
+					ULoadcells uLoadcells = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
+					uLoadcells.ResetEqualization();
+					if (calibStatus == eCalibStatus.CalibrationOk)
 					{
 						communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
 					}
@@ -662,10 +662,10 @@ namespace XSpeedTool
 		}
 		case CommunicationManagerModbus.eComState.StoringLoads:
 		{
-			eCalibStatus eCalibStatus7 = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
-			SwhoCalibrationStatus(eCalibStatus7);
+			eCalibStatus calibStatus = (eCalibStatus)((ProtocolModbus)_Protocol).CalibrationStatus;
+			SwhoCalibrationStatus(calibStatus);
 			// Loads are saved whatever the final status is, once acquisition is no longer running.
-			if (eCalibStatus7 != eCalibStatus.DisplacementAcquisition)
+			if (calibStatus != eCalibStatus.DisplacementAcquisition)
 			{
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterStoreLoads, CommunicationManagerModbus.eComState.SavedAfterStoreLoads, 3);
 				_RequestStoreLoads = false;
@@ -795,8 +795,8 @@ namespace XSpeedTool
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				UScale uScale9 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale9.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
+				uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 			}
 			else
 			{
@@ -812,8 +812,8 @@ namespace XSpeedTool
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				UScale uScale8 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale8.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
+				uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 			}
 			else
 			{
@@ -824,8 +824,8 @@ namespace XSpeedTool
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
 			{
-				UScale uScale7 = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale7.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
+				uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 				break;
 			}
 		case CommunicationManagerModbus.eComState.SetFilters:
