@@ -17,5 +17,5 @@ fi
 mono stubs/Device/bin/Debug/net48/Device.exe --link /dev/ttyUSB0 --fifo /tmp/device.ctl $DEVICE_ARGS & DEVICE=$!
 trap 'kill $DEVICE ${WM:-} ${XVFB:-} 2>/dev/null' EXIT
 sleep 1
-cd 002_XSpeedTool/bin/Debug/net48
+cd XSpeedTool/bin/Debug/net48
 LD_PRELOAD="$OLDPWD/stubs/ptyshim/ptyshim.so" MONO_IOMAP=all mono XSpeedTool.exe "$@"

@@ -39,8 +39,8 @@ namespace XSpeedTool.Tests
         public void LicLanguageIni_EnglishHoldsEveryKeyTheCodeReads()
         {
             string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", ".."));
-            var sources = Directory.GetFiles(Path.Combine(root, "001_ClassLicense", "src"), "*.cs", SearchOption.AllDirectories)
-                .Append(Path.Combine(root, "002_XSpeedTool", "src", "TallaLin", "Util", "LicenseManager.cs"));
+            var sources = Directory.GetFiles(Path.Combine(root, "ClassLicense", "src"), "*.cs", SearchOption.AllDirectories)
+                .Append(Path.Combine(root, "XSpeedTool", "src", "TallaLin", "Util", "LicenseManager.cs"));
             var keys = sources.SelectMany(f => Regex.Matches(File.ReadAllText(f), "\"(LIC\\d{3}|DALLAZA\\d+)\"").Cast<Match>())
                 .Select(m => m.Groups[1].Value).Distinct().ToList();
             ModuleLanguage.InitializeLanguages(Shipped, 0);
