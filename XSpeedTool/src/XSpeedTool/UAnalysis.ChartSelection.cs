@@ -457,15 +457,15 @@ namespace XSpeedTool
                         {
                             if (_TimeSelection != null)
                             {
-                                ToolStripMenuItem itm1 = new ToolStripMenuItem(_Dictionary.Text("ADD_SELECTION", "Add new weigh with selected data"));
-                                ToolStripMenuItem itm2 = new ToolStripMenuItem(_Dictionary.Text("CUT_SELECTION", "Cut selected data"));
-                                ToolStripMenuItem itm3 = new ToolStripMenuItem(_Dictionary.Text("DIVIDE_SELECTION", "Split data"));
-                                itm1.Click += new EventHandler(Itm1_Click);
-                                itm2.Click += new EventHandler(Itm2_Click);
-                                itm3.Click += new EventHandler(Itm3_Click);
-                                cms.Items.Add(itm1);
-                                cms.Items.Add(itm2);
-                                cms.Items.Add(itm3);
+                                ToolStripMenuItem itmAddSelection = new ToolStripMenuItem(_Dictionary.Text("ADD_SELECTION", "Add new weigh with selected data"));
+                                ToolStripMenuItem itmCutSelection = new ToolStripMenuItem(_Dictionary.Text("CUT_SELECTION", "Cut selected data"));
+                                ToolStripMenuItem itmSplitData = new ToolStripMenuItem(_Dictionary.Text("DIVIDE_SELECTION", "Split data"));
+                                itmAddSelection.Click += new EventHandler(ItmAddSelection_Click);
+                                itmCutSelection.Click += new EventHandler(ItmCutSelection_Click);
+                                itmSplitData.Click += new EventHandler(ItmSplitData_Click);
+                                cms.Items.Add(itmAddSelection);
+                                cms.Items.Add(itmCutSelection);
+                                cms.Items.Add(itmSplitData);
                             }
                         }
                     }
@@ -496,12 +496,12 @@ namespace XSpeedTool
             }
         }
 
-        private void Itm3_Click(object sender, EventArgs e)
+        private void ItmSplitData_Click(object sender, EventArgs e)
         {
             OnShowSplitThresholds();
         }
 
-        private void Itm2_Click(object sender, EventArgs e)
+        private void ItmCutSelection_Click(object sender, EventArgs e)
         {
             int start = _TimeSelection.Cursor1Index;
             int stop = _TimeSelection.Cursor2Index;
@@ -556,7 +556,7 @@ namespace XSpeedTool
             ApplyFilters();
         }
 
-        private void Itm1_Click(object sender, EventArgs e)
+        private void ItmAddSelection_Click(object sender, EventArgs e)
         {
             
             int start = _TimeSelection.Cursor1Index;
