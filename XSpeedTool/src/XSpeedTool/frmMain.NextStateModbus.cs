@@ -61,7 +61,7 @@ namespace XSpeedTool
 				// baud rate continues reading at the current speed.
 				if (_CommunicationDevice.GetSerialBaudrate() == 9600)
 				{
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 65, CommunicationManagerModbus.eComState.SetBaudRateConnection, CommunicationManagerModbus.eComState.BaudRateSet, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.SetBaudRate, CommunicationManagerModbus.eComState.SetBaudRateConnection, CommunicationManagerModbus.eComState.BaudRateSet, 3);
 				}
 				else
 				{
@@ -146,7 +146,7 @@ namespace XSpeedTool
 				if (_Scale.CurrentPlatform + 1 < _Scale.PlatformsNum)
 				{
 					_Scale.CurrentPlatform++;
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.ReadCalibration, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
 				}
 				else if (_Scale.CheckApplication)
 				{
@@ -254,23 +254,23 @@ namespace XSpeedTool
 				// numbered calibration point.
 				if (_ReadingAdcPoint >= 0)
 				{
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 37, CommunicationManagerModbus.eComState.StartCapturePoint, CommunicationManagerModbus.eComState.CapturingPoint, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.PointAcquisition, CommunicationManagerModbus.eComState.StartCapturePoint, CommunicationManagerModbus.eComState.CapturingPoint, 3);
 				}
 				else
 				{
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 39, CommunicationManagerModbus.eComState.StartZeroCalib, CommunicationManagerModbus.eComState.ZeroCalibrating, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.ZeroCalibration, CommunicationManagerModbus.eComState.StartZeroCalib, CommunicationManagerModbus.eComState.ZeroCalibrating, 3);
 				}
 				break;
 			}
 			if (_RequestEndCalib)
 			{
 				ShowCover(_SelectedTool, show: true, lock_cover: false, set_selection_allowed: true);
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.WriteCalibration, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 				break;
 			}
 			if (_RequestCancelCalib)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 38, CommunicationManagerModbus.eComState.AbortCalib, CommunicationManagerModbus.eComState.AbortedCalib, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.AbortCalibration, CommunicationManagerModbus.eComState.AbortCalib, CommunicationManagerModbus.eComState.AbortedCalib, 3);
 				break;
 			}
 			if (_RequestTheoreticalCalib)
@@ -278,29 +278,29 @@ namespace XSpeedTool
 				ShowCover(_SelectedTool, show: true, lock_cover: true, set_selection_allowed: true);
 				// The command number is offset by the current platform, so each platform has its
 				// own theoretical calibration command.
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 66 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.TheoreticalCalibration, CommunicationManagerModbus.eComState.TheoreticalCalibrationUnderway, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.TheoreticalCalibScale1 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.TheoreticalCalibration, CommunicationManagerModbus.eComState.TheoreticalCalibrationUnderway, 3);
 				// Sends 7 command registers; the data argument is null.
 				communicationManagerModbus.SetCommandRegistersToSend(7, null);
 				break;
 			}
 			if (_RequestStoreLoads)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 64, CommunicationManagerModbus.eComState.StartStoreLoads, CommunicationManagerModbus.eComState.StoringLoads, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.DisplacementAcquisiton, CommunicationManagerModbus.eComState.StartStoreLoads, CommunicationManagerModbus.eComState.StoringLoads, 3);
 				break;
 			}
 			if (_RequestStartEqualization)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 77, CommunicationManagerModbus.eComState.StartEqualization, CommunicationManagerModbus.eComState.Equalizing, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.EqualizationZero, CommunicationManagerModbus.eComState.StartEqualization, CommunicationManagerModbus.eComState.Equalizing, 3);
 				break;
 			}
 			if (_RequestChannelEqualization)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 78, CommunicationManagerModbus.eComState.ChannelEqualization, CommunicationManagerModbus.eComState.Equalizing, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.EqualizationChannel, CommunicationManagerModbus.eComState.ChannelEqualization, CommunicationManagerModbus.eComState.Equalizing, 3);
 				break;
 			}
 			if (_RequestEqualizationCancel)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 38, CommunicationManagerModbus.eComState.AbortCalib, CommunicationManagerModbus.eComState.AbortedEqualization, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.AbortCalibration, CommunicationManagerModbus.eComState.AbortCalib, CommunicationManagerModbus.eComState.AbortedEqualization, 3);
 				break;
 			}
 			if (_RequestClearEqualization)
@@ -391,13 +391,13 @@ namespace XSpeedTool
 				// only then does the platform-by-platform read start.
 				if (calibStatus != 0)
 				{
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 38, CommunicationManagerModbus.eComState.CancelCalibrationStartUp, CommunicationManagerModbus.eComState.GetStartupCalibStatus, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.AbortCalibration, CommunicationManagerModbus.eComState.CancelCalibrationStartUp, CommunicationManagerModbus.eComState.GetStartupCalibStatus, 3);
 					break;
 				}
 				// Reading always starts from platform 0. GetCellData later steps through the
 				// remaining platforms.
 				_Scale.CurrentPlatform = 0;
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.ReadCalibration, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
 				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 				uScale.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
 				break;
@@ -417,7 +417,7 @@ namespace XSpeedTool
 				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
 				uScale.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
 				((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForCancelCalib, CommunicationManagerModbus.eComState.GetCalibrationPoints, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.ReadCalibration, CommunicationManagerModbus.eComState.SelectPlatformForCancelCalib, CommunicationManagerModbus.eComState.GetCalibrationPoints, 3);
 			}
 			SwhoCalibrationStatus(calibStatus);
 			// After a successful end of calibration the cover stays shown, because GetCellDataOnly
@@ -651,7 +651,7 @@ namespace XSpeedTool
 					uLoadcells.ResetEqualization();
 					if (calibStatus == eCalibStatus.CalibrationOk)
 					{
-						communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
+						communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.StoreConfiguration, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
 					}
 				}
 				_RequestStartEqualization = false;
@@ -667,7 +667,7 @@ namespace XSpeedTool
 			// Loads are saved whatever the final status is, once acquisition is no longer running.
 			if (calibStatus != eCalibStatus.DisplacementAcquisition)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterStoreLoads, CommunicationManagerModbus.eComState.SavedAfterStoreLoads, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.StoreConfiguration, CommunicationManagerModbus.eComState.SaveAfterStoreLoads, CommunicationManagerModbus.eComState.SavedAfterStoreLoads, 3);
 				_RequestStoreLoads = false;
 				ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			}
@@ -689,7 +689,7 @@ namespace XSpeedTool
 			{
 				_Scale.CurrentPlatform = 0;
 				((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForWrite, CommunicationManagerModbus.eComState.SetMetrologic, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.ReadCalibration, CommunicationManagerModbus.eComState.SelectPlatformForWrite, CommunicationManagerModbus.eComState.SetMetrologic, 3);
 			}
 			break;
 		case CommunicationManagerModbus.eComState.WaitAfterOpModeSettingOnly:
@@ -789,7 +789,7 @@ namespace XSpeedTool
 			else if (_Scale.PlatformsNum > 1 && !_SingleScaleSetting)
 			{
 				// The per-platform ChangeScale command number is offset by the current platform.
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 6 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.ChangeScale, CommunicationManagerModbus.eComState.ChangedScale, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.SwitchScale1 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.ChangeScale, CommunicationManagerModbus.eComState.ChangedScale, 3);
 			}
 			else if (!_SingleScaleSetting)
 			{
@@ -800,13 +800,13 @@ namespace XSpeedTool
 			}
 			else
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.WriteCalibration, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 			}
 			break;
 		case CommunicationManagerModbus.eComState.SetCalibrationForCalibEx:
 			if (_Scale.PlatformsNum > 1 && !_SingleScaleSetting)
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 6 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.ChangeScale, CommunicationManagerModbus.eComState.ChangedScale, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.SwitchScale1 + _Scale.CurrentPlatform, CommunicationManagerModbus.eComState.ChangeScale, CommunicationManagerModbus.eComState.ChangedScale, 3);
 			}
 			else if (!_SingleScaleSetting)
 			{
@@ -817,7 +817,7 @@ namespace XSpeedTool
 			}
 			else
 			{
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.WriteCalibration, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 			}
 			break;
 		case CommunicationManagerModbus.eComState.ChangedScale:
@@ -831,11 +831,11 @@ namespace XSpeedTool
 		case CommunicationManagerModbus.eComState.SetFilters:
 			// The ComState set here is overwritten by PrepeareCommand on the next line.
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.SaveCalib;
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.WriteCalibration, CommunicationManagerModbus.eComState.SaveCalib, CommunicationManagerModbus.eComState.CalibSaved, 3);
 			break;
 		case CommunicationManagerModbus.eComState.SetRateAtFilter:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.SaveCalibForRateAtFilter;
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalibForRateAtFilter, CommunicationManagerModbus.eComState.CalibSavedForRateAtFilter, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.WriteCalibration, CommunicationManagerModbus.eComState.SaveCalibForRateAtFilter, CommunicationManagerModbus.eComState.CalibSavedForRateAtFilter, 3);
 			break;
 		case CommunicationManagerModbus.eComState.SetRateAtFilterCheck:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.SetCheckFilters;
@@ -859,7 +859,7 @@ namespace XSpeedTool
 		case CommunicationManagerModbus.eComState.SetCheckSettings:
 		case CommunicationManagerModbus.eComState.SetCheckSettingsExt:
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.SaveCalibForCheck;
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 36, CommunicationManagerModbus.eComState.SaveCalibForCheck, CommunicationManagerModbus.eComState.CalibSavedForCheck, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.WriteCalibration, CommunicationManagerModbus.eComState.SaveCalibForCheck, CommunicationManagerModbus.eComState.CalibSavedForCheck, 3);
 			break;
 		case CommunicationManagerModbus.eComState.CalibSaved:
 			// _WaitingTime is not set in this method. The 5-second wait counts from whatever last
@@ -904,7 +904,7 @@ namespace XSpeedTool
 				{
 					_Scale.CurrentPlatform++;
 					((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
-					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 35, CommunicationManagerModbus.eComState.SelectPlatformForWrite, CommunicationManagerModbus.eComState.SetMetrologic, 3);
+					communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.ReadCalibration, CommunicationManagerModbus.eComState.SelectPlatformForWrite, CommunicationManagerModbus.eComState.SetMetrologic, 3);
 				}
 				else
 				{
@@ -929,12 +929,12 @@ namespace XSpeedTool
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.StartContSend;
 			break;
 		case CommunicationManagerModbus.eComState.SendUnbalanceParameters:
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterSentUnbalance, CommunicationManagerModbus.eComState.SavedAfterSentUnbalance, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.StoreConfiguration, CommunicationManagerModbus.eComState.SaveAfterSentUnbalance, CommunicationManagerModbus.eComState.SavedAfterSentUnbalance, 3);
 			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.ClearEqualization:
 			_RequestClearEqualization = false;
-			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
+			communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.StoreConfiguration, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
 			ShowCover(_SelectedTool, show: false, lock_cover: true, set_selection_allowed: true);
 			break;
 		case CommunicationManagerModbus.eComState.ReceiveSetup:
@@ -958,7 +958,7 @@ namespace XSpeedTool
 			if (_SetupReadWrittenSize >= _Scale.SetupSize)
 			{
 				// After the whole setup has been sent, the device is told to save it.
-				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, 28, CommunicationManagerModbus.eComState.SaveAfterRestore, CommunicationManagerModbus.eComState.SavedAfterRestore, 3);
+				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.StoreConfiguration, CommunicationManagerModbus.eComState.SaveAfterRestore, CommunicationManagerModbus.eComState.SavedAfterRestore, 3);
 			}
 			break;
 		// These states are finished elsewhere or only wait. Here they leave ComState unchanged.

@@ -363,7 +363,7 @@ namespace XSpeedTool {
 
 				( (CommunicationManagerModbus)_CommunicationManager ).
 					PrepeareCommand( (ProtocolModbus)_Protocol,
-					35,
+					(int)ProtocolModbus.eCommand.ReadCalibration,
 					CommunicationManagerModbus.eComState.SelectPlatformForFilters,
 					CommunicationManagerModbus.eComState.GetRateAtFilters,
 					3 );
@@ -374,7 +374,7 @@ namespace XSpeedTool {
 				( (ProtocolModbus)_Protocol ).ScaleData = (Scale)_Scale.Clone();
 				( (CommunicationManagerModbus)_CommunicationManager ).
 					PrepeareCommand( (ProtocolModbus)_Protocol,
-					35,
+					(int)ProtocolModbus.eCommand.ReadCalibration,
 					CommunicationManagerModbus.eComState.SelectPlatformForFiltersWrite,
 					CommunicationManagerModbus.eComState.SetFiltersOnly,
 					3 );
@@ -738,7 +738,7 @@ namespace XSpeedTool {
 
 				( (CommunicationManagerModbus)_CommunicationManager ).
 					PrepeareCommand( (ProtocolModbus)_Protocol,
-					35,
+					(int)ProtocolModbus.eCommand.ReadCalibration,
 					CommunicationManagerModbus.eComState.SelectPlatformForWriteCalib,
 					CommunicationManagerModbus.eComState.SetMetrologicForCalib,
 					3 );
@@ -774,7 +774,7 @@ namespace XSpeedTool {
 				// Queues platform selection followed by StartContSend, then ContSend.
 				communicationManagerModbus.
 					 PrepeareCommand( (ProtocolModbus)_Protocol,
-					70,
+					(int)ProtocolModbus.eCommand.StartContSend,
 					CommunicationManagerModbus.eComState.StartContSend,
 					CommunicationManagerModbus.eComState.ContSend,
 					3 );
@@ -881,7 +881,7 @@ namespace XSpeedTool {
 
 				( (CommunicationManagerModbus)_CommunicationManager ).PrepeareCommand(
 					(ProtocolModbus)_Protocol,
-					65,
+					(int)ProtocolModbus.eCommand.SetBaudRate,
 					CommunicationManagerModbus.eComState.RestoreBaudRateCommand,
 					CommunicationManagerModbus.eComState.ContSendEnd,
 					3 );
