@@ -398,8 +398,7 @@ namespace XSpeedTool
 				// remaining platforms.
 				_Scale.CurrentPlatform = 0;
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.ReadCalibration, CommunicationManagerModbus.eComState.SelectPlatform, CommunicationManagerModbus.eComState.GetMetrologic, 3);
-				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
+				((UScale)_ToolItems[(int)eTool.Scale].LinkedTool).SetScaleStatus(UScale.eScaleStatus.Idle, 0);
 				break;
 			}
 		case CommunicationManagerModbus.eComState.GetCalibStatus:
@@ -414,8 +413,7 @@ namespace XSpeedTool
 			{
 				_RequestCancelCalib = false;
 				_RequestEndCalib = false;
-				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale.SetScaleStatus(UScale.eScaleStatus.Idle, 0);
+				((UScale)_ToolItems[(int)eTool.Scale].LinkedTool).SetScaleStatus(UScale.eScaleStatus.Idle, 0);
 				((ProtocolModbus)_Protocol).ScaleData.CurrentPlatform = _Scale.CurrentPlatform;
 				communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.ReadCalibration, CommunicationManagerModbus.eComState.SelectPlatformForCancelCalib, CommunicationManagerModbus.eComState.GetCalibrationPoints, 3);
 			}
@@ -611,13 +609,11 @@ namespace XSpeedTool
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetCalibrationPoints;
 				if (calibStatus == eCalibStatus.PointAcquisitionOk)
 				{
-					UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-					uScale.SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint + 1);
+					((UScale)_ToolItems[(int)eTool.Scale].LinkedTool).SetScaleStatus(UScale.eScaleStatus.Calibrating, _ReadingAdcPoint + 1);
 				}
 				else if (calibStatus == eCalibStatus.PointAcquisitionError)
 				{
-					UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-					uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+					((UScale)_ToolItems[(int)eTool.Scale].LinkedTool).SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 				}
 				_RequestAdcpoint = 0;
 				_ReadingAdcPoint = -1;
@@ -637,18 +633,15 @@ namespace XSpeedTool
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				if (calibStatus == eCalibStatus.PointAcquisitionOk)
 				{
-					ULoadcells uLoadcells = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
-					uLoadcells.EqualizationResult(ok: true);
+					((ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool).EqualizationResult(ok: true);
 				}
 				else if (calibStatus == eCalibStatus.PointAcquisitionError)
 				{
-					ULoadcells uLoadcells = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
-					uLoadcells.EqualizationResult(ok: false);
+					((ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool).EqualizationResult(ok: false);
 				}
 				else if (calibStatus == eCalibStatus.CalibrationOk || calibStatus == eCalibStatus.CalibrationError)
 				{
-					ULoadcells uLoadcells = (ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool;
-					uLoadcells.ResetEqualization();
+					((ULoadcells)_ToolItems[(int)eTool.Loadcells].LinkedTool).ResetEqualization();
 					if (calibStatus == eCalibStatus.CalibrationOk)
 					{
 						communicationManagerModbus.PrepeareCommand((ProtocolModbus)_Protocol, (int)ProtocolModbus.eCommand.StoreConfiguration, CommunicationManagerModbus.eComState.SaveAfterEqualization, CommunicationManagerModbus.eComState.SavedAfterEqualization, 3);
@@ -795,8 +788,7 @@ namespace XSpeedTool
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+				((UScale)_ToolItems[(int)eTool.Scale].LinkedTool).SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 			}
 			else
 			{
@@ -812,8 +804,7 @@ namespace XSpeedTool
 			{
 				communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 				_RequestCalibStatusTime = DateTime.Now;
-				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+				((UScale)_ToolItems[(int)eTool.Scale].LinkedTool).SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 			}
 			else
 			{
@@ -824,8 +815,7 @@ namespace XSpeedTool
 			communicationManagerModbus.ComState = CommunicationManagerModbus.eComState.GetWeights;
 			_RequestCalibStatusTime = DateTime.Now;
 			{
-				UScale uScale = (UScale)_ToolItems[(int)eTool.Scale].LinkedTool;
-				uScale.SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
+				((UScale)_ToolItems[(int)eTool.Scale].LinkedTool).SetScaleStatus(UScale.eScaleStatus.WaitingCalibration, 0);
 				break;
 			}
 		case CommunicationManagerModbus.eComState.SetFilters:
