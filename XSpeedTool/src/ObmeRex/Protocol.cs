@@ -178,7 +178,7 @@ namespace ObmeRex
                     if (RispOk && (_LastEndFrameStartIndex > 0))
                     {
                         int init;
-                        // Walks back to the byte after the previous end-frame byte, so only the
+                        // Walks back to the byte after the previous whole end frame, so only the
                         // last frame body is taken. Example: for end frame {0x03}, buffer 01 'x'
                         // 03 01 'y' 03 yields 01 'y'.
                         for( init = (_LastEndFrameStartIndex - 1); init >= 0; init--)
