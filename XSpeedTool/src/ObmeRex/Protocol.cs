@@ -163,15 +163,9 @@ namespace ObmeRex
                 }
                 else
                 {
-                    bool RispOk = (_LastEndFrameStartIndex + _EndFrame.Length <= _RxIndex);
-                    
                     // Confirms that the bytes from the candidate position match the whole end
                     // frame.
-                    for (int i = 0; (i < _EndFrame.Length) && (_LastEndFrameStartIndex + i < _RxIndex) && RispOk; i++)
-                    {
-                        if (_RXBuffer[_LastEndFrameStartIndex + i] != _EndFrame[i])
-                            RispOk = false;
-                    }
+                    bool RispOk = (_LastEndFrameStartIndex + _EndFrame.Length <= _RxIndex) && EndFrameEndsAt(_LastEndFrameStartIndex + _EndFrame.Length - 1);
                     
 
                     // A frame starting at index 0 has no body, so it is never returned.
