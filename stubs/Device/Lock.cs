@@ -1,6 +1,7 @@
 // Stand-in for the weighing indicator: its setup lock. A sealed (legal-for-trade) indicator keeps
 // its parameters: while the lock is on, every WRJE parameter write (any command but a query, PL,
-// ZERO and QUIT) is refused with result 04 and changes nothing. Control line: lock on|off.
+// ZERO and QUIT) is refused with result 04 and changes nothing. Over Modbus the indicator reports
+// itself legal (register 2 of the hardware data). Control line: lock on|off.
 namespace DeviceStandIn
 {
     partial class Indicator

@@ -71,6 +71,7 @@ namespace DeviceStandIn
             {
                 case 0: return HwId;
                 case 1: return Channels;
+                case 2: return (ushort)(Locked ? 1 : 0);    // a sealed indicator is legal for trade
                 case 3: return Hi((int)Serial);
                 case 4: return Lo((int)Serial);
                 case 9:                                    // b2-5 platform calibrated, b6 check application, b7 reference weight computation

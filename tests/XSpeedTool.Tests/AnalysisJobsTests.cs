@@ -326,7 +326,7 @@ namespace XSpeedTool.Tests
         }
 
         /// <summary>Check settings through the dialog (frmCheckSettings): post trigger at 20 kg, 0.2 s settling, 0.3 s measuring.</summary>
-        static void ExportCheckSettings(ProgramHarness h, int startRefMode = 0)
+        static void ExportCheckSettings(ProgramHarness h, int startRefMode = 0, TallaLin.Scale.CheckSettings.eCheckMode mode = TallaLin.Scale.CheckSettings.eCheckMode.LevelPostTrigger)
         {
             Later(h, f => C<Button>(f, "btnCheckSettings"));
             h.Until(f => Top() is frmCheckSettings, "the check settings dialog");
@@ -337,7 +337,7 @@ namespace XSpeedTool.Tests
                 var weigh = (UWeigh)Get(A(f), "_SelectedWeigh");
                 int real = (weigh != null ? weigh.ScaleDataItem.ScaleObj : A(f).ScaleObj).Rate;
                 if (rate.SelectedIndex < 0) rate.SelectedIndex = rate.Items.Cast<TallaLin.Scale.AdcRateMap>().ToList().FindIndex(r => r.RealRate == real);
-                ((UComboBox)Get(u, "ucboMode")).SelectedIndex = (int)TallaLin.Scale.CheckSettings.eCheckMode.LevelPostTrigger;
+                ((UComboBox)Get(u, "ucboMode")).SelectedIndex = (int)mode;
                 ((UTextBox)Get(u, "utxtThreshold")).TextValue = "20";
                 ((UTextBox)Get(u, "utxtSettingTime")).TextValue = "0.2";
                 ((UTextBox)Get(u, "utxtMeasuringTime")).TextValue = "0.3";
@@ -378,6 +378,13 @@ namespace XSpeedTool.Tests
                 }
                 h.Ui(f => { C<UCheckBox>(f, "uchkSelection").Checked = true; Drag(f, 1.3, 1.7); });
                 Assert.InRange(h.Ui(f => Value(f, "lblSelectionDeltaX")), 0.35, 0.45);             // the drag kept as the measuring window
+
+                // on the photocells: recordings without photocell edges have no window, so no result
+                h.Ui(f => C<UCheckBox>(f, "uchkOverlap").Checked = false);
+                ExportCheckSettings(h, mode: TallaLin.Scale.CheckSettings.eCheckMode.Trigger2PhotocellsHigh);
+                h.Ui(f => C<UCheckBox>(f, "uchkOverlap").Checked = true);
+                h.Until(f => !Busy(f), "overlapped on the photocells");
+                Assert.Equal(new[] { "", "", "" }, h.Ui(f => Items(f).Select(w => ((Label)Get(w, "lblData")).Text).ToArray()));
             });
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -72,6 +73,11 @@ namespace XSpeedTool.Tests
                 h.Until(f => point.ADC != before, "WEIGHTD ADC on point 1", 15);
                 int adc = (int)Math.Round(h.Device.Scales[0].Adc);
                 Assert.Equal(adc + " ADC", h.Ui(f => point.ADC));
+                // the dead load captured with no cell data typed: there is nothing to compute it from, and the capture ends
+                string deadLoad = h.Ui(f => ((TallaLin.BaseUserControls.UTextBox)Get(Tool(f, 1), "utxtDaedLoad")).TextValue);
+                h.Until(f => { if (!(bool)Call(f, "IsCommandAllowed")) return false; Call(Get(Tool(f, 1), "btnCaptureDL"), "OnClick", EventArgs.Empty); return true; }, "dead load capture asked");
+                h.Until(f => (int)Get(f, "_RequestAdcpoint") == 0, "dead load capture ended", 15);
+                Assert.Equal(deadLoad, h.Ui(f => ((TallaLin.BaseUserControls.UTextBox)Get(Tool(f, 1), "utxtDaedLoad")).TextValue));
                 h.Ui(f =>
                 {
                     point.CalWeight = "50.00";
@@ -117,6 +123,8 @@ namespace XSpeedTool.Tests
                 h.Ui(f => { tick(f, "Coarse"); Find<NumericUpDown>(filter(f, "Coarse"), "numValue").Value = 5; Click((Button)Get(Tool(f, 0), "btnReceive")); });
                 h.Until(f => filter(f, "Coarse").FilterEnabled && Find<NumericUpDown>(filter(f, "Coarse"), "numValue").Value == 3, "LP 3.0 received back");
                 Polling(h);
+                // in a locale with a decimal comma too (the link's thread sends), the notch's frequency goes out with a dot
+                CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
                 h.Ui(f => { tick(f, "Selective 1"); tick(f, "Fine"); Click((Button)Get(Tool(f, 0), "btnSend")); });
                 h.Until(f => string.Join(",", h.Device.Live.Banks[0].Filters) == "1,30,5,1000,4,500", "LP 3.0, Kalman R 10.00, notch 50.0 stored");
             });

@@ -144,6 +144,45 @@ namespace XSpeedTool.Tests
         }
 
         [Fact]
+        public void Calibration_RowAddedAndRemoved_BeforeTheIndicatorAnswers()
+        {
+            Run(new string[0], dir =>
+            {
+                string config = Path.Combine(dir, "Config.xml");
+                File.WriteAllText(config, File.ReadAllText(config).Replace("<Id>0</Id>", "<Id>5</Id>"));    // an Id the indicator (1) does not answer
+            }, h =>
+            {
+                h.Ui(f => Click(Find<Label>(All(f).OfType<UToolItem>().Single(i => i.LinkedTool is UScale), "lblToolTitle")));
+                var s = h.Ui(Tool);
+                h.Ui(f => Call(Ctl<Button>(s, "btnNewCalPoint"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+                Press(h, () => Find<Button>(All(s).OfType<UCalPoint>().Last(), "btnDelete"));
+                Assert.Equal(1, h.Ui(f => All(s).OfType<UCalPoint>().Count(p => p.Visible)));
+            });
+        }
+
+        /// <summary>The indicator reports at connection whether it is sealed (legal for trade): then no calibration row can be edited.</summary>
+        [Fact]
+        public void Legality_ReadAtConnection_AppliesToEveryCalibrationRow()
+        {
+            Run(h =>
+            {
+                var s = OpenScale(h);
+                Func<frmMain, string> rows = f => string.Join(",", All(s).OfType<UCalPoint>().Where(p => p.Visible).Select(p => p.Enabled));
+                Assert.Equal("False", h.Ui(rows));
+                // unsealed, with a second point stored; the program connects again
+                h.DeviceInput("lock off");
+                var b = h.Device.Live.Banks[0];
+                b.SetPoint(2, 2 * b.W(1), 2 * b.Adc(1) - b.Adc(0));
+                b.Cal[0] = 2;
+                h.Ui(f => Click(Find<XSpeedTool.BaseUserControls.USlide>(f, "usldOffline")));
+                h.Until(f => (bool)Get(f, "_WorkOffLine"), "off-line");
+                h.Ui(f => Click(Find<XSpeedTool.BaseUserControls.USlide>(f, "usldOffline")));
+                h.Until(f => rows(f).Split(',').Length == 2 && Polling(f), "connected again, two rows shown", 60);
+                Assert.Equal("True,True", h.Ui(rows));
+            }, "--control", "lock on");
+        }
+
+        [Fact]
         public void Capture_WhileTheWeightMoves_FailsAndKeepsThePoint()
         {
             Run(h =>

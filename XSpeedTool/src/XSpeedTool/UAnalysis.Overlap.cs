@@ -278,8 +278,14 @@ namespace XSpeedTool
                             {
                                 Tuple<double, double, double, double> result = null;
                                 UWeigh w = (UWeigh)this.pnlWeighs.Controls[i];
-                                // Reads the first edges without checking them, so each weigh in
-                                // the panel is expected to have both photocell edges.
+                                // A weigh without both photocell edges has no window to measure,
+                                // so it gets no result.
+                                if (w.ScaleDataItem.PhCell1Edge == null || w.ScaleDataItem.PhCell1Edge.Count == 0 ||
+                                    w.ScaleDataItem.PhCell2Edge == null || w.ScaleDataItem.PhCell2Edge.Count == 0)
+                                {
+                                    w.Data = "";
+                                    continue;
+                                }
                                 int t1 = w.ScaleDataItem.PhCell1Edge[0];
                                 int t2 = w.ScaleDataItem.PhCell2Edge[0];
                                 if (skip_weight_result)

@@ -825,9 +825,9 @@ namespace XSpeedTool
             // The add row stays hidden for legal scales and when the maximum number of points is
             // already shown.
             this.pnlNewCalPoint.Visible = !legal && this._NumCalPoints < this._MaxCalPoints;
-            // With a single point no AddCalPoint runs, so the legal state has to be set on the
-            // first row here.
-            if (this._NumCalPoints == 1) this._UCalPoints[0].Enabled = !legal;
+            // AddCalPoint sets the legal state only on the rows it adds, so the first row, which
+            // stays from the previous scale, gets it here.
+            this._UCalPoints[0].Enabled = !legal;
         }
 
         private void btnNewCalPoint_MouseDown(object sender, MouseEventArgs e)
@@ -872,12 +872,15 @@ namespace XSpeedTool
                 UCalPoint cp = (UCalPoint)sender;
                 this.RemoveCalPoint(cp.Index);
                 // Calibration slots beyond the remaining count, up to index 8, are zeroed so stale
-                // points do not survive a later send. This writes into _Scale, which must not be
-                // null and must have at least 9 CalibPoints.
-                for (Int32 i = _NumCalPoints + 1; i <= 8; i++)
+                // points do not survive a later send. Before any scale is assigned there are no
+                // slots to zero.
+                if (_Scale != null)
                 {
-                    _Scale.CalibPoints[i].Adc = 0;
-                    _Scale.CalibPoints[i].Weight = 0;
+                    for (Int32 i = _NumCalPoints + 1; i <= 8; i++)
+                    {
+                        _Scale.CalibPoints[i].Adc = 0;
+                        _Scale.CalibPoints[i].Weight = 0;
+                    }
                 }
             }
         }
@@ -1641,15 +1644,17 @@ namespace XSpeedTool
 
         /// <summary>
         /// Converts a captured ADC value into a dead load using the cell output and capacity typed
-        /// by the user. Both fields must already hold valid numbers or Parse throws. Example: an
-        /// ADC of half the full-scale value with a 500 kg capacity gives 250.
+        /// by the user. When either field does not hold a number, the dead load is left as it is.
+        /// Example: an ADC of half the full-scale value with a 500 kg capacity gives 250.
         /// </summary>
         private void SetDeadLoad(Int32 adc)
         {
-            Double sens = Double.Parse(this.utxtLCOutput.TextValue, NumberStyles.Number, new CultureInfo("en"));
+            Double sens;
+            if (!Double.TryParse(this.utxtLCOutput.TextValue, NumberStyles.Number, new CultureInfo("en"), out sens)) return;
             Int32 adc1000mV = (TallaLin.Scale.mVVToAdc(this._Scale.HwInfoData.ScaleBoard.Adc, sens, false));
             Double w = ((Double)adc / (Double)(adc1000mV));
-            Double max =Double.Parse(this.utxtLCCapacity.TextValue, NumberStyles.Number, new CultureInfo("en"));
+            Double max;
+            if (!Double.TryParse(this.utxtLCCapacity.TextValue, NumberStyles.Number, new CultureInfo("en"), out max)) return;
             Double plmax = w * max;
             // Dead load is shown with one decimal more than the resolution, to match
             // CheckThCalibData.

@@ -648,9 +648,8 @@ namespace XSpeedTool
                             case "LP":
                                 {
                                     double s = _Scale.GetPlatform(_FilterPlatformId).AdcFilter[_FilterId - 1].Parameters[0].Value;
-                                    // Invariant culture formatting keeps the decimal separator as
-                                    // a dot. The NT branches format without a culture, so their
-                                    // text follows the current culture.
+                                    // The "en" culture keeps the decimal separator a dot, as in
+                                    // the KL and NT branches.
                                     string f = s.ToString("N1", new CultureInfo("en"));
                                     msg = _Protocol.Send("FILTERSSS", "1", _FilterId.ToString(), _FilterPlatformId.ToString(), "LP", f);
                                     break;
@@ -667,7 +666,7 @@ namespace XSpeedTool
                             case "NT":
                                 {
                                     double s = _Scale.GetPlatform(_FilterPlatformId).AdcFilter[_FilterId - 1].Parameters[0].Value;
-                                    string f = s.ToString("N1");
+                                    string f = s.ToString("N1", new CultureInfo("en"));
                                     msg = _Protocol.Send("FILTERSSS", "1", _FilterId.ToString(), _FilterPlatformId.ToString(), "NT", f);
                                     break;
                                 }
@@ -775,7 +774,7 @@ namespace XSpeedTool
                             case "NT":
                                 {
                                     double s = _Scale.Filter[_FilterId - 1].Parameters[0].Value;
-                                    string f = s.ToString("N1");
+                                    string f = s.ToString("N1", new CultureInfo("en"));
                                     msg = _Protocol.Send("FILTERSSS", "0", _FilterId.ToString(), "NT", f);
                                     break;
                                 }
