@@ -325,7 +325,7 @@ namespace XSpeedTool.Tests
             });
         }
 
-        /// <summary>Check settings through the dialog (frmCheckSettings): post trigger at 20 kg, 0.2 s settling, 0.3 s measuring.</summary>
+        /// <summary>Check settings through the dialog (frmCheckSettings): post trigger (or mode) at 20 kg, 0.2 s settling, 0.3 s measuring.</summary>
         static void ExportCheckSettings(ProgramHarness h, int startRefMode = 0, TallaLin.Scale.CheckSettings.eCheckMode mode = TallaLin.Scale.CheckSettings.eCheckMode.LevelPostTrigger)
         {
             Later(h, f => C<Button>(f, "btnCheckSettings"));

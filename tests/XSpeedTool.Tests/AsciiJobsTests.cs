@@ -74,10 +74,11 @@ namespace XSpeedTool.Tests
                 int adc = (int)Math.Round(h.Device.Scales[0].Adc);
                 Assert.Equal(adc + " ADC", h.Ui(f => point.ADC));
                 // the dead load captured with no cell data typed: there is nothing to compute it from, and the capture ends
-                string deadLoad = h.Ui(f => ((TallaLin.BaseUserControls.UTextBox)Get(Tool(f, 1), "utxtDaedLoad")).TextValue);
+                Func<frmMain, string> deadLoad = f => ((TallaLin.BaseUserControls.UTextBox)Get(Tool(f, 1), "utxtDaedLoad")).TextValue;
+                string deadLoadBefore = h.Ui(deadLoad);
                 h.Until(f => { if (!(bool)Call(f, "IsCommandAllowed")) return false; Call(Get(Tool(f, 1), "btnCaptureDL"), "OnClick", EventArgs.Empty); return true; }, "dead load capture asked");
                 h.Until(f => (int)Get(f, "_RequestAdcpoint") == 0, "dead load capture ended", 15);
-                Assert.Equal(deadLoad, h.Ui(f => ((TallaLin.BaseUserControls.UTextBox)Get(Tool(f, 1), "utxtDaedLoad")).TextValue));
+                Assert.Equal(deadLoadBefore, h.Ui(deadLoad));
                 h.Ui(f =>
                 {
                     point.CalWeight = "50.00";
